@@ -1,0 +1,7 @@
+using CommunityToolkit.Maui.Views;
+
+namespace FourPartHarmony.Controls;
+
+public partial class ChordPropertiesPopup : Popup
+{
+}

@@ -1,0 +1,14 @@
+namespace FourPartHarmony.Resources.Styles.Themes
+{
+	public partial class GreenDark : global::Microsoft.Maui.Controls.ResourceDictionary
+	{
+		/// <summary>
+		/// Code-behind for the dark green colour dictionary keyed by role name.
+		/// </summary>
+		public GreenDark() 
+		{
+			// Loads the XAML colours; without it the dictionary stays empty.
+			this.InitializeComponent();
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using FourPartHarmony.Models;
+using FphBase.DataClasses;
+using Microsoft.Maui.Controls;
+using MusicLib.Theory;
+
+namespace FourPartHarmony.Views;
+
+public partial class VoiceLeadingPage : ContentPage
+{
+}

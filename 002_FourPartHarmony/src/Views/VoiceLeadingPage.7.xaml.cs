@@ -1,0 +1,17 @@
+using Microsoft.Maui.Controls;
+
+namespace FourPartHarmony.Views
+{
+    public partial class VoiceLeadingPage : ContentPage
+    {
+        private sealed partial class bv
+        {
+            /// <summary>
+            /// Sets no state, so a new instance holds only field defaults.
+            /// </summary>
+            public bv()
+            {
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace FphBase.Options
+{
+    /// <summary>
+    /// Playback sound source, piano or instrument samples.
+    /// </summary>
+    public enum PlaybackInstrument
+    {
+        Piano, Instruments
+    }
+}

@@ -1,0 +1,38 @@
+using MusicLib.Theory.Chords;
+
+namespace MusicLib.Theory.VoiceLeading.Rules;
+
+public class FirstInversionTriadDimDoublingRule : IChordRule
+{
+    public CheckResult? Check(List<VoiceLeadingChord> chords, int index)
+    {
+        if (index < 0 || index >= chords.Count)
+        {
+            return null;
+        }
+
+        CheckResult result = new (chords[index], ErrorType.FirstInversionDimDoubling);
+
+        if (!chords[index].IsTriad ||
+            chords[index].Inversion != Inversion.First)
+        {
+            return result;
+        }
+
+        // A diminished first-inversion triad should double its third; one copy or none is
+        // reported.
+        if (chords[index].ChordType == ChordType.DiminishedTriad)
+        {
+            var third = chords[index].BaseChord[ChordNoteDegree.Third];
+            var num1 = chords[index].Notes.Count(
+                x => x.Pitch == third.Pitch && x.Accidental == third.Accidental);
+
+            if (num1 < 2)
+            {
+                result.Voices.Add((VoiceKind.Bass, VoiceKind.Bass));
+            }
+        }
+
+        return result;
+    }
+}

@@ -1,0 +1,17 @@
+using System.Diagnostics;
+
+namespace Common.Diagnostics;
+
+public static class AutoStopWatch
+{
+    public static Stopwatch Start() => Stopwatch.StartNew();
+
+    /// <summary>
+    /// The elapsed time is read but not reported anywhere; the method parameter is unused.
+    /// </summary>
+    public static void Stop(Stopwatch stopWatch, string method)
+    {
+        stopWatch.Stop();
+        var time = stopWatch.Elapsed;
+    }
+}
