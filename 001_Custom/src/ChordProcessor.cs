@@ -46,9 +46,9 @@ public static class ChordProcessor
             return chords;
         }
 
-        // A list whose first slot is null holds one placeholder, so an insert fills that slot
-        // instead of growing the list.
-        if ( operation == Replace || ((operation == InsertAfter || operation == InsertBefore ) && (list.Count == 0 || list[0] == null) ) )
+        // The empty staff holds one null placeholder, so an insert fills that slot instead of
+        // growing the list.
+        if ( operation == Replace || ((operation == InsertAfter || operation == InsertBefore ) && (list.Count == 1 && list[0] == null) ) )
         {
             undoInfo.Chord = chords[ index ];
             chords[ index ] = chord;

@@ -10,8 +10,8 @@ namespace Custom.Mappers;
 public static class FphFileMapper
 {
     /// <summary>
-    /// Each chord must hold at least four notes, read as soprano, alto, tenor and bass in that
-    /// order.
+    /// Each chord must hold at least four notes, read as bass, tenor, alto and soprano in that
+    /// order (VoiceLeadingChord.Notes order, as FphxFile writes them).
     /// </summary>
     public static List<VoiceLeadingChord> GetVoiceLeadingChords( FphxFile fphFile,
             Dictionary<ScaleMode, Scale> parallelScales )
@@ -20,14 +20,14 @@ public static class FphFileMapper
 
         foreach ( FphxChord fphChord in fphFile.Chords )
         {
-            ChordNote soprano = GetChordNote(fphChord.Notes[0] );
-            ChordNote alto = GetChordNote( fphChord.Notes[ 1 ] );
-            ChordNote tenor = GetChordNote( fphChord.Notes[ 2 ] );
-            ChordNote bass = GetChordNote( fphChord.Notes[ 3 ] );
+            ChordNote bass = GetChordNote(fphChord.Notes[0] );
+            ChordNote tenor = GetChordNote( fphChord.Notes[ 1 ] );
+            ChordNote alto = GetChordNote( fphChord.Notes[ 2 ] );
+            ChordNote soprano = GetChordNote( fphChord.Notes[ 3 ] );
 
             ScaleChord scaleChord = GetScaleChord( fphChord.ScaleChord, parallelScales );
 
-            var chord = new VoiceLeadingChord( soprano, alto, tenor, bass,scaleChord );
+            var chord = new VoiceLeadingChord( bass, tenor, alto, soprano,scaleChord );
             chords.Add( chord );
         }
 

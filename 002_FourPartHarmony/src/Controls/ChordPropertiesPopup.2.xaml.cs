@@ -76,9 +76,10 @@ public partial class ChordPropertiesPopup : Popup
             = this.radio7.FramePadding
             = this.radioTriad.FramePadding = DisplayOptions.Recalculate(new Thickness(5, 5));
 
-        // One RoundRectangle is created here and the same object is assigned to all 23 controls,
-        // because RoundRectangle is a reference type. Changing a property on one control's
-        // FrameRounds later would change the frame of every control. Give a control its own shape
+        // One RoundRectangle is created here and the same object is assigned to the 20 radio
+        // controls (the check boxes get no corner shape), because RoundRectangle is a reference
+        // type. Changing a property on one control's FrameRounds later would change the frame of
+        // every control. Give a control its own shape
         // if it should differ. The 3.8 corner radius goes through DisplayOptions.Recalculate once,
         // before it is shared, so every frame gets the same radius.
         var shape = DisplayOptions.Recalculate(new RoundRectangle() { CornerRadius = 3.8f });
@@ -91,9 +92,6 @@ public partial class ChordPropertiesPopup : Popup
             = this.radioBorrowDorian.FrameRounds
             = this.radioBorrowMajor.FrameRounds
             = this.radioBorrowNA.FrameRounds
-            = this.checkNo5.FrameRounds
-            = this.checkSus4.FrameRounds
-            = this.checkSus2.FrameRounds
             = this.radioSecondaryLeadingTone.FrameRounds
             = this.radioSecondarySubdominant.FrameRounds
             = this.radioSecondaryDominant.FrameRounds
@@ -166,8 +164,8 @@ public partial class ChordPropertiesPopup : Popup
             = this.radio7.FramePadding
             = this.radioTriad.FramePadding = DisplayOptions.Recalculate(new Thickness(5, 5));
 
-        // As in SetAspect32, one RoundRectangle object is shared by all 23 controls. A change made
-        // to it through one control shows on all of them.
+        // As in SetAspect32, one RoundRectangle object is shared by the 20 radio controls. A change
+        // made to it through one control shows on all of them.
         var shape = DisplayOptions.Recalculate(new RoundRectangle() { CornerRadius = 3.8f });
         this.radioBorrowLocrian.FrameRounds = this.radioBorrowMinor.FrameRounds
             = this.radioBorrowMixolydian.FrameRounds
@@ -176,9 +174,6 @@ public partial class ChordPropertiesPopup : Popup
             = this.radioBorrowDorian.FrameRounds
             = this.radioBorrowMajor.FrameRounds
             = this.radioBorrowNA.FrameRounds
-            = this.checkNo5.FrameRounds
-            = this.checkSus4.FrameRounds
-            = this.checkSus2.FrameRounds
             = this.radioSecondaryLeadingTone.FrameRounds
             = this.radioSecondarySubdominant.FrameRounds
             = this.radioSecondaryDominant.FrameRounds
@@ -251,8 +246,8 @@ public partial class ChordPropertiesPopup : Popup
             = this.radio7.FramePadding
             = this.radioTriad.FramePadding = DisplayOptions.Recalculate(new Thickness(5, 5));
 
-        // As in SetAspect32, one RoundRectangle object is shared by all 23 controls. A change made
-        // to it through one control shows on all of them.
+        // As in SetAspect32, one RoundRectangle object is shared by the 20 radio controls. A change
+        // made to it through one control shows on all of them.
         var shape = DisplayOptions.Recalculate(new RoundRectangle() { CornerRadius = 3.8f });
         this.radioBorrowLocrian.FrameRounds = this.radioBorrowMinor.FrameRounds
             = this.radioBorrowMixolydian.FrameRounds
@@ -261,9 +256,6 @@ public partial class ChordPropertiesPopup : Popup
             = this.radioBorrowDorian.FrameRounds
             = this.radioBorrowMajor.FrameRounds
             = this.radioBorrowNA.FrameRounds
-            = this.checkNo5.FrameRounds
-            = this.checkSus4.FrameRounds
-            = this.checkSus2.FrameRounds
             = this.radioSecondaryLeadingTone.FrameRounds
             = this.radioSecondarySubdominant.FrameRounds
             = this.radioSecondaryDominant.FrameRounds

@@ -11,6 +11,41 @@ namespace FourPartHarmony.Controls;
 
 public partial class ChordPropertiesPopup : Popup
 {
+    private Grid mainGrid;
+    private Label lblChordType;
+    private Label lblOptions;
+    private Label lblOptionsVip;
+    private Label lblDouble;
+    private Label lblInversion;
+    private Label lblSecondary;
+    private Label lblBorrowed;
+    private Label lblBorrowedVip;
+    private MyRadioButton radioTriad;
+    private MyRadioButton radio7;
+    private MyRadioButton radioRoot;
+    private MyRadioButton radioThird;
+    private MyRadioButton radioFifth;
+    private MyRadioButton radioNoInv;
+    private MyRadioButton radioFirstInv;
+    private MyRadioButton radioSecondInv;
+    private MyRadioButton radioThirdInv;
+    private MyRadioButton radioSecondaryNone;
+    private MyRadioButton radioSecondaryDominant;
+    private MyRadioButton radioSecondarySubdominant;
+    private MyRadioButton radioSecondaryLeadingTone;
+    private MyRadioButton radioBorrowNA;
+    private MyRadioButton radioBorrowMajor;
+    private MyRadioButton radioBorrowDorian;
+    private MyRadioButton radioBorrowPhrygian;
+    private MyRadioButton radioBorrowLydian;
+    private MyRadioButton radioBorrowMixolydian;
+    private MyRadioButton radioBorrowMinor;
+    private MyRadioButton radioBorrowLocrian;
+    private MyCheckBox checkSus2;
+    private MyCheckBox checkSus4;
+    private MyCheckBox checkNo5;
+    private Button btnClose;
+
     /// <summary>
     /// Rows alternate header (1 star) and option row (2 stars); rows 11 and 12 both hold
     /// borrowed-scale radios.
@@ -74,7 +109,7 @@ public partial class ChordPropertiesPopup : Popup
                 VerticalOptions = LayoutOptions.End,
             };
             Grid.SetRow(label, row);
-            Grid.SetColumn(label, 4);
+            Grid.SetColumn(label, 3);
             label.SetBinding(VisualElement.IsVisibleProperty, new Binding("IsNotVip"));
             label.SetDynamicResource(Label.TextColorProperty, "Primary");
             var tapGestureRecognizer = new TapGestureRecognizer();
@@ -166,7 +201,7 @@ public partial class ChordPropertiesPopup : Popup
         grid.Children.Add(lblInversion);
 
         radioNoInv = CreateRadio(7, 0, "inversion");
-        radioNoInv.SetBinding(MyRadioButton.IsCheckedProperty, IsSelected("Inversion", Inversion.Root));
+        radioNoInv.SetBinding(MyRadioButton.IsCheckedProperty, IsSelected("Inversion", Inversion.None));
         radioNoInv.SetValue(MyRadioButton.TextProperty, "None");
         grid.Children.Add(radioNoInv);
 

@@ -1,7 +1,5 @@
 using FphBase.Interfaces;
-using FphBase.Maui;
 using FphBase.Options;
-using FphBase.Resources;
 using FphBase.ViewModel;
 using CommunityToolkit.Maui.Views;
 using Microsoft.Maui.Controls.Shapes;
@@ -59,22 +57,22 @@ public partial class ChordPropertiesPopup : Popup
     {
         switch (DisplayOptions.AspectRatio)
         {
-            case AspectRatio.Ratio32:
+            case AspectRatio.ASPECT32:
                 SetAspect32();
                 break;
-            case AspectRatio.Ratio43:
+            case AspectRatio.ASPECT43:
                 SetAspect43();
                 break;
-            case AspectRatio.Ratio53:
+            case AspectRatio.ASPECT53:
                 SetAspect53();
                 break;
-            case AspectRatio.Ratio169:
+            case AspectRatio.ASPECT169:
                 SetAspect169();
                 break;
-            case AspectRatio.Ratio1610:
+            case AspectRatio.ASPECT1610:
                 SetAspect1610();
                 break;
-            case AspectRatio.Ratio209:
+            case AspectRatio.ASPECT209:
                 SetAspect209();
                 break;
         }

@@ -86,15 +86,13 @@ internal class GrandStaffViewDrawable : DrawableBase, IDisposable
 
         GrandStaffRenderer.Render(_canvas, staffRect, _options);
 
-        RectF fClefRegion = default;
-        RectF gClefRegion = default;
         GrandStaffRenderer.GetClefsRegions(
             staffRect,
             _options,
-            ref fClefRegion,
-            ref gClefRegion);
+            out RectF gClefRegion,
+            out RectF fClefRegion);
 
-        float scale = FiveLineStaffRenderer.GetScaleFactor(fClefRegion, _options.GClefOptions);
+        float scale = FiveLineStaffRenderer.GetScaleFactor(gClefRegion, _options.GClefOptions);
 
         float clefsWidth = GrandStaffRenderer.GetClefsWidth(_canvas, _options) * scale;
 

@@ -14,45 +14,46 @@ public partial class KeySelectorPopup : Popup
         // popups.
         BindingContext = KeySelectorPopupViewModel.Instance;
 
-        // Listed ratios scale through Recalculate; any other ratio gets a fixed, unscaled 14.
+        // Listed ratios scale through Recalculate; any other ratio gets a fixed, unscaled 14. The six
+        // cases were written under other names; they map to AspectRatio by declaration order only.
         lblSelect.FontSize = btnOk.FontSize = DisplayOptions.AspectRatio switch
         {
-            AspectRatio.Ratio0_56 => DisplayOptions.Recalculate(22),
-            AspectRatio.Ratio1_38 => DisplayOptions.Recalculate(24),
-            AspectRatio.Ratio2_34 => DisplayOptions.Recalculate(24),
-            AspectRatio.Ratio3_56 => DisplayOptions.Recalculate(28),
-            AspectRatio.Ratio4_96 => DisplayOptions.Recalculate(28),
-            AspectRatio.Ratio200 => DisplayOptions.Recalculate(28),
+            AspectRatio.ASPECT32 => DisplayOptions.Recalculate(22),
+            AspectRatio.ASPECT43 => DisplayOptions.Recalculate(24),
+            AspectRatio.ASPECT53 => DisplayOptions.Recalculate(24),
+            AspectRatio.ASPECT169 => DisplayOptions.Recalculate(28),
+            AspectRatio.ASPECT1610 => DisplayOptions.Recalculate(28),
+            AspectRatio.ASPECT209 => DisplayOptions.Recalculate(28),
             _ => 14
         };
         lblSelect.Padding = DisplayOptions.AspectRatio switch
         {
-            AspectRatio.Ratio0_56 => DisplayOptions.Recalculate(new Thickness(10)),
-            AspectRatio.Ratio1_38 => DisplayOptions.Recalculate(new Thickness(10)),
-            AspectRatio.Ratio2_34 => DisplayOptions.Recalculate(new Thickness(10)),
-            AspectRatio.Ratio3_56 => DisplayOptions.Recalculate(new Thickness(10)),
-            AspectRatio.Ratio4_96 => DisplayOptions.Recalculate(new Thickness(10)),
-            AspectRatio.Ratio200 => DisplayOptions.Recalculate(new Thickness(10)),
+            AspectRatio.ASPECT32 => DisplayOptions.Recalculate(new Thickness(10)),
+            AspectRatio.ASPECT43 => DisplayOptions.Recalculate(new Thickness(10)),
+            AspectRatio.ASPECT53 => DisplayOptions.Recalculate(new Thickness(10)),
+            AspectRatio.ASPECT169 => DisplayOptions.Recalculate(new Thickness(10)),
+            AspectRatio.ASPECT1610 => DisplayOptions.Recalculate(new Thickness(10)),
+            AspectRatio.ASPECT209 => DisplayOptions.Recalculate(new Thickness(10)),
             _ => new Thickness(15)
         };
         btnOk.Padding = DisplayOptions.AspectRatio switch
         {
-            AspectRatio.Ratio0_56 => DisplayOptions.Recalculate(new Thickness(10)),
-            AspectRatio.Ratio1_38 => DisplayOptions.Recalculate(new Thickness(10)),
-            AspectRatio.Ratio2_34 => DisplayOptions.Recalculate(new Thickness(10)),
-            AspectRatio.Ratio3_56 => DisplayOptions.Recalculate(new Thickness(10)),
-            AspectRatio.Ratio4_96 => DisplayOptions.Recalculate(new Thickness(10)),
-            AspectRatio.Ratio200 => DisplayOptions.Recalculate(new Thickness(10)),
+            AspectRatio.ASPECT32 => DisplayOptions.Recalculate(new Thickness(10)),
+            AspectRatio.ASPECT43 => DisplayOptions.Recalculate(new Thickness(10)),
+            AspectRatio.ASPECT53 => DisplayOptions.Recalculate(new Thickness(10)),
+            AspectRatio.ASPECT169 => DisplayOptions.Recalculate(new Thickness(10)),
+            AspectRatio.ASPECT1610 => DisplayOptions.Recalculate(new Thickness(10)),
+            AspectRatio.ASPECT209 => DisplayOptions.Recalculate(new Thickness(10)),
             _ => new Thickness(5)
         };
         circle.Padding = DisplayOptions.AspectRatio switch
         {
-            AspectRatio.Ratio0_56 => DisplayOptions.Recalculate(new Thickness(10)),
-            AspectRatio.Ratio1_38 => DisplayOptions.Recalculate(new Thickness(10)),
-            AspectRatio.Ratio2_34 => DisplayOptions.Recalculate(new Thickness(10)),
-            AspectRatio.Ratio3_56 => DisplayOptions.Recalculate(new Thickness(10)),
-            AspectRatio.Ratio4_96 => DisplayOptions.Recalculate(new Thickness(10)),
-            AspectRatio.Ratio200 => DisplayOptions.Recalculate(new Thickness(10)),
+            AspectRatio.ASPECT32 => DisplayOptions.Recalculate(new Thickness(10)),
+            AspectRatio.ASPECT43 => DisplayOptions.Recalculate(new Thickness(10)),
+            AspectRatio.ASPECT53 => DisplayOptions.Recalculate(new Thickness(10)),
+            AspectRatio.ASPECT169 => DisplayOptions.Recalculate(new Thickness(10)),
+            AspectRatio.ASPECT1610 => DisplayOptions.Recalculate(new Thickness(10)),
+            AspectRatio.ASPECT209 => DisplayOptions.Recalculate(new Thickness(10)),
             _ => new Thickness(15)
         };
 

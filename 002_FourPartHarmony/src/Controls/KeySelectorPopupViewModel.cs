@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Microsoft.Extensions.DependencyInjection;
 using MusicLib.Theory;
-using FourPartHarmony.ViewModels;
 using Common.Extensions;
 
 namespace FourPartHarmony.Controls;
@@ -20,55 +19,55 @@ public sealed partial class KeySelectorPopupViewModel : ObservableObject
     /// </summary>
     private KeySelectorPopupViewModel()
     {
-        this.selectedKey = Key.cMajor;
+        this.selectedKey = Key.CMaj;
         // Index values do not follow list order. Each flat-side group counts downward (F is 11, Db
         // is 7; 1b is 35, 5b is 31), so look entries up by Index, not by position. Majors use
         // 0–11, minors 12–23 and signature choices 24–35; the signature entries carry no key.
         this.segmentInfo = new()
         {
             // Major keys
-            new SegmentInfo(Index: (byte)0, label: "C", key: Key.cMajor),
-            new SegmentInfo(Index: (byte)1, label: "G", key: Key.gMajor),
-            new SegmentInfo(Index: (byte)2, label: "D", key: Key.dMajor),
-            new SegmentInfo(Index: (byte)3, label: "A", key: Key.aMajor),
-            new SegmentInfo(Index: (byte)4, label: "E", key: Key.eMajor),
-            new SegmentInfo(Index: (byte)5, label: "B", key: Key.bMajor),
-            new SegmentInfo(Index: (byte)6, label: "F#", key: Key.fsMajor),
+            new SegmentInfo(segmentNo: (byte)0, text: "C", key: Key.CMaj),
+            new SegmentInfo(segmentNo: (byte)1, text: "G", key: Key.GMaj),
+            new SegmentInfo(segmentNo: (byte)2, text: "D", key: Key.DMaj),
+            new SegmentInfo(segmentNo: (byte)3, text: "A", key: Key.AMaj),
+            new SegmentInfo(segmentNo: (byte)4, text: "E", key: Key.EMaj),
+            new SegmentInfo(segmentNo: (byte)5, text: "B", key: Key.BMaj),
+            new SegmentInfo(segmentNo: (byte)6, text: "F#", key: Key.FsMaj),
 
-            new SegmentInfo(Index: (byte)11, label: "F", key: Key.fMajor),
-            new SegmentInfo(Index: (byte)10, label: "Bb", key: Key.bfMajor),
-            new SegmentInfo(Index: (byte)9, label: "Eb", key: Key.efMajor),
-            new SegmentInfo(Index: (byte)8, label: "Ab", key: Key.afMajor),
-            new SegmentInfo(Index: (byte)7, label: "Db", key: Key.dfMajor),
+            new SegmentInfo(segmentNo: (byte)11, text: "F", key: Key.FMaj),
+            new SegmentInfo(segmentNo: (byte)10, text: "Bb", key: Key.BbMaj),
+            new SegmentInfo(segmentNo: (byte)9, text: "Eb", key: Key.EbMaj),
+            new SegmentInfo(segmentNo: (byte)8, text: "Ab", key: Key.AbMaj),
+            new SegmentInfo(segmentNo: (byte)7, text: "Db", key: Key.DbMaj),
 
             // Minor keys
-            new SegmentInfo(Index: (byte)12, label: "Am",  key: Key.aMinor),
-            new SegmentInfo(Index: (byte)13, label: "Em",  key: Key.eMinor),
-            new SegmentInfo(Index: (byte)14, label: "Bm",  key: Key.bMinor),
-            new SegmentInfo(Index: (byte)15, label: "F#m", key: Key.fsMinor),
-            new SegmentInfo(Index: (byte)16, label: "C#m", key: Key.csMinor),
-            new SegmentInfo(Index: (byte)17, label: "G#m", key: Key.gsMinor),
-            new SegmentInfo(Index: (byte)18, label: "D#m", key: Key.dsMinor),
+            new SegmentInfo(segmentNo: (byte)12, text: "Am",  key: Key.AMin),
+            new SegmentInfo(segmentNo: (byte)13, text: "Em",  key: Key.EMin),
+            new SegmentInfo(segmentNo: (byte)14, text: "Bm",  key: Key.BMin),
+            new SegmentInfo(segmentNo: (byte)15, text: "F#m", key: Key.FsMin),
+            new SegmentInfo(segmentNo: (byte)16, text: "C#m", key: Key.CsMin),
+            new SegmentInfo(segmentNo: (byte)17, text: "G#m", key: Key.GsMin),
+            new SegmentInfo(segmentNo: (byte)18, text: "D#m", key: Key.DsMin),
 
-            new SegmentInfo(Index: (byte)23, label: "Dm", key: Key.dMinor ),
-            new SegmentInfo(Index: (byte)22, label: "Gm", key: Key.gMinor ),
-            new SegmentInfo(Index: (byte)21, label: "Cm", key: Key.cMinor ),
-            new SegmentInfo(Index: (byte)20, label: "Fm", key: Key.fMinor ),
-            new SegmentInfo(Index: (byte)19, label: "Bbm", key: Key.bfMinor),
+            new SegmentInfo(segmentNo: (byte)23, text: "Dm", key: Key.DMin ),
+            new SegmentInfo(segmentNo: (byte)22, text: "Gm", key: Key.GMin ),
+            new SegmentInfo(segmentNo: (byte)21, text: "Cm", key: Key.CMin ),
+            new SegmentInfo(segmentNo: (byte)20, text: "Fm", key: Key.FMin ),
+            new SegmentInfo(segmentNo: (byte)19, text: "Bbm", key: Key.BbMin),
 
-            new SegmentInfo(Index: (byte)24, label: $"{Accidental.Natural.GetUnicode()}"),
-            new SegmentInfo(Index: (byte)25, label: "1#"),
-            new SegmentInfo(Index: (byte)26, label: "2#"),
-            new SegmentInfo(Index: (byte)27, label: "3#"),
-            new SegmentInfo(Index: (byte)28, label: "4#"),
-            new SegmentInfo(Index: (byte)29, label: "5#"),
-            new SegmentInfo(Index: (byte)30, label: "6#"),
+            new SegmentInfo(segmentNo: (byte)24, text: $"{Accidental.Natural.GetUnicode()}"),
+            new SegmentInfo(segmentNo: (byte)25, text: "1#"),
+            new SegmentInfo(segmentNo: (byte)26, text: "2#"),
+            new SegmentInfo(segmentNo: (byte)27, text: "3#"),
+            new SegmentInfo(segmentNo: (byte)28, text: "4#"),
+            new SegmentInfo(segmentNo: (byte)29, text: "5#"),
+            new SegmentInfo(segmentNo: (byte)30, text: "6#"),
 
-            new SegmentInfo(Index: (byte)35, label: "1b"),
-            new SegmentInfo(Index: (byte)34, label: "2b"),
-            new SegmentInfo(Index: (byte)33, label: "3b"),
-            new SegmentInfo(Index: (byte)32, label: "4b"),
-            new SegmentInfo(Index: (byte)31, label: "5b"),
+            new SegmentInfo(segmentNo: (byte)35, text: "1b"),
+            new SegmentInfo(segmentNo: (byte)34, text: "2b"),
+            new SegmentInfo(segmentNo: (byte)33, text: "3b"),
+            new SegmentInfo(segmentNo: (byte)32, text: "4b"),
+            new SegmentInfo(segmentNo: (byte)31, text: "5b"),
         };
     }
 

@@ -4,25 +4,25 @@ public partial class MyCheckBox : ContentView
 {
     public static readonly BindableProperty FontSizeProperty = BindableProperty.Create(propertyName: nameof(FontSize),
                                             returnType: typeof(double),
-                                            declaringType: typeof(MyRadioButton),
+                                            declaringType: typeof(MyCheckBox),
                                             propertyChanged: OnFontSizeChanged);
 
     public static readonly BindableProperty FramePaddingProperty = BindableProperty.Create(
                                             propertyName: nameof(FramePadding),
                                             returnType: typeof(Thickness),
-                                            declaringType: typeof(MyRadioButton),
+                                            declaringType: typeof(MyCheckBox),
                                             propertyChanged: OnFramePaddingChanged);
 
     public static readonly BindableProperty IsCheckedProperty = BindableProperty.Create(
                                             propertyName: nameof(IsChecked),
                                             returnType: typeof(bool),
-                                            declaringType: typeof(MyRadioButton),
+                                            declaringType: typeof(MyCheckBox),
                                             propertyChanged: OnIsCheckedChanged);
 
     public static readonly BindableProperty TextProperty = BindableProperty.Create(
                                             propertyName: nameof(Text),
                                             returnType: typeof(string),
-                                            declaringType: typeof(MyRadioButton),
+                                            declaringType: typeof(MyCheckBox),
                                             propertyChanged: OnTextChanged);
 
     public MyCheckBox()

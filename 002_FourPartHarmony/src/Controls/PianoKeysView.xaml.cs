@@ -39,7 +39,7 @@ public partial class PianoKeysView
         propertyChanged: InvalidateControl);
 
     public static readonly BindableProperty SelectedDimmedProperty =
-         BindableProperty.Create(nameof(SelectedDimmedProperty), typeof(List<int>), typeof(PianoKeysView),
+         BindableProperty.Create(nameof(SelectedDimmed), typeof(List<int>), typeof(PianoKeysView),
         default(List<int>), BindingMode.TwoWay, propertyChanged: InvalidateControl);
 
     public static readonly BindableProperty SelectedProperty = BindableProperty.Create(
@@ -111,7 +111,7 @@ public partial class PianoKeysView
         // so a tap there has to resolve to the black key.
         foreach (var kvp in _drawable.Keys)
         {
-            if (kvp.Key.IsBlack())
+            if (PianoKey.IsBlack(kvp.Key))
             {
                 var point = e.GetPosition(this);
                 if (point != null)
@@ -131,7 +131,7 @@ public partial class PianoKeysView
         {
             foreach (var kvp in _drawable.Keys)
             {
-                if (kvp.Key.IsWhite())
+                if (PianoKey.IsWhite(kvp.Key))
                 {
                     var point = e.GetPosition(this);
                     if (point != null)
@@ -233,7 +233,7 @@ internal class PianoKeysViewDrawable(PianoKeysView view) : DrawableBase(false), 
         _canvas.FillRectangle(dirtyRect.Left, dirtyRect.Top, dirtyRect.Right, dirtyRect.Bottom, false);
 
         // Draw the white keys.
-        foreach (var key in Keys!.Where(x => x.Key.IsWhite()))
+        foreach (var key in Keys!.Where(x => PianoKey.IsWhite(x.Key)))
         {
             // Selected takes priority over SelectedDimmed when a key appears in both lists.
             if (_view.Selected?.Any(x => x == key.Key) == true)
@@ -253,7 +253,7 @@ internal class PianoKeysViewDrawable(PianoKeysView view) : DrawableBase(false), 
 
         // Draw the black keys.
         _canvas.SetColor(Colors.Black);
-        foreach (var key in Keys!.Where(x => x.Key.IsBlack()))
+        foreach (var key in Keys!.Where(x => PianoKey.IsBlack(x.Key)))
         {
             if (_view.Selected?.Any(x => x == key.Key) == true)
             {
@@ -277,7 +277,7 @@ internal class PianoKeysViewDrawable(PianoKeysView view) : DrawableBase(false), 
         {
             foreach(var key in Keys!)
             {
-                if (key.Key.IsBlack())
+                if (PianoKey.IsBlack(key.Key))
                 {
                     _canvas.SetColor(Colors.White);
                 }
@@ -313,8 +313,8 @@ internal class PianoKeysViewDrawable(PianoKeysView view) : DrawableBase(false), 
     {
         // The range is widened outward to white keys so the keyboard never starts or ends on a
         // half-width black key.
-        int low = _view.Range!.SafeLow.GetClosestLowerWhiteChroma();
-        int high = _view.Range!.SafeHigh.GetClosestHigherWhiteChroma();
+        int low = PianoKey.GetClosestLowerWhiteChroma(_view.Range!.SafeLow);
+        int high = PianoKey.GetClosestHigherWhiteChroma(_view.Range!.SafeHigh);
         // White-key count estimated from the semitone span at 7 whites per 12 semitones, rounded
         // up; for a span of 13 semitones (one octave plus the end key) this gives ceil(13*7/12) =
         // 8.
@@ -328,7 +328,7 @@ internal class PianoKeysViewDrawable(PianoKeysView view) : DrawableBase(false), 
         Keys = [];
         for (int chroma = low; chroma <= high; chroma++)
         {
-            if (chroma.IsWhite())
+            if (PianoKey.IsWhite(chroma))
             {
                 var r1 = RectF.FromLTRB(x, dirtyRect.Top, x + whiteWidth, dirtyRect.Bottom);
                 Keys.Add(chroma, r1);
@@ -338,7 +338,7 @@ internal class PianoKeysViewDrawable(PianoKeysView view) : DrawableBase(false), 
             // A black key is centred on the boundary after the preceding white key, since x has
             // already advanced past it; it spans 0.4 of a white width on each side and the top
             // half of the height.
-            if (chroma.IsBlack())
+            if (PianoKey.IsBlack(chroma))
             {
                 var b1 = RectF.FromLTRB(x - whiteWidth * 0.4f, dirtyRect.Top, x + whiteWidth * 0.4f,
                     dirtyRect.Bottom - (dirtyRect.Bottom - dirtyRect.Top) / 2);

@@ -1,7 +1,6 @@
 using Custom.CustomMauiGraphics;
 using Custom.Engraving.Renderer;
 using MusicLib.Common;
-using MusicLib.Engraving.Renderer;
 using System.Runtime.CompilerServices;
 
 namespace FourPartHarmony.Controls;

@@ -31,21 +31,21 @@ public partial class SelectorButton: ContentView
     public static readonly BindableProperty FrameMarginProperty = BindableProperty.Create(
         "FrameMargin",
         typeof(Thickness),
-        typeof(MyRadioButton),
+        typeof(SelectorButton),
         propertyChanged: OnFrameMarginChanged
     );
 
     public static readonly BindableProperty FramePaddingProperty = BindableProperty.Create(
         "FramePadding",
         typeof(Thickness),
-        typeof(MyRadioButton),
+        typeof(SelectorButton),
         propertyChanged: OnFramePaddingChanged
     );
 
     public static readonly BindableProperty FrameRoundsProperty = BindableProperty.Create(
         "FrameRounds",
         typeof(IShape),
-        typeof(MyRadioButton),
+        typeof(SelectorButton),
         propertyChanged: OnFrameRoundsChanged
     );
 

@@ -2,7 +2,6 @@ using Common.Diagnostics;
 using Custom.CustomMauiGraphics;
 using Custom.Engraving.Renderer;
 using Custom.Engraving.Renderer.Options;
-using FourPartHarmony.Themes;
 using FphBase;
 using FphBase.Options;
 using MusicLib.Extensions;
@@ -10,7 +9,6 @@ using MusicLib.Theory;
 using MusicLib.Theory.Chords;
 using MusicLib.Theory.VoiceLeading.Rules;
 using GestureStatus = Microsoft.Maui.GestureStatus;
-using ScaleType = MusicLib.Theory.ScaleType;
 
 namespace FourPartHarmony.Controls;
 
@@ -47,14 +45,16 @@ internal class VoiceLeadingViewDrawable : DrawableBase, IDisposable
 
     public static MusicLib.Theory.Key Key { get => _options.Key; set => _options.Key = value; }
 
+    // The six cases were written under other names; they map to AspectRatio by declaration order
+    // only.
     public float ReferenceRomanNumeralHeight => DisplayOptions.AspectRatio switch
     {
-        AspectRatio.Ratio43 => DisplayOptions.Recalculate(22),
-        AspectRatio.Ratio23 => DisplayOptions.Recalculate(22),
-        AspectRatio.Ratio916 => DisplayOptions.Recalculate(26),
-        AspectRatio.Ratio131 => DisplayOptions.Recalculate(28),
-        AspectRatio.Ratio65 => DisplayOptions.Recalculate(26),
-        AspectRatio.Ratio1919 => DisplayOptions.Recalculate(32),
+        AspectRatio.ASPECT32 => DisplayOptions.Recalculate(22),
+        AspectRatio.ASPECT43 => DisplayOptions.Recalculate(22),
+        AspectRatio.ASPECT53 => DisplayOptions.Recalculate(26),
+        AspectRatio.ASPECT169 => DisplayOptions.Recalculate(28),
+        AspectRatio.ASPECT1610 => DisplayOptions.Recalculate(26),
+        AspectRatio.ASPECT209 => DisplayOptions.Recalculate(32),
         _ => 50,
     };
 
@@ -139,7 +139,7 @@ internal class VoiceLeadingViewDrawable : DrawableBase, IDisposable
         {
             if (_view.Chords[chordIndex] != null)
             {
-                VoiceKind selectedVoice = VoiceKind.None;
+                VoiceKind selectedVoice = VoiceKind.Undefined;
                 if (SelectionMode == SelectionMode.Single && SelectedChordIndex == chordIndex)
                 {
                     selectedVoice = _view.SelectedVoiceKind;
@@ -381,7 +381,7 @@ internal class VoiceLeadingViewDrawable : DrawableBase, IDisposable
             1 => VoiceKind.Tenor,
             2 => VoiceKind.Alto,
             3 => VoiceKind.Soprano,
-            _ => VoiceKind.None,
+            _ => VoiceKind.Undefined,
         };
         _view.SelectedIndex = SelectedChordIndex;
 
@@ -415,7 +415,7 @@ internal class VoiceLeadingViewDrawable : DrawableBase, IDisposable
     }
 
     /// <summary>
-    /// Inverse of the note order in _notesBounds. Any other kind, None included, falls to the
+    /// Inverse of the note order in _notesBounds. Any other kind, Undefined included, falls to the
     /// soprano slot.
     /// </summary>
     private static int GetVoiceIndex(VoiceKind kind) => kind switch
@@ -485,8 +485,8 @@ internal class VoiceLeadingViewDrawable : DrawableBase, IDisposable
                 }
             }
             //Check parallels
-            else if (errorsByRule.ErrorType == ErrorType.ParallelFifthsMovement
-                     || errorsByRule.ErrorType == ErrorType.ParallelOctavesMovement)
+            else if (errorsByRule.ErrorType == ErrorType.ParallelFifths
+                     || errorsByRule.ErrorType == ErrorType.ParallelOctaves)
             {
                 var chord1 = errorsByRule.Chords[0];
                 var chord2 = errorsByRule.Chords[1];

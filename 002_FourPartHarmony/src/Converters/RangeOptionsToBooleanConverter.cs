@@ -17,7 +17,7 @@ public class RangeOptionsToBooleanConverter : IValueConverter
                               CultureInfo culture)
     {
         // Reverse lookup by description text. The first match wins, and unmatched text falls back
-        // to Pop.
+        // to Human, the default range.
         foreach (var enumValue in Enum.GetValues<RangeOptions>())
         {
             var enumDescription =  enumValue.GetDescription();
@@ -27,6 +27,6 @@ public class RangeOptionsToBooleanConverter : IValueConverter
             }
         }
 
-        return RangeOptions.Pop;
+        return RangeOptions.Human;
     }
 }

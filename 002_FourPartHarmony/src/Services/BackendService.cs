@@ -9,7 +9,7 @@ namespace FourPartHarmony.Services;
 
 public class BackendService : IBackendService
 {
-    private const string Url = "https://backend.example/api";
+    private static readonly string Url = Environment.GetEnvironmentVariable("FPH_BACKEND_URL") ?? "https://backend.example/api";
     private readonly IFirebaseAnalyticsService _firebase;
 
     /// <summary>

@@ -2,7 +2,6 @@ using Common.Backend.Dto;
 using Common.Backend.Enum;
 using Custom.Diagnostics;
 using CommunityToolkit.Mvvm.Collections;
-using FourPartHarmony.Core.Interfaces;
 using Plugin.InAppBilling;
 using FphBase.Interfaces;
 using FphBase.Utilities;
@@ -370,16 +369,17 @@ public class InAppBillingService(IFirebaseAnalyticsService firebase, IBackendSer
     
     private static async Task ProcessResponseAsync(ResponseDto? response)
     {
+        // The cases were written under other names; each points at the declared status it names.
         var error  = response?.Status switch
         {
-            (int)ResponseStatus.Expired => "Your purchase expired. Please renew subscription.",
+            (int)ResponseStatus.TokenExpired => "Your purchase expired. Please renew subscription.",
             
-            (int)ResponseStatus.Invalid 
-            or (int)ResponseStatus.Fraudulent
-            or (int)ResponseStatus.Unknown
-            or (int)ResponseStatus.Exception => "There is some problem with your purchase. Please contact support.",
+            (int)ResponseStatus.TokenNotValidInTime 
+            or (int)ResponseStatus.TokenNotReal
+            or (int)ResponseStatus.UnknownToken
+            or (int)ResponseStatus.Error => "There is some problem with your purchase. Please contact support.",
             
-            (int)ResponseStatus.Unfinished => "Your purchase appears to be unfinished.",
+            (int)ResponseStatus.NotPurchased => "Your purchase appears to be unfinished.",
             
             _ => "We are having trouble verifying your purchase. Please try again later."
         };

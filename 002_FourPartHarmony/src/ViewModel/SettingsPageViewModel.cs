@@ -104,7 +104,7 @@ public partial class SettingsPageViewModel : ObservableObject
 
         ChordsShow = _settings.ChordDisplayOptions == ChordDisplayOptions.Show;
         ChordsHide = _settings.ChordDisplayOptions == ChordDisplayOptions.Hide;
-        ChordsColorify = _settings.ChordDisplayOptions == ChordDisplayOptions.ShowWithColor;
+        ChordsColorify = _settings.ChordDisplayOptions == ChordDisplayOptions.Colorify;
         PlayPiano = _settings.PlaybackInstrument == PlaybackInstrument.Piano;
         PlayInstruments = _settings.PlaybackInstrument == PlaybackInstrument.Instruments;
     }
@@ -145,7 +145,7 @@ public partial class SettingsPageViewModel : ObservableObject
             }
             else if (ChordsColorify)
             {
-                _settings.ChordDisplayOptions = ChordDisplayOptions.ShowWithColor;
+                _settings.ChordDisplayOptions = ChordDisplayOptions.Colorify;
             }
         }
         else if (e.PropertyName == nameof(PlayPiano)

@@ -8,7 +8,6 @@ using Custom.Mappers;
 using FourPartHarmony.Audio;
 using FourPartHarmony.Controls;
 using FphBase.DataClasses;
-using FphBase.Enums;
 using FphBase.Interfaces;
 using FphBase.Options;
 using FphBase.Utilities;
@@ -17,7 +16,6 @@ using Microsoft.Maui.Controls;
 using MusicLib.Common;
 using MusicLib.Dictionaries.Scales;
 using MusicLib.Extensions;
-using MusicLib.SaveAndLoad;
 using MusicLib.Theory;
 using MusicLib.Theory.Chords;
 using MusicLib.Theory.VoiceLeading;
@@ -223,11 +221,11 @@ namespace FourPartHarmony.ViewModel
 
             KeyText = SelectedKey.GetShort();
             // A key change resets the chord properties to a root-position triad with no secondary
-            // chord and no doubling.
+            // chord and the plain root doubling.
             TriadSelected = true;
-            SecondaryChordType = SecondaryChordType.Off;
-            Inversion = Inversion.Root;
-            Doubling = Doubling.None;
+            SecondaryChordType = SecondaryChordType.None;
+            Inversion = Inversion.None;
+            Doubling = Doubling.Root;
             SetBorrowedScales(_baseScale);
             GenerateScaleChords();
         }
@@ -374,9 +372,6 @@ namespace FourPartHarmony.ViewModel
                 var voiceLeadingChords = new List<VoiceLeadingChordsItem>();
                 var options = Enum.GetValues<ErrorType>().Select(x => new { x, value = _settings.IsRuleOn(x) })
                                       .ToDictionary(x => x.x, x => x.value);
-                // Each voicing is checked on its own without this rule. RefreshErrors still
-                // applies it to the whole progression.
-                options.Remove(ErrorType.CadentialSixFourTresspass);
 
                 foreach (var item in chords)
                 {
@@ -385,16 +380,16 @@ namespace FourPartHarmony.ViewModel
                         Key = SelectedKey,
                         Chords = new() { item },
                     };
-                    // When display options are None or the subscription is not valid, every
+                    // When display options are Show or the subscription is not valid, every
                     // voicing is listed without being checked.
-                    if (_settings.ChordDisplayOptions != ChordDisplayOptions.None && _settings.Subscription.IsValid)
+                    if (_settings.ChordDisplayOptions != ChordDisplayOptions.Show && _settings.Subscription.IsValid)
                     {
                         var checkResult = await VoiceLeadingChecker.CheckAsync(new List<VoiceLeadingChord>() { item }, options).ConfigureAwait(false);
                         if (checkResult.Any(x => x.IsError))
                         {
-                            // Only ColorifyChords keeps faulty voicings, marked with Colorify. The
+                            // Only Colorify keeps faulty voicings, marked with Colorify. The
                             // other options drop them.
-                            if (_settings.ChordDisplayOptions != ChordDisplayOptions.ColorifyChords)
+                            if (_settings.ChordDisplayOptions != ChordDisplayOptions.Colorify)
                             {
                                 continue;
                             }

@@ -124,7 +124,7 @@ public partial class SettingsPage : ContentPage
             ItemsLayout = LinearItemsLayout.Vertical,
             SelectionMode = SelectionMode.None,
             VerticalScrollBarVisibility = ScrollBarVisibility.Never,
-            ItemTemplate = new DataTemplate(CreateVoiceItem)
+            ItemTemplate = LoadDataTemplate()
         };
         voicesView.SetBinding(ItemsView.ItemsSourceProperty, new Binding("Voices"));
         stack.Children.Add(voicesView);
@@ -282,48 +282,5 @@ public partial class SettingsPage : ContentPage
         topGrid.Add(settingsBanner, 0, 1);
 
         Content = topGrid;
-    }
-
-    private void Vip_Tapped(object sender, TappedEventArgs e)
-    {
-        Constants.VipTapped();
-
-        // Constants.VipTapped runs first so GetVip is read after it, not before.
-        if (Constants.GetVip == true)
-        {
-            (BindingContext as SettingsPageViewModel).VipCommand.Execute(null);
-        }
-        else
-        {
-            Toast.Make("VIP version not purchased").Show();
-        }
-    }
-
-    private void SelectRules_Clicked(object sender, EventArgs e)
-    {
-        Constants.VipTapped();
-        if (Constants.GetVip == true)
-        {
-            // The rules page shares this page's binding context, so rule choices go to the same
-            // SettingsPageViewModel.
-            Navigation.PushAsync(new SelectedRulesPage(BindingContext));
-        }
-        else
-        {
-            Toast.Make("VIP version not purchased").Show();
-        }
-    }
-
-    private void radioPlayinstruments_Clicked(object sender, EventArgs e)
-    {
-        Constants.VipTapped();
-        // Revert to the piano option when the user is not VIP, so the group never stays on "Voices
-        // & Strings" after a free user clicks it; the toast explains why.
-        if (Constants.GetVip == false)
-        {
-            radioPlayInstruments.IsChecked = false;
-            radioPLayPiano.IsChecked = true;
-            Toast.Make("VIP version not purchased").Show();
-        }
     }
 }

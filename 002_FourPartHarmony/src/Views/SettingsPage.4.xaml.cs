@@ -1,6 +1,3 @@
-using FourPartHarmony.Models;
-using FourPartHarmony.Proxies;
-using FphBase.Instruments;
 using FphBase.Options;
 using Microsoft.Maui.Graphics.Text;
 using MusicLib.Theory;
@@ -11,28 +8,6 @@ namespace FourPartHarmony.Views;
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class SettingsPage : ContentPage
 {
-    readonly FourPartHarmony.Utilities Utilities = FourPartHarmony.Utilities.GetUtilities();
-    OptionsProxy? OptionsPrx { get; set; } = null;
-
-    public SettingsPage()
-    {
-        InitializeComponent();
-        HapticFeedback.Default.Perform( HapticFeedbackType.Click );
-    }
-
-    protected async override void OnAppearing()
-    {
-        // This runs each time the page comes back into view, not only once, so the click and the
-        // options lookup repeat on every visit.
-        base.OnAppearing();
-        HapticFeedback.Default.Perform( HapticFeedbackType.Click );
-        Stopwatch s = new Stopwatch(); s.Start();
-        // The cast yields null if the factory returns nothing or another type; the throw stops the
-        // page here instead of failing later on a null proxy.
-        OptionsPrx = ProxyFactory.GetProxy(nameof(OptionsProxy), 0) as OptionsProxy
-            ?? throw new InvalidOperationException( "OptionsPrx is not set." );
-    }
-
     /// <summary>
     /// Builds one row per voice. The row binds to an item exposing Name, FromRange, From, ToRange
     /// and To.

@@ -36,27 +36,27 @@ public partial class VipPage : ContentPage
         // values or those set by the last matching call.
         switch (FphBase.Options.DisplayOptions.AspectRatio)
         {
-            case FphBase.Options.AspectRatio.FullScreen32:
+            case FphBase.Options.AspectRatio.ASPECT32:
                 SetAspect32();
                 break;
 
-            case FphBase.Options.AspectRatio.Standard43:
+            case FphBase.Options.AspectRatio.ASPECT43:
                 SetAspect43();
                 break;
 
-            case FphBase.Options.AspectRatio.Classic53:
+            case FphBase.Options.AspectRatio.ASPECT53:
                 SetAspect53();
                 break;
 
-            case FphBase.Options.AspectRatio.Widescreen169:
+            case FphBase.Options.AspectRatio.ASPECT169:
                 SetAspect169();
                 break;
 
-            case FphBase.Options.AspectRatio.Tablet1610:
+            case FphBase.Options.AspectRatio.ASPECT1610:
                 SetAspect1610();
                 break;
 
-            case FphBase.Options.AspectRatio.Ultrawide209:
+            case FphBase.Options.AspectRatio.ASPECT209:
                 SetAspect209();
                 break;
         }

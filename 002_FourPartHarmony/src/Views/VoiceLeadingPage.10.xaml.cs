@@ -8,6 +8,16 @@ namespace FourPartHarmony.Views
         private sealed partial class bw
         {
             /// <summary>
+            /// The page, whose handler every tile reports its taps to.
+            /// </summary>
+            private readonly VoiceLeadingPage root;
+
+            public bw(VoiceLeadingPage root)
+            {
+                this.root = root;
+            }
+
+            /// <summary>
             /// Builds one tile per item; bindings without a source resolve against the item as
             /// BindingContext, which the Border passes down to its content.
             /// </summary>

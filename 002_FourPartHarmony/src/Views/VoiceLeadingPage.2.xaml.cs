@@ -1,9 +1,7 @@
 using FourPartHarmony.Controls;
-using FourPartHarmony.Interfaces;
-using FourPartHarmony.ViewModels;
 using FphBase;
 using FphBase.Options;
-using MusicLib.MusicStructure;
+using Microsoft.Maui.Controls.Shapes;
 using static FourPartHarmony.Controls.RomanNumeralViewDrawable;
 
 namespace FourPartHarmony.Views;

@@ -1,4 +1,3 @@
-using FourPartHarmony.Models;
 using FphBase.DataClasses;
 using Microsoft.Maui.Controls;
 using MusicLib.Theory;

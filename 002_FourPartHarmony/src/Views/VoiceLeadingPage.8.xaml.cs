@@ -1,6 +1,7 @@
 namespace FourPartHarmony.Views;
 using FphBase.DataClasses;
-using FphBase.ViewModels;
+using FourPartHarmony.ViewModel;
+using FphBase.Interfaces;
 
 /// <summary>
 /// A content page that shows the lists of chord progressions between two chords in a progression, sorted by various criteria.
@@ -8,12 +9,20 @@ using FphBase.ViewModels;
 [XamlCompilation(XamlCompilationOptions.Compile)]
 public partial class VoiceLeadingPage : ContentPage
 {
-    public VoiceLeadingPage(VoiceLeadingViewModel vm)
+    private readonly ISettings _settings;
+
+    public VoiceLeadingPage(VoiceLeadingPageViewModel vm, ISettings settings)
     {
+        _settings = settings;
         // Set before InitializeComponent so the elements it builds inherit the view model as they
         // are created.
         BindingContext = vm;
         InitializeComponent();
+        // The item templates are built in code, so the lists get them here.
+        scaleChordsCollection.ItemTemplate = new DataTemplate(new bw(this).LoadDataTemplate);
+        voicingsCollection.ItemTemplate = CreateVoiceLeadingChordsTemplate();
+        errorsCollection.ItemTemplate = CreateErrorTemplate();
+        SetLayout();
     }
 
     void CheckSelected(object sender, CheckedChangedEventArgs e)
@@ -23,7 +32,7 @@ public partial class VoiceLeadingPage : ContentPage
         // CheckResultExtension are ignored.
         if (e.Value == true && sender is RadioButton { Value: CheckResultExtension result })
         {
-            (BindingContext as VoiceLeadingViewModel)!.SelectedResult = result;
+            (BindingContext as VoiceLeadingPageViewModel)!.SelectedError = result;
         }
     }
 

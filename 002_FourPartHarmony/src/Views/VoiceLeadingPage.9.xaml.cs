@@ -1,6 +1,4 @@
 using Common;
-using FourPartHarmony.Core;
-using FourPartHarmony.ViewModels;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Layouts;
 

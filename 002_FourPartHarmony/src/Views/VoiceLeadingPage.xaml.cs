@@ -1,12 +1,111 @@
+using CommunityToolkit.Maui.Views;
 using FourPartHarmony.Controls;
+using FourPartHarmony.ViewModel;
+using FphBase.DataClasses;
 using FphBase.Options;
 using Microsoft.Maui.Controls.Shapes;
 using Microsoft.Maui.Graphics;
+using MusicLib.Theory.VoiceLeading.Rules;
 
 namespace FourPartHarmony.Views;
 
 public partial class VoiceLeadingPage : ContentPage
 {
+	protected override void OnAppearing()
+	{
+		base.OnAppearing();
+		// The welcome is shown once, on the first start.
+		if (!_settings.WelcomeShowed)
+		{
+			_settings.WelcomeShowed = true;
+			this.ShowPopup(new WelcomePopup());
+		}
+	}
+
+	/// <summary>
+	/// Picks the sizing routine for the current screen aspect ratio, as ChordPropertiesPopup does.
+	/// 16:10 has no routine of its own and takes that of 5:3, its nearest ratio.
+	/// </summary>
+	private void SetLayout()
+	{
+		switch (DisplayOptions.AspectRatio)
+		{
+			case AspectRatio.ASPECT32:
+				SetAspect32();
+				break;
+			case AspectRatio.ASPECT43:
+				SetAspect43();
+				break;
+			case AspectRatio.ASPECT53:
+			case AspectRatio.ASPECT1610:
+				SetAspect53();
+				break;
+			case AspectRatio.ASPECT169:
+				SetAspect169();
+				break;
+			case AspectRatio.ASPECT209:
+				SetAspect209();
+				break;
+		}
+	}
+
+	private async void KeySelector_Clicked(object sender, EventArgs e)
+	{
+		// The popup writes the chosen key to the shared KeySelectorPopupViewModel, which RefreshKey
+		// reads.
+		await this.ShowPopupAsync(new KeySelectorPopup());
+		(BindingContext as VoiceLeadingPageViewModel)!.RefreshKey();
+	}
+
+	private async void chordProperties_Clicked(object sender, EventArgs e)
+	{
+		var viewModel = (VoiceLeadingPageViewModel)BindingContext;
+		// The popup sets itself as the view model's Popup, which holds back the view model's
+		// reactions while it is open. Closing hands control back, and the chords are made anew
+		// for all the changes at once.
+		await this.ShowPopupAsync(new ChordPropertiesPopup(viewModel, _settings));
+		viewModel.Popup = null;
+		await viewModel.RegenerateChords();
+	}
+
+	private void btnPlay_Clicked(object sender, EventArgs e)
+	{
+		(BindingContext as VoiceLeadingPageViewModel)!.Play();
+	}
+
+	private void btnToStart_Clicked(object sender, EventArgs e)
+	{
+		(BindingContext as VoiceLeadingPageViewModel)!.SelectedIndex = 0;
+	}
+
+	/// <summary>
+	/// A tapped scale-chord tile selects its chord.
+	/// </summary>
+	private void RomanNumeralView_Tapped(object sender, EventArgs e)
+	{
+		if (sender is RomanNumeralView { BindingContext: ScaleChordElement element })
+		{
+			(BindingContext as VoiceLeadingPageViewModel)!.SelectedChord = element;
+		}
+	}
+
+	/// <summary>
+	/// A tapped voicing card selects its voicing.
+	/// </summary>
+	private void VoiceLeadingView_Tapped(object sender, EventArgs e)
+	{
+		if (sender is GrandStaffView { BindingContext: VoiceLeadingChordsItem item })
+		{
+			(BindingContext as VoiceLeadingPageViewModel)!.SelectedVoiceLeading = item;
+		}
+	}
+
+	private void HelpButton_Clicked(object sender, EventArgs e)
+	{
+		// CommandParameter is bound to the row's ErrorType, as on the rules page.
+		this.ShowPopup(new InfoPopup((ErrorType)((ImageButton)sender).CommandParameter));
+	}
+
 	private void SetAspect169()
 	{
 		#region магические вещи

@@ -29,7 +29,7 @@ namespace FphBase.DataClasses
                 // Chord.Chord must be non-null here; a null Chord throws on this access.
                 if (Chord.Chord.Properties.Triad)
                 {
-                    if (ChordType == ChordType.Major || ChordType == ChordType.Minor)
+                    if (ChordType == ChordType.MajorTriad || ChordType == ChordType.MinorTriad)
                     {
                         // Suspended major or minor triads are named by the root alone, with no
                         // chord-type suffix.

@@ -10,25 +10,25 @@ public static class AppResourceManager
 {
     private static Dictionary<VoiceKind, string> _stringsMap = new Dictionary<VoiceKind, string>
     {
-        { VoiceKind.V1, "Violins1" },
-        { VoiceKind.V2, "Violins2" },
-        { VoiceKind.Alto, "Viola" },
+        { VoiceKind.Soprano, "Violins1" },
+        { VoiceKind.Alto, "Violins2" },
+        { VoiceKind.Tenor, "Viola" },
         { VoiceKind.Bass, "Cello" },
     };
 
     private static Dictionary<VoiceKind, string> _stringsWithBassMap = new Dictionary<VoiceKind, string>
     {
-        { VoiceKind.V1, "Violins1" },
-        { VoiceKind.V2, "Viola" },
-        { VoiceKind.Alto, "Cello" },
+        { VoiceKind.Soprano, "Violins1" },
+        { VoiceKind.Alto, "Viola" },
+        { VoiceKind.Tenor, "Cello" },
         { VoiceKind.Bass, "Bass" },
     };
 
     private static Dictionary<VoiceKind, string> _voicesMap = new Dictionary<VoiceKind, string>
     {
-        { VoiceKind.V1, "Sopranos" },
-        { VoiceKind.V2, "Altos" },
-        { VoiceKind.Alto, "Tenors" },
+        { VoiceKind.Soprano, "Sopranos" },
+        { VoiceKind.Alto, "Altos" },
+        { VoiceKind.Tenor, "Tenors" },
         { VoiceKind.Bass, "Basses" },
     };
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Text.Json;
 using System.Threading.Tasks;
 using FphBase.DataClasses;
-using FphBase.Interfaces.Platform;
 using MusicLib.Theory.VoiceLeading.Rules;
 
 namespace FphBase.Utilities;

@@ -46,7 +46,7 @@ public static class ScaleChordsGenerator
         {
             var el = new ScaleChordElement
             {
-                Root = chords[i].Chord[ChordNoteDegree.I],
+                Root = chords[i].Chord[ChordNoteDegree.Root],
                 ChordType = chords[i].Chord.ChordType,
                 Chord = chords[i].GetInversion(inversion),
                 Color = _colors[i],

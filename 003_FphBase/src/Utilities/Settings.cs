@@ -27,47 +27,47 @@ namespace FphBase.Utilities
             HarmonyRules = [];
 
             HarmonyRules.Add(new HarmonyRuleOptionGroup("General", [
-                new HarmonyRuleOption(ErrorType.Crossing),
-                new HarmonyRuleOption(ErrorType.DirectFifths),
-                new HarmonyRuleOption(ErrorType.HiddenFifths),
-                new HarmonyRuleOption(ErrorType.LargeIntervals),
-                new HarmonyRuleOption(ErrorType.Overlapping)
+                new HarmonyRuleOption(ErrorType.VoiceCrossing),
+                new HarmonyRuleOption(ErrorType.ParallelFifths),
+                new HarmonyRuleOption(ErrorType.ParallelOctaves),
+                new HarmonyRuleOption(ErrorType.VoiceOutOfRange),
+                new HarmonyRuleOption(ErrorType.AugmentedInterval)
                 ]));
 
             HarmonyRules.Add(new HarmonyRuleOptionGroup("Triads", [
-                new HarmonyRuleOption(ErrorType.DoublingSensitiveTones),
-                new HarmonyRuleOption(ErrorType.Incomplete),
-                new HarmonyRuleOption(ErrorType.IncorrectDoubling),
-                new HarmonyRuleOption(ErrorType.SpacingGeneral),
-                new HarmonyRuleOption(ErrorType.AugmentedSecond),
+                new HarmonyRuleOption(ErrorType.DoubleRoot),
+                new HarmonyRuleOption(ErrorType.FirstInversionDoubling),
+                new HarmonyRuleOption(ErrorType.FirstInversionDimDoubling),
+                new HarmonyRuleOption(ErrorType.SecondInversionDoubling),
+                new HarmonyRuleOption(ErrorType.LeadingToneDoubled),
                 new HarmonyRuleOption(ErrorType.Spacing),
-                new HarmonyRuleOption(ErrorType.Position),
-                new HarmonyRuleOption(ErrorType.VoiceSeparation),
-                new HarmonyRuleOption(ErrorType.DoubledIntervals),
-                new HarmonyRuleOption(ErrorType.IncorrectSeparation)
+                new HarmonyRuleOption(ErrorType.TriadBassMove2),
+                new HarmonyRuleOption(ErrorType.TriadBassMove36),
+                new HarmonyRuleOption(ErrorType.TriadBassMove45),
+                new HarmonyRuleOption(ErrorType.Consecutive1stInversionChords)
                 ]));
 
             HarmonyRules.Add(new HarmonyRuleOptionGroup("Sevenths", [
-                new HarmonyRuleOption(ErrorType.IncorrectResolution),
-                new HarmonyRuleOption(ErrorType.IncoherentResolution),
-                new HarmonyRuleOption(ErrorType.DoubledResolutionTones)
+                new HarmonyRuleOption(ErrorType.SeventhGeneral),
+                new HarmonyRuleOption(ErrorType.ApproachSevenChord),
+                new HarmonyRuleOption(ErrorType.SuccessiveRootPosition7th)
                 ]));
 
             HarmonyRules.Add(new HarmonyRuleOptionGroup("Melody", [
                 new HarmonyRuleOption(ErrorType.LargeLeaps),
-                new HarmonyRuleOption(ErrorType.TritoneLeaps)
+                new HarmonyRuleOption(ErrorType.RepetitionOfTheBass)
                 ]));
 
             HarmonyRules.Add(new HarmonyRuleOptionGroup("Secondary chords", [
-                new HarmonyRuleOption(ErrorType.NonresolvingAlteration),
-                new HarmonyRuleOption(ErrorType.NonresolvingSeventh)
+                new HarmonyRuleOption(ErrorType.SecondarySeventh),
+                new HarmonyRuleOption(ErrorType.SuccessiveSecondarySevents)
                 ]));
 
             // Keep this group's rules in step with _vipErrorTypes. IsRuleEnabled checks that
             // array, not the group's flag.
             HarmonyRules.Add(new HarmonyRuleOptionGroup("Special rules", [
-                new HarmonyRuleOption(ErrorType.Hanging),
-                new HarmonyRuleOption(ErrorType.NonreducibleSeventh)
+                new HarmonyRuleOption(ErrorType.V7toI),
+                new HarmonyRuleOption(ErrorType.DimVII7)
                 ],
                 isVipGroup: true));
 
@@ -208,7 +208,7 @@ namespace FphBase.Utilities
                     // VIP groups are disabled without a valid subscription. IsRuleOn also forces
                     // their rules off, while the stored on/off choice is left intact.
                     ruleGroup.Enabled = !ruleGroup.VipOnly || Subscription.IsValid;
-                    ruleGroup.Rules.ForEach((x) => x.Enabled = IsRuleOn(x.ErrorType));
+                    ruleGroup.Rules.ForEach((x) => x.On = IsRuleOn(x.ErrorType));
                 }
 
                 // Voices
@@ -473,6 +473,6 @@ namespace FphBase.Utilities
         /// <summary>
         /// Must list exactly the rules in the "Special rules" group.
         /// </summary>
-        static readonly ErrorType[] _vipErrorTypes = [ ErrorType.Hanging, ErrorType.NonreducibleSeventh ];
+        static readonly ErrorType[] _vipErrorTypes = [ ErrorType.V7toI, ErrorType.DimVII7 ];
     }
 }

@@ -40,9 +40,10 @@ namespace MusicLib.Theory
         }
         public static Note FromChroma(int chroma, Accidental resolveUsingAccidental)
         {
-            // Integer division splits the chroma, e.g. 61 gives octave 5 and remainder 1. A
-            // negative chroma gives a negative octave, which the constructor rejects.
-            int octave = chroma / 12;
+            // Integer division splits the chroma, less the octave GetChromaIndex adds, e.g. 61
+            // gives octave 4 and remainder 1. A chroma below 12 gives a negative octave, which the
+            // constructor rejects.
+            int octave = chroma / 12 - 1;
             int chomadown = chroma % 12;
             // Remainders that match a defined Pitch become natural notes. Any other remainder
             // needs Sharp or Flat to pick a spelling, and Natural throws.
@@ -51,9 +52,9 @@ namespace MusicLib.Theory
                 return new Note((Pitch)chomadown, octave);
             }
             if (resolveUsingAccidental == Accidental.Sharp)
-                return new Note(((int)chomadown).Floor(), octave, Accidental.Sharp);
+                return new Note(PitchExtensions.Floor(chomadown), octave, Accidental.Sharp);
             if (resolveUsingAccidental == Accidental.Flat)
-                return new Note(((int)chomadown).Ceiling(), octave, Accidental.Flat);
+                return new Note(PitchExtensions.Ceiling(chomadown), octave, Accidental.Flat);
             throw new MusicLibException("Cannot creqate a note from chorma.");
         }
         public static Note FromString(string str)

@@ -84,7 +84,7 @@ public static class RomanNumeralsUtilities
                 romanNumeral.UpperIndex = "4";
                 romanNumeral.BottomIndex = "2";
                 break;
-            case Inversion.Root:
+            case Inversion.None:
             default:
                 romanNumeral.UpperIndex = isSeven ? "7" : null;
                 romanNumeral.BottomIndex = null; // stays null.

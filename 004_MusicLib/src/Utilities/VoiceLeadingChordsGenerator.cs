@@ -120,25 +120,25 @@ public static class VoiceLeadingChordsGenerator
 			for (int bot = 1; bot <= 7; bot++)
 			{
 				var bassInPitch = notes[0];
-				bassInPitch = bassInPitch with { Octave = bot };
+				bassInPitch = new ChordNote(bassInPitch.Pitch, bot, bassInPitch.Accidental, bassInPitch.Degree);
 				if (bassInPitch.IsInRange(Voice.Bass))
 				{
 					for (int ten = bot; ten <= 7; ten++)
 					{
 						var tenorInPitch = notes[1];
-						tenorInPitch = tenorInPitch with { Octave = ten };
+						tenorInPitch = new ChordNote(tenorInPitch.Pitch, ten, tenorInPitch.Accidental, tenorInPitch.Degree);
 						if (tenorInPitch >= bassInPitch && tenorInPitch.IsInRange(Voice.Tenor))
 						{
 							for (int alt = ten; alt <= 7; alt++)
 							{
 								var altoInPitch = notes[2];
-								altoInPitch = altoInPitch with { Octave = alt };
+								altoInPitch = new ChordNote(altoInPitch.Pitch, alt, altoInPitch.Accidental, altoInPitch.Degree);
 								if (altoInPitch >= tenorInPitch && altoInPitch.IsInRange(Voice.Alto))
 								{
 									for (int to = alt; to <= 7; to++)
 									{
 										var sopranoInPitch = notes[3];
-										sopranoInPitch = sopranoInPitch with { Octave = to };
+										sopranoInPitch = new ChordNote(sopranoInPitch.Pitch, to, sopranoInPitch.Accidental, sopranoInPitch.Degree);
 										if (sopranoInPitch >= altoInPitch && sopranoInPitch.IsInRange(Voice.Soprano))
 										{
 											var v = new VoiceLeadingChord(bassInPitch, tenorInPitch, altoInPitch, sopranoInPitch, baseChord);

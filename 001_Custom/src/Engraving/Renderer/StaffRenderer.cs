@@ -137,7 +137,7 @@ public static class FiveLineStaffRenderer
             accidental = options.KeySignature.GetAccidentalForNote(options.Clef, note);
         else
         {
-            if ( note.Accidental == MusicLib.Theory.Accidental.None )
+            if ( note.Accidental == MusicLib.Theory.Accidental.Natural )
             {
                 accidental = null;
             }
@@ -178,7 +178,7 @@ public static class FiveLineStaffRenderer
     }
 
     /// <summary>
-    /// Rest glyphs are drawn at fixed size 36, unlike notes, which scale with the staff.
+    /// Rest glyphs scale with the staff, like notes.
     /// </summary>
     public static void RenderRest( int staffLineNo, float x, IBravuraCanvas canvas, RectF rect, FiveLineStaffOptions options )
     {
@@ -189,7 +189,7 @@ public static class FiveLineStaffRenderer
         var actualLineNo = options.ExtraLinesAbove * 10 + staffLineNo * 10;
 
         float y = actualLineNo * scaleFactor;
-        canvas.DrawText( Rests.Whole.GetUnicode() ?? "", rect.X + x, rect.Y + y, 36 );
+        canvas.DrawText( Rests.Whole.GetUnicode() ?? "", rect.X + x, rect.Y + y, 36 * scaleFactor );
     }
 
     /// <summary>
@@ -254,7 +254,7 @@ public static class GrandStaffRenderer
         IBravuraCanvas canvas, 
         RectF rect, 
         GrandStaffOptions options, 
-        VoiceKind voiceToHighlight = VoiceKind.None )
+        VoiceKind voiceToHighlight = VoiceKind.Undefined )
     {
         GetClefsRegions( rect, options, out var gClefRect, out var fClefRect );
 
@@ -269,11 +269,11 @@ public static class GrandStaffRenderer
             fwidth = canvas.GetWholeNoteBounds(fScaleFactor );
         }
 
-        var brect = RenderNote( Clef.F, chord.Bass, x - fwidth.Width / 2, canvas, fClefRect, options,
+        var brect = RenderNote( Clef.FClef, chord.Bass, x - fwidth.Width / 2, canvas, fClefRect, options,
             GetColor(voiceToHighlight, VoiceKind.Bass, options) );
         rects.Add( brect );
 
-        var trect = RenderNote( Clef.F, chord.Tenor, x + fwidth.Width / 2, canvas, fClefRect, options,
+        var trect = RenderNote( Clef.FClef, chord.Tenor, x + fwidth.Width / 2, canvas, fClefRect, options,
             GetColor( voiceToHighlight, VoiceKind.Tenor, options ) );
         rects.Add( trect );
 
@@ -284,11 +284,11 @@ public static class GrandStaffRenderer
             gwidth = canvas.GetWholeNoteBounds(gScaleFactor );
         }
 
-        var srect = RenderNote( Clef.G, chord.Alto, x - gwidth.Width, canvas, gClefRect, options,
+        var srect = RenderNote( Clef.GClef, chord.Alto, x - gwidth.Width / 2, canvas, gClefRect, options,
             GetColor( voiceToHighlight, VoiceKind.Alto, options ) );
         rects.Add( srect );
 
-        var arect = RenderNote( Clef.G, chord.Soprano, x + gwidth.Width / 2, canvas, gClefRect, options, 
+        var arect = RenderNote( Clef.GClef, chord.Soprano, x + gwidth.Width / 2, canvas, gClefRect, options, 
             GetColor( voiceToHighlight, VoiceKind.Soprano, options ) );
         rects.Add( arect );
 
@@ -301,8 +301,8 @@ public static class GrandStaffRenderer
     {
         return clef switch
         {
-            Clef.G => FiveLineStaffRenderer.RenderNote( note, x, canvas, rect, options.GClefOptions, noteColor ),
-            Clef.F => FiveLineStaffRenderer.RenderNote( note, x, canvas, rect, options.FClefOptions, noteColor ),
+            Clef.GClef => FiveLineStaffRenderer.RenderNote( note, x, canvas, rect, options.GClefOptions, noteColor ),
+            Clef.FClef => FiveLineStaffRenderer.RenderNote( note, x, canvas, rect, options.FClefOptions, noteColor ),
             _ => RectF.Zero
         };
     }

@@ -56,21 +56,20 @@ public class ChordProperties
 
     public ScaleMode BorrowedScale
     {
-        // Each bit maps to one ScaleMode flag, so several modes can be combined.
+        // Bits 24-27 hold the ScaleMode value (0 to 7) as a binary number.
         get => (ScaleMode)(
-            (State[24] ? (int)ScaleMode.NaturalMinor : 0) | 
-            (State[25] ? (int)ScaleMode.MelodicMinor : 0) | 
-            (State[26] ? (int)ScaleMode.HarmonicMinor : 0) | 
-            (State[27] ? (int)ScaleMode.Major : 0)
+            (State[24] ? 1 : 0) | 
+            (State[25] ? 2 : 0) | 
+            (State[26] ? 4 : 0) | 
+            (State[27] ? 8 : 0)
         );
         set
         {
             var val = (int)value;
-            // A flag is stored only when all of its bits are present in the value.
-            State[24] = (val & (int)ScaleMode.NaturalMinor) == (int)ScaleMode.NaturalMinor;
-            State[25] = (val & (int)ScaleMode.MelodicMinor) ==(int)ScaleMode.MelodicMinor;
-            State[26] = (val & (int)ScaleMode.HarmonicMinor) == (int)ScaleMode.HarmonicMinor;
-            State[27] = (val & (int)ScaleMode.Major) == (int)ScaleMode.Major;
+            State[24] = (val & 1) != 0;
+            State[25] = (val & 2) != 0;
+            State[26] = (val & 4) != 0;
+            State[27] = (val & 8) != 0;
         }
     }
 

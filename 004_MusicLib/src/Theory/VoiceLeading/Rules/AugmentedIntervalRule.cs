@@ -29,8 +29,8 @@ public class AugmentedIntervalRule : IChordRule
             chords[index].ScaleChord.SecondaryType != SecondaryChordType.None &&
             chords[index - 1].IsSeven &&
             chords[index].IsSeven &&
-            chords[index - 1].Bass.Degree == ChordNoteDegree.Root ||
-            chords[index].Bass.Degree == ChordNoteDegree.Root)
+            (chords[index - 1].Bass.Degree == ChordNoteDegree.Root ||
+            chords[index].Bass.Degree == ChordNoteDegree.Root))
         {
             sameScale = false;
         }

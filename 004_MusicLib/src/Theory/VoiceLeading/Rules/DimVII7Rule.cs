@@ -22,10 +22,10 @@ public class DimVII7Rule : IChordRule
         CheckResult result = new (chords[index - 1], chords[index], ErrorType.DimVII7);
 
         // Applies only when the first chord is a diminished or half-diminished seventh on degree
-        // 7.
+        // 7; a secondary chord's Degree is the degree it leads to, not its own.
         if ((chords[index - 1].ChordType != ChordType.DiminishedSeventh &&
              chords[index - 1].ChordType != ChordType.HalfDiminishedSeventh) ||
-            chords[index - 1].Degree != 7)
+            chords[index - 1].Degree != 7 || chords[index - 1].SecondaryType != SecondaryChordType.None)
         {
             return result;
         }
@@ -67,15 +67,15 @@ public class DimVII7Rule : IChordRule
         }
 
         // Scale[2] and Scale[3] are the third and fourth degrees: the voice on the fourth must
-        // move to the third.
+        // move to the third. A chord without its fifth (No5) has no fourth degree: Undefined.
         resolveToNote = chords[index - 1].ScaleChord.Scale[2];
         resolvedNote = chords[index - 1].ScaleChord.Scale[3];
-        voice = _voiceKinds.First(
+        voice = _voiceKinds.FirstOrDefault(
             x => chords[index - 1][x].Pitch == resolvedNote.Pitch &&
                  chords[index - 1][x].Accidental == resolvedNote.Accidental);
 
-        if (chords[index][voice].Pitch != resolveToNote.Pitch ||
-            chords[index][voice].Accidental != resolveToNote.Accidental)
+        if (voice != VoiceKind.Undefined && (chords[index][voice].Pitch != resolveToNote.Pitch ||
+            chords[index][voice].Accidental != resolveToNote.Accidental))
         {
             result.Voices.Add((voice, voice));
         }

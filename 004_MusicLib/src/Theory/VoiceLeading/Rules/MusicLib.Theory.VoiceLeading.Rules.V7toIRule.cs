@@ -1,6 +1,5 @@
 using MusicLib.Dictionaries.Scales;
 using MusicLib.Extensions;
-using MusicLib.Theory.Modes;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,8 +22,9 @@ public class V7toIRule : IChordRule
         var check = new CheckResult(chords[index - 1], chords[index], ErrorType.V7toI);
 
         // Any pair that is not a dominant seventh followed by a tonic triad gets an empty check,
-        // which means no error.
-        if (chords[index - 1].Degree != 5 || !chords[index - 1].IsSeven || (chords[index].Degree != 1) || !chords[index].IsTriad)
+        // which means no error. A secondary chord's Degree is the degree it leads to, not its own.
+        if (chords[index - 1].Degree != 5 || !chords[index - 1].IsSeven || (chords[index].Degree != 1) || !chords[index].IsTriad ||
+            chords[index - 1].SecondaryType != Chords.SecondaryChordType.None)
         {
             return check;
         }

@@ -14,7 +14,7 @@ public class RepetitionOfTheBassNoteRule : IChordRule
 
         var result = new CheckResult(chords[index - 1], chords[index], ErrorType.RepetitionOfTheBass);
         // Only the earlier chord has to be in root position, and each voice is compared as a Note.
-        if (chords[index - 1].Inversion == Inversion.Root && (Note)chords[index - 1].Bass == (Note)chords[index].Bass
+        if (chords[index - 1].Inversion == Inversion.None && (Note)chords[index - 1].Bass == (Note)chords[index].Bass
                                                            && (Note)chords[index - 1].Tenor ==
                                                            (Note)chords[index].Tenor
                                                            && (Note)chords[index - 1].Alto == (Note)chords[index].Alto

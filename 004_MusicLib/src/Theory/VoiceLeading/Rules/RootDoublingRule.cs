@@ -19,7 +19,7 @@ public class RootDoublingRule : IChordRule
         // A chord reached by a deceptive cadence is exempt.
         if (index - 1 >= 0 && ChordHelper.IsDeceptiveCadence(chords[index - 1], chords[index])) return result;
         
-        if (!chords[index].IsTriad || chords[index].Inversion != Inversion.Root) 
+        if (!chords[index].IsTriad || chords[index].Inversion != Inversion.None) 
             return result;
         
         // If the root equals the note a step below the tonic, by pitch and accidental, it does not

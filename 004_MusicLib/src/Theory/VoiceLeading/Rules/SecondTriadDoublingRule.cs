@@ -21,7 +21,7 @@ public class SecondTriadDoublingRule : IChordRule
         var bass = chords[index].BaseChord[ChordNoteDegree.Fifth];
         // A fifth that is the scale's leading tone is exempt, because the check stops here before
         // counting.
-        if (chords[index].ScaleChord.Scale.LeadingTone.Pitch == bass.Pitch && chords[index].ScaleChord.Scale.LeadingTone.Accidental == bass.Accidental)
+        if (chords[index].ScaleChord.Scale.LeadingTone?.Pitch == bass.Pitch && chords[index].ScaleChord.Scale.LeadingTone?.Accidental == bass.Accidental)
             return result;
 
         if (chords[index].Notes.Count(x => x.Pitch == bass.Pitch && x.Accidental == bass.Accidental) < 2)

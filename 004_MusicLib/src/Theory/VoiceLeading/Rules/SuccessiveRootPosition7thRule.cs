@@ -18,9 +18,9 @@ public class SuccessiveRootPosition7thRule : IChordRule
         if (chords[index - 1].CompareTo(chords[index]) == 0)
             return result;
         
-        if (!chords[index - 1].BaseChord.Properties.Seven || chords[index - 1].Inversion != Inversion.Root 
+        if (!chords[index - 1].BaseChord.Properties.Seven || chords[index - 1].Inversion != Inversion.None 
                                                           || !chords[index].BaseChord.Properties.Seven
-                                                          || chords[index].Inversion != Inversion.Root)
+                                                          || chords[index].Inversion != Inversion.None)
             return result;
 
         // XOR holds when exactly one chord omits its fifth, and that pairing is allowed.
