@@ -1,11 +1,12 @@
 // The host example: starts the backend stand-in on a loopback port and points the app at it,
 // launches the app on the headless platform (stubs/MauiHost) as Android would, prints the shown
 // page, then reads the user's commands from standard input (one per line; see Help).
+using System.Globalization;
 using Backend;
 using MauiHost;
 
 const string Help = """
-    commands: tree | tap NAME | select NAME INDEX | set NAME VALUE | menu TITLE | go ROUTE | back
+    commands: tree | tap NAME [X Y] | select NAME INDEX | set NAME VALUE | menu TITLE | go ROUTE | back
               answer yes|no|TEXT | sleep | resume | draw NAME | quit
     """;
 
@@ -39,7 +40,13 @@ while (!quit && !app.Closed && Console.ReadLine() is { } line)
         switch (command)
         {
             case "tree": Console.Write(app.Tree()); break;
-            case "tap": app.Tap(arg); break;
+            case "tap":
+                var at = arg.Split(' ');
+                if (at.Length == 3 && double.TryParse(at[1], CultureInfo.InvariantCulture, out var x) && double.TryParse(at[2], CultureInfo.InvariantCulture, out var y))
+                    app.Tap(at[0], new Point(x, y));
+                else
+                    app.Tap(arg);
+                break;
             case "select":
                 var last = arg.LastIndexOf(' ');
                 app.Select(arg[..last], int.Parse(arg[(last + 1)..]));

@@ -8,21 +8,35 @@ namespace MauiHost;
 
 public sealed partial class HeadlessApp
 {
-    /// <summary>Draws the named drawing (a GraphicsView, or the first one inside the named element) at its laid-out
-    /// or requested size (else the screen's width and 200) and returns each drawing call, in order.</summary>
+    /// <summary>Draws the named drawing (a GraphicsView, or the first one inside the named element) and returns each
+    /// drawing call, in order.</summary>
     public List<string> Draw(string name) => Ui.Invoke(() =>
     {
-        var view = Walk(Find(name)).OfType<GraphicsView>().FirstOrDefault()
+        var target = Find(name);
+        var view = Walk(target).OfType<GraphicsView>().FirstOrDefault()
             ?? throw new InvalidOperationException($"\"{name}\" holds no drawing");
-        var display = Microsoft.Maui.Devices.DeviceDisplay.Current.MainDisplayInfo;
-        float width = (float)(view.Width > 0 ? view.Width : view.WidthRequest > 0 ? view.WidthRequest : display.Width / display.Density);
-        float height = (float)(view.Height > 0 ? view.Height : view.HeightRequest > 0 ? view.HeightRequest : 200);
-        var canvas = new PictureCanvas(0, 0, width, height);
-        view.Drawable?.Draw(canvas, new RectF(0, 0, width, height));
+        var (width, height) = GiveSize(target, view);
+        var canvas = new PictureCanvas(0, 0, (float)width, (float)height);
+        view.Drawable?.Draw(canvas, new RectF(0, 0, (float)width, (float)height));
         var log = new List<string>();
         canvas.Picture.Draw(RecordingCanvas.Create(log));
         return log;
     });
+
+    /// <summary>With no layout here, a drawing and the elements around it up to <paramref name="target"/> are given
+    /// its requested size (else the screen's width and 200).</summary>
+    (double Width, double Height) GiveSize(Element target, VisualElement view)
+    {
+        var chain = new List<VisualElement>();
+        for (Element? e = view; e != null && e != target.Parent; e = e.Parent)
+            if (e is VisualElement v) chain.Add(v);
+        var display = Microsoft.Maui.Devices.DeviceDisplay.Current.MainDisplayInfo;
+        var width = chain.Select(v => v.Width > 0 ? v.Width : v.WidthRequest).FirstOrDefault(w => w > 0, display.Width / display.Density);
+        var height = chain.Select(v => v.Height > 0 ? v.Height : v.HeightRequest).FirstOrDefault(h => h > 0, 200);
+        foreach (var v in chain.Where(v => v.Width <= 0 || v.Height <= 0))
+            v.Layout(new Rect(0, 0, width, height));
+        return (width, height);
+    }
 }
 
 /// <summary>An ICanvas that writes down the drawing calls made on it (state changes left out).</summary>
@@ -48,7 +62,8 @@ public class RecordingCanvas : DispatchProxy
     static string? Format(object? a) => a switch
     {
         float f => f.ToString("0.#", CultureInfo.InvariantCulture),
-        string s => "\"" + s + "\"",
+        // Music glyphs (SMuFL, private use) are written as \uXXXX.
+        string s => "\"" + string.Concat(s.Select(c => c is >= '\uE000' and <= '\uF8FF' ? $"\\u{(int)c:X4}" : c.ToString())) + "\"",
         PathF p => $"path({p.Count} points)",
         _ => a?.ToString()
     };

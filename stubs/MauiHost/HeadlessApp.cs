@@ -52,10 +52,12 @@ public sealed partial class HeadlessApp : IPlatformApplication
 
     void Start(Func<MauiApp> createMauiApp)
     {
+        HttpWatch.Start();
         DispatcherProvider.SetCurrent(new HostDispatcherProvider(Ui));
         typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic)!
             .Invoke(null, [(Func<bool>)(() => !Ui.IsDispatchRequired), (Action<Action>)(a => Ui.Dispatch(a))]);
         Essentials.Install(Files);
+        DependencyService.Register<Microsoft.Maui.Controls.Internals.IFontNamedSizeService, HostFontNamedSizes>();
         Popup.OpenPopupsChanged += (s, _) =>
             HostLog.Add($"popup: {s!.GetType().Name} {(((Popup)s).IsOpen ? "shown" : "closed")}");
         Snackbar.Shown += (s, _) => HostLog.Add($"snackbar: {((Snackbar)s!).Text}");
@@ -159,6 +161,7 @@ public sealed partial class HeadlessApp : IPlatformApplication
         else if (CurrentPopup is { } popup)
         {
             if (popup.CanBeDismissedByTappingOutsideOfPopup) popup.Close();
+            else HostLog.Add($"popup: {popup.GetType().Name} stays (it cannot be dismissed)");
         }
         else if (!((IWindow)Window).BackButtonClicked())
         {
@@ -172,6 +175,8 @@ public sealed partial class HeadlessApp : IPlatformApplication
     /// <summary>Opens the Shell flyout entry (page or menu item) with this title.</summary>
     public void Menu(string title) => Run(() =>
     {
+        if (CurrentPopup != null || CurrentDialog != null)
+            throw new InvalidOperationException("a popup or dialog covers the menu");
         var shell = (Shell)Window.Page!;
         var entry = ((IShellController)shell).GenerateFlyoutGrouping().SelectMany(g => g)
             .FirstOrDefault(e => string.Equals(e is MenuItem m ? m.Text : (e as BaseShellItem)?.Title, title, StringComparison.OrdinalIgnoreCase))

@@ -1,6 +1,7 @@
 // Stand-in for the platform's UI thread (Android's main looper): one thread running queued work,
 // with the dispatcher, timers and synchronization context MAUI and 'await' use on it.
 using System.Collections.Concurrent;
+using System.Diagnostics;
 using Microsoft.Maui.Dispatching;
 
 namespace MauiHost;
@@ -75,7 +76,8 @@ public sealed class HostDispatcher : IDispatcher
         var end = Environment.TickCount64 + (long)(max ?? TimeSpan.FromSeconds(10)).TotalMilliseconds;
         while (Environment.TickCount64 < end)
         {
-            if (_queue.Count == 0 && Volatile.Read(ref _running) == 0 && Environment.TickCount64 - Interlocked.Read(ref _lastWork) >= q)
+            if (_queue.Count == 0 && Volatile.Read(ref _running) == 0 && HttpWatch.InFlight == 0
+                && Environment.TickCount64 - Math.Max(Interlocked.Read(ref _lastWork), HttpWatch.LastDone) >= q)
                 return;
             Thread.Sleep(10);
         }
@@ -128,4 +130,37 @@ public sealed class HostSynchronizationContext : SynchronizationContext
     public override void Post(SendOrPostCallback d, object? state) => _ui.Dispatch(() => d(state));
     public override void Send(SendOrPostCallback d, object? state) => _ui.Invoke(() => { d(state); return 0; });
     public override SynchronizationContext CreateCopy() => this;
+}
+
+/// <summary>Counts the HTTP requests under way, so that waiting for the app to be idle includes its network calls.</summary>
+static class HttpWatch
+{
+    static int inFlight;
+    static long lastDone;
+    public static int InFlight => Volatile.Read(ref inFlight);
+    public static long LastDone => Interlocked.Read(ref lastDone);
+
+    static HttpWatch() =>
+        DiagnosticListener.AllListeners.Subscribe(new Observer<DiagnosticListener>(listener =>
+        {
+            if (listener.Name == "HttpHandlerDiagnosticListener")
+                listener.Subscribe(new Observer<KeyValuePair<string, object?>>(e =>
+                {
+                    if (e.Key == "System.Net.Http.HttpRequestOut.Start") Interlocked.Increment(ref inFlight);
+                    else if (e.Key == "System.Net.Http.HttpRequestOut.Stop")
+                    {
+                        Interlocked.Exchange(ref lastDone, Environment.TickCount64);
+                        Interlocked.Decrement(ref inFlight);
+                    }
+                }), (name, _, _) => name.StartsWith("System.Net.Http.HttpRequestOut"));
+        }));
+
+    public static void Start() { }
+
+    sealed class Observer<T>(Action<T> next) : IObserver<T>
+    {
+        public void OnNext(T value) => next(value);
+        public void OnCompleted() { }
+        public void OnError(Exception error) { }
+    }
 }

@@ -115,3 +115,18 @@ public static class HostDialogs
         Show(new HostDialog { Kind = "prompt", Title = a.Title, Message = a.Message, Buttons = [a.Accept, a.Cancel] },
             answer => Is(answer, "no", a.Cancel) ? null! : Is(answer, "yes", a.Accept) ? a.InitialValue ?? "" : answer);
 }
+
+/// <summary>Android's named font sizes (FontSize="Title" and the like), in sp.</summary>
+sealed class HostFontNamedSizes : IFontNamedSizeService
+{
+    public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes) => size switch
+    {
+        NamedSize.Micro => 10,
+        NamedSize.Medium => 17,
+        NamedSize.Large => 22,
+        NamedSize.Body or NamedSize.Subtitle => 16,
+        NamedSize.Caption => 12,
+        NamedSize.Title => 24,
+        _ => 14
+    };
+}

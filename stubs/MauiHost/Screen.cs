@@ -36,15 +36,29 @@ public sealed partial class HeadlessApp
     });
 
     /// <summary>The element with this name on the shown page or popup: an x:Name, an AutomationId, an automatic
-    /// name (Type#n), LIST[i] for a list's i-th item, or the element's text.</summary>
+    /// name (Type#n), LIST[i] for a list's i-th item, or the element's text; NAME/Type#n is the n-th control of
+    /// that type inside NAME (e.g. inside a list item).</summary>
     public Element Find(string name) => Ui.Invoke(() =>
     {
+        var parts = name.Split('/');
         var names = Names(Root);
-        return names.FirstOrDefault(p => p.Value == name).Key
-            ?? names.FirstOrDefault(p => string.Equals(p.Value, name, StringComparison.OrdinalIgnoreCase)).Key
-            ?? Walk(Root).FirstOrDefault(e => Text(e) == name)
-            ?? throw new ArgumentException($"no element \"{name}\" on {Root.GetType().Name}");
+        var e = names.FirstOrDefault(p => p.Value == parts[0]).Key
+            ?? names.FirstOrDefault(p => string.Equals(p.Value, parts[0], StringComparison.OrdinalIgnoreCase)).Key
+            ?? Walk(Root).FirstOrDefault(e => Text(e) == parts[0])
+            ?? throw new ArgumentException($"no element \"{parts[0]}\" on {Root.GetType().Name}");
+        foreach (var part in parts.Skip(1))
+            e = LocalNames(e).FirstOrDefault(p => p.Value == part).Key
+                ?? Walk(e).FirstOrDefault(x => Text(x) == part)
+                ?? throw new ArgumentException($"no element \"{part}\" in {name}");
+        return e;
     });
+
+    /// <summary>Automatic names (Type#n) of the controls inside <paramref name="scope"/>.</summary>
+    Dictionary<Element, string> LocalNames(Element scope)
+    {
+        var counts = new Dictionary<string, int>();
+        return Walk(scope).Skip(1).Where(IsControl).ToDictionary(e => e, e => AutoName(e, counts));
+    }
 
     /// <summary>Finds all elements of a type on the shown page or popup (list items included).</summary>
     public List<T> FindAll<T>() where T : Element => Ui.Invoke(() => Walk(Root).OfType<T>().ToList());
@@ -52,14 +66,18 @@ public sealed partial class HeadlessApp
     /// <summary>The items a list shows (its ItemsSource, groups flattened).</summary>
     public IList<object> Items(string name) => Ui.Invoke(() => ((ItemsView)Find(name)).ItemsSource is { } s ? Flatten((ItemsView)Find(name), s).ToList() : []);
 
-    /// <summary>A tap: a button's click, a tap gesture, a check box or switch toggled, a list item chosen.</summary>
-    public void Tap(string name) => Run(() =>
+    /// <summary>A tap: a button's click, a tap gesture, a check box or switch toggled, a list item chosen.
+    /// <paramref name="at"/> is where on the element a tap gesture lands (e.g. on a drawing; see Draw).</summary>
+    public void Tap(string name, Point? at = null) => Run(() =>
     {
         var e = Find(name);
         CheckUsable(e, name);
+        _tapAt = at;
         if (!TapOn(e) && !TapAncestor(e))
             throw new InvalidOperationException($"\"{name}\" does not respond to a tap");
     });
+
+    Point? _tapAt;
 
     /// <summary>Chooses item <paramref name="index"/> of a list, picker or carousel (-1: none).</summary>
     public void Select(string name, int index) => Run(() =>
@@ -132,8 +150,10 @@ public sealed partial class HeadlessApp
         }
         if (e is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is { } tap)
         {
-            var send = typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)!;
-            send.Invoke(tap, send.GetParameters().Select((p, i) => i == 0 ? (object?)view : null).ToArray());
+            if (_tapAt != null) GiveSize(view, view);
+            var at = _tapAt ?? new Point(view.Width / 2, view.Height / 2);
+            typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic)!
+                .Invoke(tap, [view, (Func<IElement?, Point?>)(_ => at)]);
             return true;
         }
         // A list item with nothing to tap inside is chosen, as a tap on it does.
@@ -321,7 +341,7 @@ public sealed partial class HeadlessApp
         RadioButton r => $"{Quote(r.Content?.ToString())} checked={r.IsChecked}",
         Slider s => $"value={s.Value.ToString(CultureInfo.InvariantCulture)} ({s.Minimum}..{s.Maximum})",
         Stepper s => $"value={s.Value.ToString(CultureInfo.InvariantCulture)} ({s.Minimum}..{s.Maximum})",
-        Picker p => $"{(p.SelectedIndex >= 0 && p.SelectedIndex < p.Items.Count ? Quote(p.Items[p.SelectedIndex]) : "none")} of {p.Items.Count}",
+        Picker p => $"{(p.SelectedIndex >= 0 && p.SelectedIndex < p.Items.Count ? Quote(p.Items[p.SelectedIndex]) : "none")} (item {p.SelectedIndex} of {p.Items.Count})",
         ItemsView v => $"{Realise(v).Count} items" + (v is SelectableItemsView s && s.SelectedItem != null ? $", selected [{Realise(v).FindIndex(x => Equals(x.Item, s.SelectedItem))}]" : ""),
         GraphicsView g => "drawing" + (g.Drawable is { } d ? " " + d.GetType().Name : ""),
         ContentView when IsUserType(e) => Summary(e, null),
@@ -341,16 +361,17 @@ public sealed partial class HeadlessApp
     string Summary(Element e, object? item)
     {
         var parts = new List<string>();
+        var local = LocalNames(e);
         foreach (var x in Walk(e))
         {
             if (x is VisualElement { IsVisible: false }) continue;
             if (IsUserType(x) && x is ContentView)
                 foreach (var f in x.GetType().GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy))
-                    if (f.GetValue(null) is BindableProperty bp && bp.DeclaringType.Assembly != typeof(Element).Assembly
-                        && Simple(x.GetValue(bp)) is { } value)
+                    if (f.GetValue(null) is BindableProperty bp && !bp.DeclaringType.Assembly.GetName().Name!.StartsWith("Microsoft.Maui")
+                        && !Equals(x.GetValue(bp), bp.DefaultValue) && Simple(x.GetValue(bp)) is { } value)
                         parts.Add($"{bp.PropertyName}={value}");
-            if (x != e && Text(x) is { Length: > 0 } t) parts.Add(Quote(t));
-            if (x is Switch or CheckBox or RadioButton or ImageButton or Picker) parts.Add(State(x)!);
+            if (x != e && IsControl(x) && !(IsUserType(x) && x is ContentView)) parts.Add($"{local[x]}={State(x)}");
+            else if (x != e && Text(x) is { Length: > 0 } t) parts.Add(Quote(t));
         }
         if (parts.Count == 0 && item != null && item.ToString() != item.GetType().ToString()) parts.Add(Quote(item.ToString()));
         return string.Join(" ", parts.Distinct());
@@ -363,6 +384,6 @@ public sealed partial class HeadlessApp
         bool or Enum => v.ToString(),
         IFormattable f when v.GetType().IsPrimitive || v is decimal => f.ToString(null, CultureInfo.InvariantCulture),
         Color or ImageSource or Microsoft.Maui.Controls.Shapes.Shape => null,
-        _ => v.GetType().GetMethod("ToString", Type.EmptyTypes)!.DeclaringType != typeof(object) && v is not IEnumerable ? Quote(v.ToString()) : null
+        _ => !v.GetType().IsValueType && v is not IEnumerable && v.GetType().GetMethod("ToString", Type.EmptyTypes)!.DeclaringType != typeof(object) ? Quote(v.ToString()) : null
     };
 }

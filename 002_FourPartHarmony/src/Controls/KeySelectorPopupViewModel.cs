@@ -20,8 +20,8 @@ public sealed partial class KeySelectorPopupViewModel : ObservableObject
     private KeySelectorPopupViewModel()
     {
         this.selectedKey = Key.CMaj;
-        // Index values do not follow list order. Each flat-side group counts downward (F is 11, Db
-        // is 7; 1b is 35, 5b is 31), so look entries up by Index, not by position. Majors use
+        // Segment numbers do not follow list order. Each flat-side group counts downward (F is 11, Db
+        // is 7; 1b is 35, 5b is 31), so look entries up by SegmentNo, not by position. Majors use
         // 0–11, minors 12–23 and signature choices 24–35; the signature entries carry no key.
         this.segmentInfo = new()
         {

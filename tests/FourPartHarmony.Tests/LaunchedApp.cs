@@ -1,0 +1,48 @@
+using Backend;
+using MauiHost;
+
+namespace FourPartHarmony.Tests;
+
+/// <summary>The app launched once per test run, as the platform starts it (MauiProgram.CreateMauiApp on the
+/// headless host), talking to the backend stand-in on loopback. Tests that use it join the "App" collection.</summary>
+public sealed class LaunchedApp : IDisposable
+{
+    public BackendServer Backend { get; }
+    public HeadlessApp App { get; }
+    readonly string _data = Path.Combine(Path.GetTempPath(), "fph-tests-" + Guid.NewGuid().ToString("N"));
+
+    public LaunchedApp()
+    {
+        Backend = BackendServer.Start();
+        Backend.Log = TextWriter.Null;
+        Environment.SetEnvironmentVariable("FPH_BACKEND_URL", Backend.ApiUrl);
+        Environment.SetEnvironmentVariable("FPH_CONTENT_URL", Backend.ApiUrl);
+        App = HeadlessApp.Launch(MauiProgram.CreateMauiApp, _data);
+        // A first start shows the welcome popup; the user closes it.
+        WelcomeShown = App.CurrentPopup is Controls.WelcomePopup;
+        if (WelcomeShown) App.Tap("Close");
+    }
+
+    public bool WelcomeShown { get; }
+
+    /// <summary>Waits (up to 10 s) until <paramref name="condition"/> holds, letting the app work meanwhile.</summary>
+    public bool WaitFor(Func<bool> condition)
+    {
+        for (var end = DateTime.UtcNow.AddSeconds(10); !condition(); Thread.Sleep(20))
+            if (DateTime.UtcNow > end) return false;
+        App.Settle();
+        return true;
+    }
+
+    public void Dispose()
+    {
+        App.Quit();
+        Backend.DisposeAsync().AsTask().GetAwaiter().GetResult();
+        try { Directory.Delete(_data, true); } catch (IOException) { }
+    }
+}
+
+[CollectionDefinition("App", DisableParallelization = true)]
+public class AppCollection : ICollectionFixture<LaunchedApp>
+{
+}
