@@ -69,6 +69,7 @@ while (!quit && !app.Closed && Console.ReadLine() is { } line)
     catch (Exception e)
     {
         Console.WriteLine("error: " + (e is System.Reflection.TargetInvocationException { InnerException: { } inner } ? inner : e).Message);
+        if (Environment.GetEnvironmentVariable("FPH_HOST_TRACE") != null) Console.WriteLine(e);
     }
     if (Shown() != shown) Console.WriteLine(Shown());
 }

@@ -32,6 +32,7 @@ public partial class App : Application
         ForceUserAppTheme();
         _settings.ApplySettings();
         Utilities.UIThemeUtils.ApplyTheme(_settings.Theme);
+        Microsoft.Maui.Devices.DeviceDisplay.Current.KeepScreenOn = _settings.StayAwake;
        
 
     }

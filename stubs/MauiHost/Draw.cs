@@ -15,34 +15,42 @@ public sealed partial class HeadlessApp
         var target = Find(name);
         var view = Walk(target).OfType<GraphicsView>().FirstOrDefault()
             ?? throw new InvalidOperationException($"\"{name}\" holds no drawing");
+        return Render(target, view);
+    });
+
+    List<string> Render(Element target, GraphicsView view)
+    {
         var (width, height) = GiveSize(target, view);
         var canvas = new PictureCanvas(0, 0, (float)width, (float)height);
         view.Drawable?.Draw(canvas, new RectF(0, 0, (float)width, (float)height));
         var log = new List<string>();
         canvas.Picture.Draw(RecordingCanvas.Create(log));
         return log;
-    });
+    }
 
     /// <summary>With no layout here, a drawing and the elements around it up to <paramref name="target"/> are given
-    /// its requested size (else the screen's width and 200).</summary>
+    /// its requested (or least) size, else the screen's width and 200.</summary>
     (double Width, double Height) GiveSize(Element target, VisualElement view)
     {
         var chain = new List<VisualElement>();
         for (Element? e = view; e != null && e != target.Parent; e = e.Parent)
             if (e is VisualElement v) chain.Add(v);
         var display = Microsoft.Maui.Devices.DeviceDisplay.Current.MainDisplayInfo;
-        var width = chain.Select(v => v.Width > 0 ? v.Width : v.WidthRequest).FirstOrDefault(w => w > 0, display.Width / display.Density);
-        var height = chain.Select(v => v.Height > 0 ? v.Height : v.HeightRequest).FirstOrDefault(h => h > 0, 200);
+        var width = chain.Select(v => v.Width > 0 ? v.Width : Math.Max(v.WidthRequest, v.MinimumWidthRequest)).FirstOrDefault(w => w > 0, display.Width / display.Density);
+        var height = chain.Select(v => v.Height > 0 ? v.Height : Math.Max(v.HeightRequest, v.MinimumHeightRequest)).FirstOrDefault(h => h > 0, 200);
         foreach (var v in chain.Where(v => v.Width <= 0 || v.Height <= 0))
             v.Layout(new Rect(0, 0, width, height));
         return (width, height);
     }
 }
 
-/// <summary>An ICanvas that writes down the drawing calls made on it (state changes left out).</summary>
+/// <summary>An ICanvas that writes down the drawing calls made on it, each with the colour it is drawn in
+/// (other state changes left out).</summary>
 public class RecordingCanvas : DispatchProxy
 {
     List<string> _log = null!;
+    Dictionary<string, Color?> _colors = new();
+    readonly Stack<Dictionary<string, Color?>> _saved = new();
 
     public static ICanvas Create(List<string> log)
     {
@@ -53,8 +61,15 @@ public class RecordingCanvas : DispatchProxy
 
     protected override object? Invoke(MethodInfo? method, object?[]? args)
     {
-        if (method!.Name.StartsWith("Draw") || method.Name.StartsWith("Fill"))
-            _log.Add($"{method.Name}({string.Join(", ", (args ?? []).Select(Format))})");
+        var name = method!.Name;
+        if (name is "set_StrokeColor" or "set_FillColor" or "set_FontColor") _colors[name[4..]] = (Color?)args![0];
+        else if (name == "SaveState") _saved.Push(new(_colors));
+        else if (name == "RestoreState" && _saved.Count > 0) _colors = _saved.Pop();
+        else if (name.StartsWith("Draw") || name.StartsWith("Fill"))
+        {
+            var color = _colors.GetValueOrDefault(name.StartsWith("Fill") ? "FillColor" : name == "DrawString" ? "FontColor" : "StrokeColor");
+            _log.Add($"{name}({string.Join(", ", (args ?? []).Select(Format))}) {color?.ToArgbHex()}".TrimEnd());
+        }
         if (method.Name == "get_DisplayScale") return 1f;
         return method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
     }

@@ -136,7 +136,12 @@ public sealed class HostFileSystem : IFileSystem
 /// <summary>A phone's display: 1080x2400 pixels at density 2.625.</summary>
 public sealed class HostDeviceDisplay : IDeviceDisplay
 {
-    public bool KeepScreenOn { get; set; }
+    bool _keepScreenOn;
+    public bool KeepScreenOn
+    {
+        get => _keepScreenOn;
+        set { _keepScreenOn = value; HostLog.Add($"display: keep screen on {value}"); }
+    }
     public DisplayInfo MainDisplayInfo { get; } = new(1080, 2400, 2.625, DisplayOrientation.Portrait, DisplayRotation.Rotation0, 60);
     public event EventHandler<DisplayInfoChangedEventArgs>? MainDisplayInfoChanged;
 }
@@ -175,7 +180,8 @@ public sealed class HostAppInfo : IAppInfo
 
 public sealed class HostEmail : IEmail
 {
-    public bool IsComposeSupported => true;
+    /// <summary>False when the phone has no mail app (FPH_NO_EMAIL set).</summary>
+    public bool IsComposeSupported { get; set; } = Environment.GetEnvironmentVariable("FPH_NO_EMAIL") is null;
     public Task ComposeAsync(EmailMessage? message)
     {
         HostLog.Add($"email: to {string.Join(",", message?.To ?? [])} subject \"{message?.Subject}\"");
@@ -185,8 +191,13 @@ public sealed class HostEmail : IEmail
 
 public sealed class HostBrowser : IBrowser
 {
+    /// <summary>False when the phone has no browser (FPH_NO_BROWSER set): opening fails as on Android.</summary>
+    public bool Installed { get; set; } = Environment.GetEnvironmentVariable("FPH_NO_BROWSER") is null;
+
     public Task<bool> OpenAsync(Uri uri, BrowserLaunchOptions options)
     {
+        if (!Installed)
+            throw new InvalidOperationException($"No Activity found to handle Intent {{ act=android.intent.action.VIEW dat={uri} }}");
         HostLog.Add($"browser: {uri}");
         return Task.FromResult(true);
     }

@@ -62,6 +62,7 @@ public sealed partial class HeadlessApp : IPlatformApplication
             HostLog.Add($"popup: {s!.GetType().Name} {(((Popup)s).IsOpen ? "shown" : "closed")}");
         Snackbar.Shown += (s, _) => HostLog.Add($"snackbar: {((Snackbar)s!).Text}");
         Toast.Shown += (s, _) => HostLog.Add($"toast: {((Toast)s!).Text}");
+        Plugin.MauiMTAdmob.Controls.MTAdView.Requested += (s, _) => HostLog.Add($"ad: banner {((Plugin.MauiMTAdmob.Controls.MTAdView)s!).AdsId} requested");
         IPlatformApplication.Current = this;
 
         MauiApp = createMauiApp();
@@ -95,9 +96,8 @@ public sealed partial class HeadlessApp : IPlatformApplication
 
     public T Run<T>(Func<T> f)
     {
-        var result = Ui.Invoke(f);
-        Settle();
-        return result;
+        try { return Ui.Invoke(f); }
+        finally { Settle(); }
     }
 
     /// <summary>Waits until the UI thread has had nothing to do for a moment, then shows what pages came up.</summary>
@@ -148,10 +148,10 @@ public sealed partial class HeadlessApp : IPlatformApplication
     public void Answer(string answer) => Run(() => HostDialogs.Answer(answer));
 
     /// <summary>The app goes to the background (OnSleep).</summary>
-    public void Sleep() => Run(() => { ((IWindow)Window).Deactivated(); ((IWindow)Window).Stopped(); });
+    public void Sleep() => Run(() => { HostLog.Add("app: to the background"); ((IWindow)Window).Deactivated(); ((IWindow)Window).Stopped(); });
 
     /// <summary>The app comes back (OnResume).</summary>
-    public void Resume() => Run(() => { ((IWindow)Window).Resumed(); ((IWindow)Window).Activated(); });
+    public void Resume() => Run(() => { HostLog.Add("app: back from the background"); ((IWindow)Window).Resumed(); ((IWindow)Window).Activated(); });
 
     /// <summary>The Back key: cancels a dialog, closes a popup, else goes to the page (Shell); at the root the app may close.</summary>
     public void Back() => Run(() =>

@@ -76,6 +76,7 @@ public static class HostDialogs
             if (top is null)
             {
                 queued.Enqueue(answer);
+                HostLog.Add($"answer \"{answer}\" kept for the next dialog");
                 return;
             }
             open.Remove(top);

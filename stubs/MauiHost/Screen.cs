@@ -64,7 +64,7 @@ public sealed partial class HeadlessApp
     public List<T> FindAll<T>() where T : Element => Ui.Invoke(() => Walk(Root).OfType<T>().ToList());
 
     /// <summary>The items a list shows (its ItemsSource, groups flattened).</summary>
-    public IList<object> Items(string name) => Ui.Invoke(() => ((ItemsView)Find(name)).ItemsSource is { } s ? Flatten((ItemsView)Find(name), s).ToList() : []);
+    public IList<object> Items(string name) => Ui.Invoke(() => Find(name) is ItemsView { ItemsSource: { } s } list ? Flatten(list, s).ToList() : []);
 
     /// <summary>A tap: a button's click, a tap gesture, a check box or switch toggled, a list item chosen.
     /// <paramref name="at"/> is where on the element a tap gesture lands (e.g. on a drawing; see Draw).</summary>
@@ -73,6 +73,9 @@ public sealed partial class HeadlessApp
         var e = Find(name);
         CheckUsable(e, name);
         _tapAt = at;
+        // What is tapped has been drawn on the screen before.
+        foreach (var drawing in Walk(e).OfType<GraphicsView>())
+            Render(e, drawing);
         if (!TapOn(e) && !TapAncestor(e))
             throw new InvalidOperationException($"\"{name}\" does not respond to a tap");
     });
@@ -147,10 +150,10 @@ public sealed partial class HeadlessApp
             case RadioButton radio: radio.IsChecked = true; return true;
             case CheckBox check: check.IsChecked = !check.IsChecked; return true;
             case Switch sw: sw.IsToggled = !sw.IsToggled; return true;
+            case MenuItem menuItem: ((IMenuItemController)menuItem).Activate(); return true;
         }
         if (e is View view && view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is { } tap)
         {
-            if (_tapAt != null) GiveSize(view, view);
             var at = _tapAt ?? new Point(view.Width / 2, view.Height / 2);
             typeof(TapGestureRecognizer).GetMethod("SendTapped", BindingFlags.Instance | BindingFlags.NonPublic)!
                 .Invoke(tap, [view, (Func<IElement?, Point?>)(_ => at)]);
@@ -184,7 +187,11 @@ public sealed partial class HeadlessApp
     {
         if (e is ItemsView list)
             return Realise(list).Select(x => (Element)x.View);
-        return e is IVisualTreeElement tree ? tree.GetVisualChildren().OfType<Element>() : [];
+        var children = e is IVisualTreeElement tree ? tree.GetVisualChildren().OfType<Element>() : [];
+        // What a swipe reveals is in reach of the finger.
+        return e is SwipeView swipe
+            ? children.Concat(new[] { swipe.LeftItems, swipe.RightItems, swipe.TopItems, swipe.BottomItems }.SelectMany(i => i).OfType<Element>())
+            : children;
     }
 
     IEnumerable<Element> Walk(Element e)
@@ -274,6 +281,9 @@ public sealed partial class HeadlessApp
 
     static bool IsUserType(Element e) => e.GetType().Assembly != typeof(Element).Assembly && e is not Popup;
 
+    static bool IsInput(Element e) =>
+        e is Button or ImageButton or InputView or Switch or CheckBox or RadioButton or Slider or Stepper or Picker or DatePicker or TimePicker;
+
     static bool IsControl(Element e) =>
         e is Button or ImageButton or InputView or SearchBar or Switch or CheckBox or RadioButton or Slider or Stepper
             or Picker or DatePicker or TimePicker or ItemsView or GraphicsView
@@ -323,6 +333,7 @@ public sealed partial class HeadlessApp
     {
         Label l => l.FormattedText?.ToString() ?? l.Text,
         Button b => b.Text,
+        MenuItem m => m.Text,
         InputView i => i.Text,
         _ => null
     };
@@ -370,8 +381,9 @@ public sealed partial class HeadlessApp
                     if (f.GetValue(null) is BindableProperty bp && !bp.DeclaringType.Assembly.GetName().Name!.StartsWith("Microsoft.Maui")
                         && !Equals(x.GetValue(bp), bp.DefaultValue) && Simple(x.GetValue(bp)) is { } value)
                         parts.Add($"{bp.PropertyName}={value}");
-            if (x != e && IsControl(x) && !(IsUserType(x) && x is ContentView)) parts.Add($"{local[x]}={State(x)}");
+            if (x != e && IsInput(x)) parts.Add($"{local[x]} {State(x)}");
             else if (x != e && Text(x) is { Length: > 0 } t) parts.Add(Quote(t));
+            else if (x is BoxView { Color: { } color }) parts.Add("color=" + color.ToArgbHex());
         }
         if (parts.Count == 0 && item != null && item.ToString() != item.GetType().ToString()) parts.Add(Quote(item.ToString()));
         return string.Join(" ", parts.Distinct());

@@ -1,4 +1,4 @@
-using FourPartHarmony.Views;
+using System.Text.RegularExpressions;
 
 namespace FourPartHarmony.Tests;
 
@@ -8,16 +8,15 @@ public class AppLaunchTests(LaunchedApp launched)
     [Fact]
     public void StartShowsVoiceLeadingWithScaleChordsAndSendsStats()
     {
-        var app = launched.App;
+        var screen = launched.StartScreen;
 
-        Assert.True(launched.WelcomeShown);
-        Assert.IsType<VoiceLeadingPage>(app.CurrentPage);
+        Assert.StartsWith("page: VoiceLeadingPage \"Voice Leading\"", screen);
+        Assert.Contains("popup: WelcomePopup", screen);
         Assert.Equal(["CM", "Dm", "Em", "FM", "GM", "Am", "B°"],
-            app.Items("scaleChordsCollection").Cast<FphBase.DataClasses.ScaleChordElement>().Select(c => c.ChordName));
+            Regex.Matches(screen, "Chord=\"([^\"]+)\"").Select(m => m.Groups[1].Value));
+        Assert.Empty(launched.StartErrors);
         Assert.True(launched.WaitFor(() => launched.Backend.Stats.Count > 0), "no stats reached the backend");
         var stats = launched.Backend.Stats.First();
-        Assert.Equal("Phone", stats.Idiom);
-        Assert.False(string.IsNullOrEmpty(stats.Resolution));
-        Assert.Empty(app.Errors);
+        Assert.Equal(("Phone", "1080x2400x2.625"), (stats.Idiom, stats.Resolution));
     }
 }

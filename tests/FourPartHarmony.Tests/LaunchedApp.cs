@@ -18,12 +18,15 @@ public sealed class LaunchedApp : IDisposable
         Environment.SetEnvironmentVariable("FPH_BACKEND_URL", Backend.ApiUrl);
         Environment.SetEnvironmentVariable("FPH_CONTENT_URL", Backend.ApiUrl);
         App = HeadlessApp.Launch(MauiProgram.CreateMauiApp, _data);
+        StartScreen = App.Tree();
+        StartErrors = App.Errors.ToList();
         // A first start shows the welcome popup; the user closes it.
-        WelcomeShown = App.CurrentPopup is Controls.WelcomePopup;
-        if (WelcomeShown) App.Tap("Close");
+        if (App.CurrentPopup is Controls.WelcomePopup) App.Tap("Close");
     }
 
-    public bool WelcomeShown { get; }
+    /// <summary>What the start showed (the page and popup as text, see HeadlessApp.Tree) and what went wrong then.</summary>
+    public string StartScreen { get; }
+    public List<Exception> StartErrors { get; }
 
     /// <summary>Waits (up to 10 s) until <paramref name="condition"/> holds, letting the app work meanwhile.</summary>
     public bool WaitFor(Func<bool> condition)

@@ -171,6 +171,7 @@ public partial class SettingsPageViewModel : ObservableObject
         else if (e.PropertyName == nameof(StayAwake))
         {
             _settings.StayAwake = StayAwake;
+            Microsoft.Maui.Devices.DeviceDisplay.Current.KeepScreenOn = StayAwake;
         }
     }
 }

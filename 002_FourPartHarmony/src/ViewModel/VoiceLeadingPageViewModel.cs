@@ -82,6 +82,12 @@ namespace FourPartHarmony.ViewModel
         [ObservableProperty]
         private VoiceLeadingChordsItem? selectedVoiceLeading;
 
+        /// <summary>
+        /// The piano keys (chroma indexes) of the selected voicing's notes.
+        /// </summary>
+        [ObservableProperty]
+        private List<int>? selectedVoicingKeys;
+
         [ObservableProperty]
         private bool sevenNo5Selected;
 
@@ -123,6 +129,12 @@ namespace FourPartHarmony.ViewModel
         #region Properties
 
         public int NumberOfReplays { get; set; }
+
+        /// <summary>
+        /// The piano keys shown: every note the voices may take, from the bass's lowest to the
+        /// soprano's highest.
+        /// </summary>
+        public InstrumentRange PianoRange => new(new(Voice.Bass.Range.Minimum, Voice.Bass.Range.Minimum, Voice.Soprano.Range.Maximum, Voice.Soprano.Range.Maximum));
 
         #endregion Properties
 
@@ -192,9 +204,9 @@ namespace FourPartHarmony.ViewModel
         [RelayCommand]
         public void ProcessChord(Operation operation)
         {
-            // Changing the chord or its inversion needs a selected voicing. The other operations
-            // only need a selected scale chord.
-            var isOperationChangeChord = operation is Operation.ChangeChord or Operation.ChangeInversion;
+            // Putting or inserting a chord needs a selected voicing. Delete and undo only need a
+            // selected scale chord.
+            var isOperationChangeChord = operation is not (Operation.Delete or Operation.Undo);
             if (!isOperationChangeChord && SelectedChord == null
                 || isOperationChangeChord && SelectedVoiceLeading?.Chords?.Any() != true)
             {
@@ -298,6 +310,7 @@ namespace FourPartHarmony.ViewModel
                     Note3rd = string.Empty;
                     Note5th = string.Empty;
                     Note7th = string.Empty;
+                    SelectedVoicingKeys = null;
                 }
                 else
                 {
@@ -307,6 +320,9 @@ namespace FourPartHarmony.ViewModel
                     Note3rd = SelectedVoiceLeading.Chords[0].Tenor.ToString();
                     Note5th = SelectedVoiceLeading.Chords[0].Alto.ToString();
                     Note7th = SelectedVoiceLeading.Chords[0].Soprano.ToString();
+                    // The voice ranges may have changed since the keys were laid out.
+                    OnPropertyChanged(nameof(PianoRange));
+                    SelectedVoicingKeys = SelectedVoiceLeading.Chords[0].Notes.Select(x => x.ChromaIndex).ToList();
                 }
             }
             else if (e.PropertyName == nameof(SelectedIndex) && !_preventErrorDeselect)

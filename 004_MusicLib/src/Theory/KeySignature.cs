@@ -21,7 +21,7 @@ public class KeySignature
 
     public int NoOfAccidentals { get; }
 
-    public Accidental Accidental => NoOfAccidentals < 0 ? Accidental.Flat : Accidental.Sharp;
+    private Accidental Accidental => NoOfAccidentals < 0 ? Accidental.Flat : Accidental.Sharp;
 
     public string AccidentalUnicode => Accidental.GetUnicode();
 

@@ -22,9 +22,8 @@ public class V7toIRule : IChordRule
         var check = new CheckResult(chords[index - 1], chords[index], ErrorType.V7toI);
 
         // Any pair that is not a dominant seventh followed by a tonic triad gets an empty check,
-        // which means no error. A secondary chord's Degree is the degree it leads to, not its own.
-        if (chords[index - 1].Degree != 5 || !chords[index - 1].IsSeven || (chords[index].Degree != 1) || !chords[index].IsTriad ||
-            chords[index - 1].SecondaryType != Chords.SecondaryChordType.None)
+        // which means no error.
+        if (chords[index - 1].Degree != 5 || !chords[index - 1].IsSeven || (chords[index].Degree != 1) || !chords[index].IsTriad)
         {
             return check;
         }
@@ -32,9 +31,12 @@ public class V7toIRule : IChordRule
         var tonic = chords[index - 1].ScaleChord.Scale.Tonic;
         var leadingTone = tonic.StepDown();
         var seventDeg = chords[index - 1].ScaleChord.Scale[6];
-        // First throws if no voice holds the tonic's step-down note or the seventh scale degree.
-        var leadingVoiceKind = _voiceKinds.First(x => chords[index - 1][x].Pitch == leadingTone.Pitch && chords[index - 1][x].Accidental == leadingTone.Accidental ||
+        // Undefined when no voice holds the tonic's step-down note or the seventh scale degree, as
+        // in a sus chord or a secondary V7/V, which have no leading tone of this scale to resolve.
+        var leadingVoiceKind = _voiceKinds.FirstOrDefault(x => chords[index - 1][x].Pitch == leadingTone.Pitch && chords[index - 1][x].Accidental == leadingTone.Accidental ||
         chords[index - 1][x].Pitch == seventDeg.Pitch && chords[index - 1][x].Accidental == seventDeg.Accidental);
+        if (leadingVoiceKind == VoiceKind.Undefined)
+            return check;
 
         // The leading tone may rise by any amount, or the check below may excuse it.
         bool leadingUp = chords[index - 1][leadingVoiceKind] < chords[index][leadingVoiceKind];

@@ -1,0 +1,131 @@
+using Custom;
+using FourPartHarmony.Controls;
+using FourPartHarmony.ViewModel;
+using FourPartHarmony.Views;
+using FphBase.Options;
+using MauiHost;
+using Microsoft.Extensions.DependencyInjection;
+using MusicLib.Theory;
+using MusicLib.Theory.VoiceLeading.Rules;
+
+namespace FourPartHarmony.Tests;
+
+/// <summary>The Voice Leading page's playback and drawings, driven in the launched app.</summary>
+[Collection("App")]
+public class PlayAndDrawJobTests(LaunchedApp launched)
+{
+    HeadlessApp App => launched.App;
+    VoiceLeadingPageViewModel Vm => App.Services.GetRequiredService<VoiceLeadingPageViewModel>();
+
+    /// <summary>The page in C major with the staff holding the first voicing of each of <paramref name="degrees"/>
+    /// (put, then inserted after), the last one selected.</summary>
+    void Start(params int[] degrees)
+    {
+        while (App.CurrentPopup != null) App.Back();
+        if (App.CurrentPage is not VoiceLeadingPage) App.Menu("Voice Leading");
+        App.Run(() =>
+        {
+            KeySelectorPopupViewModel.Instance.SelectedKey = Key.CMaj;
+            Vm.RefreshKey();
+            Vm.ClearChords();
+            ChordProcessor.ResetUndoBuffer();
+        });
+        foreach (var degree in degrees)
+        {
+            App.Tap($"scaleChordsCollection[{degree - 1}]");
+            Assert.True(launched.WaitFor(() => Vm.VoiceLeadingChords is [var first, ..] && first.Chords[0].Degree == degree));
+            App.Tap(degree == degrees[0] ? "btnPut" : "btnInsertAfter");
+        }
+    }
+
+    string PlayGlyph => App.Ui.Invoke(() => ((FontImageSource)((ImageButton)App.Find("btnPlay")).Source).Glyph);
+
+    bool ToStartEnabled => App.Ui.Invoke(() => ((VisualElement)App.Find("btnToStart")).IsEnabled);
+
+    [Fact]
+    public void PlayFollowsTheChordsFromTheSelectedOneStopStopsAndToStartSelectsTheFirst()
+    {
+        Start(1, 4, 5);
+        var player = FourPartHarmony.App.Player!;
+        var played = new List<int>();
+        Audio.ChordsPlayer.ChordsPlayerEventHandler record = e => played.Add(e.ChordIndex);
+        player.ChordPlayed += record;
+        try
+        {
+            // Stopped during the first chord: nothing more sounds, the buttons come back.
+            App.Tap("btnToStart");
+            App.Tap("btnPlay");
+            Assert.True(player.IsPlaying);
+            Assert.Equal(("stop", false, 0), (PlayGlyph, ToStartEnabled, Vm.SelectedIndex));
+            App.Tap("btnPlay");
+            Assert.Equal("resume", PlayGlyph);
+            Assert.True(launched.WaitFor(() => ToStartEnabled));
+            Assert.Equal([0], played);
+
+            // Played from the selected chord to the end, the selection following.
+            played.Clear();
+            App.Run(() => Vm.SelectedIndex = 1);
+            App.Tap("btnPlay");
+            Assert.True(launched.WaitFor(() => ToStartEnabled && !player.IsPlaying));
+            Assert.Equal(([1, 2], 2, "resume"), (played, Vm.SelectedIndex, PlayGlyph));
+            App.Tap("btnToStart");
+            Assert.Equal(0, Vm.SelectedIndex);
+            Assert.Empty(App.Errors);
+        }
+        finally
+        {
+            player.ChordPlayed -= record;
+            Start();
+        }
+    }
+
+    [Fact]
+    public void PlayOnAnEmptyStaffStartsNothing()
+    {
+        Start();
+        App.Tap("btnPlay");
+        Assert.False(FourPartHarmony.App.Player!.IsPlaying);
+        Assert.Equal(("resume", true), (PlayGlyph, ToStartEnabled));
+    }
+
+    static int Count(List<string> drawn, string start, string? color = null) =>
+        drawn.Count(l => l.StartsWith(start) && (color == null || l.EndsWith(" " + color)));
+
+    [Fact]
+    public void DrawingsShowTheChordsTheirErrorsAndTheSelection()
+    {
+        Start(1, 2);
+        try
+        {
+            Assert.True(launched.WaitFor(() => Vm.Errors.Any(e => e.ErrorType == ErrorType.ParallelFifths)));
+            const string head = "DrawString(\"\\uE1D2\"";
+            var highlight = ((Color)Application.Current!.Resources["NoteHighlight"]).ToArgbHex();
+
+            // The progression: four note heads a chord, its numerals, the errors in their rule's colour, the
+            // selected chord framed.
+            var staff = App.Draw("MainVoiceLeadingView");
+            Assert.Equal(8, Count(staff, head));
+            Assert.Equal(1, Count(staff, "DrawString(\"I\""));
+            Assert.Equal(1, Count(staff, "DrawString(\"ii\""));
+            Assert.True(Count(staff, "DrawLine", VoiceLeadingOptions.ErrorsColors[ErrorType.ParallelFifths].ToArgbHex()) > 0);
+            var frame = staff.Single(l => l.StartsWith("DrawRectangle") && l.EndsWith(highlight));
+            App.Run(() => Vm.SelectedIndex = 0);
+            Assert.NotEqual(frame, App.Draw("MainVoiceLeadingView").Single(l => l.StartsWith("DrawRectangle") && l.EndsWith(highlight)));
+
+            // A voicing card, a scale chord's tile, the selected voicing on the keys, the key on the circle.
+            Assert.Equal(4, Count(App.Draw("voicingsCollection[0]"), head));
+            var tile = App.Draw("scaleChordsCollection[1]");
+            Assert.Equal((1, 1), (Count(tile, "DrawString(\"Dm\""), Count(tile, "DrawString(\"ii\"")));
+            var keys = Vm.SelectedVoiceLeading!.Chords[0].Notes.Select(n => n.ChromaIndex).Distinct().Count();
+            Assert.Equal(keys, Count(App.Draw("pianoKeys"), "FillRectangle", highlight));
+            App.Tap("KeySelector");
+            Assert.Equal(2, Count(App.Draw("circle"), "DrawString(\"\\uE261\""));
+            App.Back();
+            Assert.Empty(App.Errors);
+        }
+        finally
+        {
+            Start();
+        }
+    }
+}
