@@ -153,7 +153,8 @@ public sealed partial class HeadlessApp : IPlatformApplication
     /// <summary>The app comes back (OnResume).</summary>
     public void Resume() => Run(() => { HostLog.Add("app: back from the background"); ((IWindow)Window).Resumed(); ((IWindow)Window).Activated(); });
 
-    /// <summary>The Back key: cancels a dialog, closes a popup, else goes to the page (Shell); at the root the app may close.</summary>
+    /// <summary>The Back key: cancels a dialog, closes a popup (one that cannot be dismissed throws), else goes to the
+    /// page (Shell); at the root the app may close.</summary>
     public void Back() => Run(() =>
     {
         if (CurrentDialog is { } dialog)
@@ -161,7 +162,7 @@ public sealed partial class HeadlessApp : IPlatformApplication
         else if (CurrentPopup is { } popup)
         {
             if (popup.CanBeDismissedByTappingOutsideOfPopup) popup.Close();
-            else HostLog.Add($"popup: {popup.GetType().Name} stays (it cannot be dismissed)");
+            else throw new InvalidOperationException($"{popup.GetType().Name} cannot be dismissed with Back (use its buttons)");
         }
         else if (!((IWindow)Window).BackButtonClicked())
         {

@@ -15,6 +15,8 @@ public sealed partial class HeadlessApp
 {
     // The item views realised for each list, by item.
     readonly ConditionalWeakTable<ItemsView, List<(object Item, View View)>> _items = new();
+    // The group header views realised for each grouped list, by group.
+    readonly ConditionalWeakTable<ItemsView, List<(object Item, View View)>> _headers = new();
 
     /// <summary>The element the user sees on top: the open popup, else the current page.</summary>
     Element Root => (Element?)CurrentPopup ?? CurrentPage;
@@ -186,7 +188,7 @@ public sealed partial class HeadlessApp
     IEnumerable<Element> Children(Element e)
     {
         if (e is ItemsView list)
-            return Realise(list).Select(x => (Element)x.View);
+            return Headers(list).Concat(Realise(list)).Select(x => (Element)x.View);
         var children = e is IVisualTreeElement tree ? tree.GetVisualChildren().OfType<Element>() : [];
         // What a swipe reveals is in reach of the finger.
         return e is SwipeView swipe
@@ -208,6 +210,24 @@ public sealed partial class HeadlessApp
             : source.Cast<object>();
 
     /// <summary>What the platform's list does: a view per item from ItemTemplate, bound to the item.</summary>
+    /// <summary>A grouped list's group headers: a view per group from GroupHeaderTemplate, bound to the group.</summary>
+    List<(object Item, View View)> Headers(ItemsView list)
+    {
+        var template = (list as GroupableItemsView) is { IsGrouped: true } g ? g.GroupHeaderTemplate : null;
+        var groups = template != null && list.ItemsSource is { } source ? source.Cast<object>().ToList() : [];
+        var shown = _headers.GetOrCreateValue(list);
+        if (shown.Select(x => x.Item).SequenceEqual(groups)) return shown;
+        shown.Clear();
+        foreach (var group in groups)
+        {
+            var view = (View)template!.CreateContent();
+            view.BindingContext = group;
+            view.Parent = list;
+            shown.Add((group, view));
+        }
+        return shown;
+    }
+
     List<(object Item, View View)> Realise(ItemsView list)
     {
         var items = list.ItemsSource is { } source ? Flatten(list, source).ToList() : [];
@@ -258,6 +278,9 @@ public sealed partial class HeadlessApp
                 var i = 0;
                 foreach (var (_, view) in Realise(list))
                     names.TryAdd(view, $"{listName}[{i++}]");
+                i = 0;
+                foreach (var (_, header) in Headers(list))
+                    names.TryAdd(header, $"{listName}.group[{i++}]");
             }
             else if (!names.ContainsKey(e) && Usable(e) && IsControl(e) && !InItem(e))
                 names[e] = AutoName(e, counts);
@@ -304,8 +327,13 @@ public sealed partial class HeadlessApp
         if (e is ItemsView list)
         {
             var i = 0;
+            var headers = Headers(list);
             foreach (var (item, view) in Realise(list))
+            {
+                foreach (var (_, header) in headers.Where(h => h.Item is IEnumerable g && ReferenceEquals(g.Cast<object>().FirstOrDefault(), item)))
+                    sb.Append(' ', depth * 2).AppendLine($"{names.GetValueOrDefault(header)}: {Summary(header, null)}");
                 sb.Append(' ', depth * 2).Append($"[{i++}]").Append(Selected(list, item) ? "* " : " ").AppendLine(Summary(view, item));
+            }
             return;
         }
         if (e != root && IsUserType(e) && e is ContentView) return;

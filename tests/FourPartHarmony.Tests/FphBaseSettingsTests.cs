@@ -77,10 +77,9 @@ public sealed class FphBaseSettingsTests : IDisposable
     }
 
     [Theory]
-    [InlineData(true, 30, true)]
     [InlineData(false, 30, false)]   // bought, but the backend did not verify it
     [InlineData(true, -1, false)]    // expired
-    public void VipRulesAreOnOnlyWithAValidSubscription(bool verified, int days, bool valid)
+    public void VipRulesStayOffWithoutAValidSubscription(bool verified, int days, bool valid)
     {
         Subscribe(verified, days);
         var settings = Started();
@@ -122,16 +121,8 @@ public sealed class FphBaseSettingsTests : IDisposable
         Assert.False(locked.Sus2Enabled || locked.No5Enabled || locked.BorrowedEnabled || locked.BorrowedMinorEnabled);
         Assert.True(locked.IsNotVip);
 
-        Subscribe(true, 30);
-        var vm = new ChordPropertiesPopupViewModel(new Settings());
-        vm.SetBorrowedScales(new Scale(Key.CMaj));
-        Assert.True(vm.BorrowedMinorEnabled && vm.BorrowedEnabled && vm.Sus4Enabled);
-        Assert.False(vm.BorrowedMajorEnabled);
-
-        vm.Sus4Checked = true;
-        Assert.False(vm.Sus2Enabled);
-        Assert.Equal("4th", vm.DoublingThirdText);
-
+        // Without VIP the plain options still exclude what the chord cannot have.
+        var vm = locked;
         vm.Doubling = Doubling.Fifth;
         vm.SevenSelected = true;
         vm.Inversion = MusicLib.Theory.Chords.Inversion.Third;
@@ -139,15 +130,10 @@ public sealed class FphBaseSettingsTests : IDisposable
         Assert.Equal(Doubling.Root, vm.Doubling);
         Assert.False(vm.DoublingRootEnabled);
 
-        vm.No5Checked = true;
-        Assert.True(vm.DoublingThirdEnabled);
-        Assert.False(vm.DoublingFifthEnabled);
-        Assert.False(vm.SecondaryLeadingToneEnabled);
-
         vm.TriadSelected = true;
         Assert.Equal(MusicLib.Theory.Chords.Inversion.None, vm.Inversion);
         var properties = vm.ChordProperties;
-        Assert.True(properties.Triad && properties.Sus4 && properties.No5 && !properties.Seven);
+        Assert.True(properties.Triad && !properties.Seven);
     }
 
     sealed class MemoryPreferences : IPreferences

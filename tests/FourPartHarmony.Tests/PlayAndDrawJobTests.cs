@@ -21,8 +21,9 @@ public class PlayAndDrawJobTests(LaunchedApp launched)
     /// (put, then inserted after), the last one selected.</summary>
     void Start(params int[] degrees)
     {
-        while (App.CurrentPopup != null) App.Back();
+        for (var i = 0; i < 3 && App.CurrentPopup != null; i++) App.Back();
         if (App.CurrentPage is not VoiceLeadingPage) App.Menu("Voice Leading");
+        var old = Vm.ScaleChords;
         App.Run(() =>
         {
             KeySelectorPopupViewModel.Instance.SelectedKey = Key.CMaj;
@@ -30,6 +31,9 @@ public class PlayAndDrawJobTests(LaunchedApp launched)
             Vm.ClearChords();
             ChordProcessor.ResetUndoBuffer();
         });
+        // The key's chords and the selected one's voicings are made in the background.
+        Assert.True(launched.WaitFor(() => Vm.ScaleChords != old && Vm.VoiceLeadingChords is [var first, ..]
+            && first.Chords[0].Degree == Vm.SelectedChord?.Chord.Degree));
         foreach (var degree in degrees)
         {
             App.Tap($"scaleChordsCollection[{degree - 1}]");
@@ -55,7 +59,7 @@ public class PlayAndDrawJobTests(LaunchedApp launched)
             // Stopped during the first chord: nothing more sounds, the buttons come back.
             App.Tap("btnToStart");
             App.Tap("btnPlay");
-            Assert.True(player.IsPlaying);
+            Assert.True(launched.WaitFor(() => player.IsPlaying));
             Assert.Equal(("stop", false, 0), (PlayGlyph, ToStartEnabled, Vm.SelectedIndex));
             App.Tap("btnPlay");
             Assert.Equal("resume", PlayGlyph);
@@ -67,7 +71,8 @@ public class PlayAndDrawJobTests(LaunchedApp launched)
             App.Run(() => Vm.SelectedIndex = 1);
             App.Tap("btnPlay");
             Assert.True(launched.WaitFor(() => ToStartEnabled && !player.IsPlaying));
-            Assert.Equal(([1, 2], 2, "resume"), (played, Vm.SelectedIndex, PlayGlyph));
+            Assert.Equal([1, 2], played);
+            Assert.Equal((2, "resume"), (Vm.SelectedIndex, PlayGlyph));
             App.Tap("btnToStart");
             Assert.Equal(0, Vm.SelectedIndex);
             Assert.Empty(App.Errors);
@@ -120,7 +125,9 @@ public class PlayAndDrawJobTests(LaunchedApp launched)
             Assert.Equal(keys, Count(App.Draw("pianoKeys"), "FillRectangle", highlight));
             App.Tap("KeySelector");
             Assert.Equal(2, Count(App.Draw("circle"), "DrawString(\"\\uE261\""));
-            App.Back();
+            var chords = Vm.ScaleChords;
+            App.Tap("btnOk");
+            Assert.True(launched.WaitFor(() => Vm.ScaleChords != chords));
             Assert.Empty(App.Errors);
         }
         finally

@@ -3,7 +3,6 @@ using System.Reflection;
 using FourPartHarmony.Resources.Styles.Themes;
 using FourPartHarmony.ViewModel;
 using FourPartHarmony.Views;
-using FphBase.DataClasses;
 using FphBase.Interfaces;
 using FphBase.Options;
 using FphBase.Utilities;
@@ -11,7 +10,6 @@ using MauiHost;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Storage;
-using MusicLib.Common;
 using MusicLib.Theory;
 using MusicLib.Theory.VoiceLeading.Rules;
 
@@ -120,18 +118,22 @@ public class SettingsJobTests(LaunchedApp launched)
         OpenVoiceLeading();
         Assert.True(launched.WaitFor(() => VoiceLeading.VoiceLeadingChords.Count == 27));
         App.Tap("btnPut");
+        // The one chord sounds from ChordPlayed until Finished: one beat.
+        var beat = new Stopwatch();
         var finished = new ManualResetEventSlim();
-        EventHandler done = (_, _) => finished.Set();
+        Audio.ChordsPlayer.ChordsPlayerEventHandler played = _ => beat.Start();
+        EventHandler done = (_, _) => { beat.Stop(); finished.Set(); };
+        FourPartHarmony.App.Player!.ChordPlayed += played;
         FourPartHarmony.App.Player!.Finished += done;
         try
         {
-            var beat = Stopwatch.StartNew();
             App.Tap("btnPlay");
             Assert.True(finished.Wait(5000));
-            Assert.InRange(beat.ElapsedMilliseconds, 450, 900);
+            Assert.InRange(beat.ElapsedMilliseconds, 450, 800);
         }
         finally
         {
+            FourPartHarmony.App.Player!.ChordPlayed -= played;
             FourPartHarmony.App.Player!.Finished -= done;
             App.Run(VoiceLeading.ClearChords);
             App.Menu("Settings");
@@ -181,6 +183,9 @@ public class SettingsJobTests(LaunchedApp launched)
         var vip = rules.FindIndex(r => r.ErrorType == ErrorType.V7toI);
         Assert.Throws<InvalidOperationException>(() => App.Tap($"CollectionView#1[{vip}]/Switch#1"));
         Assert.False(Settings.IsRuleOn(ErrorType.V7toI));
+        App.Tap("CollectionView#1.group[5]/VIP");
+        Assert.Equal("VIP", App.CurrentDialog?.Title);
+        App.Answer("no");
 
         App.Tap($"CollectionView#1[{spacing}]/Switch#1");
         Assert.True(Settings.IsRuleOn(ErrorType.Spacing));

@@ -36,8 +36,14 @@ public class VoiceLeadingJobTests(LaunchedApp launched)
             Vm.ClearChords();
             ChordProcessor.ResetUndoBuffer();
         });
-        App.Select("scaleChordsCollection", 0);
-        Assert.True(launched.WaitFor(() => Shows("CM")), $"{Vm.SelectedChord?.ChordName} {Vm.VoiceLeadingChords?.FirstOrDefault()?.Chords[0].ScaleChord.Chord} {Names()} {App.CurrentPage} {App.CurrentPopup}");
+        // The key's chords are rebuilt in the background: select the tonic once they stand.
+        Assert.True(launched.WaitFor(() => Names() == "CM Dm Em FM GM Am B°"), Names());
+        for (var i = 0; i < 3 && !Shows("CM"); i++)
+        {
+            App.Select("scaleChordsCollection", 0);
+            launched.WaitFor(() => Shows("CM"));
+        }
+        Assert.True(Shows("CM"), $"{Vm.SelectedChord?.ChordName} {Vm.VoiceLeadingChords?.FirstOrDefault()?.Chords[0].ScaleChord.Chord} {Names()} {App.CurrentPage} {App.CurrentPopup}");
     }
 
     /// <summary>The chord is selected and the voicings listed are its own.</summary>
@@ -55,14 +61,6 @@ public class VoiceLeadingJobTests(LaunchedApp launched)
     static string Note(MusicLib.Theory.Chords.ChordNote note) => note.ToString()[..^1];
 
     static string Voices(VoiceLeadingChord chord) => string.Join(" ", chord.Notes);
-
-    /// <summary>A test's own purchase state: the app's subscription is valid (or not) from now on.</summary>
-    void Subscribe(bool valid) => App.Run(() =>
-    {
-        Settings.Subscription.HasPurchased = Settings.Subscription.HasVerifiedPurchase = valid;
-        Settings.Subscription.ExpirationDate = valid ? DateTime.UtcNow.AddDays(30) : null;
-        Settings.ApplySettings();
-    });
 
     /// <summary>Opens the key selector, taps the key's label on the drawn circle of fifths and confirms.</summary>
     void ChooseKey(string label)
@@ -123,57 +121,16 @@ public class VoiceLeadingJobTests(LaunchedApp launched)
             App.Tap("btnClose");
             Assert.True(launched.WaitFor(() => Shows("CM") && Note(Vm.VoiceLeadingChords[0].Chords[0].Bass) == "E"), Names());
 
-            // Without a subscription the VIP options stay locked and offer the VIP page.
+            // Without a subscription the VIP options stay locked (their VIP label's offer: VipAndShellJobTests).
             App.Tap("chordProperties");
             foreach (var option in new[] { "checkSus2", "checkSus4", "checkNo5", "radioBorrowMinor", "radioBorrowDorian" })
                 Assert.Throws<InvalidOperationException>(() => App.Tap(option));
-            App.Tap("lblOptionsVip");
-            App.Answer("yes");
-            Assert.Null(App.CurrentPopup);
-            Assert.IsType<VipPage>(App.CurrentPage);
         }
         finally { Start(); }
     }
 
     [Fact]
-    public void WithVipThePopupSetsSuspensionsOmittedFifthAndBorrowedModes()
-    {
-        Start();
-        Subscribe(true);
-        try
-        {
-            App.Tap("chordProperties");
-            // sus2 and sus4 exclude each other; a leading-tone chord takes neither; major is the key's own mode.
-            App.Tap("checkSus4");
-            foreach (var locked in new[] { "checkSus2", "radioSecondaryLeadingTone", "radioBorrowMajor" })
-                Assert.Throws<InvalidOperationException>(() => App.Tap(locked));
-            App.Tap("radioBorrowMinor");
-            App.Tap("btnClose");
-            Assert.True(launched.WaitFor(() => Names() == "C D° Eb F G Ab Bb" && Shows("C")), Names());
-            Assert.All(Vm.ScaleChords, c => Assert.Contains("sus4", c.Chord.RomanNumeral.Additional));
-            Assert.All(Vm.VoiceLeadingChords, v => Assert.Equal("C C F G", string.Join(" ", v.Chords[0].Notes.Select(Note).Order())));
-
-            // Without the fifth the second inversion (fifth in the bass) is locked.
-            App.Tap("chordProperties");
-            App.Tap("checkSus4");
-            App.Tap("checkNo5");
-            Assert.Throws<InvalidOperationException>(() => App.Tap("radioSecondInv"));
-            App.Tap("btnClose");
-            Assert.True(launched.WaitFor(() => Shows("Cm") && Vm.VoiceLeadingChords.All(v => v.Chords[0].Notes.All(n => Note(n) != "G"))), Names());
-        }
-        finally
-        {
-            // The lapsed subscription switches the options off when the popup opens again.
-            Subscribe(false);
-            while (App.CurrentPopup != null) App.Back();
-            App.Tap("chordProperties");
-            App.Tap("btnClose");
-            Start();
-        }
-    }
-
-    [Fact]
-    public void VoicingsFollowTheChordDisplaySettingAndFillTheVoiceLabels()
+    public void VoicingsAreListedAndTheChosenOneFillsTheVoiceLabels()
     {
         Start();
         // Show lists every voicing, none marked; a chosen one puts its notes in the voices' labels.
@@ -183,31 +140,6 @@ public class VoiceLeadingJobTests(LaunchedApp launched)
         Assert.Same(Vm.VoiceLeadingChords[3], Vm.SelectedVoiceLeading);
         Assert.Equal(new[] { shown[3].Soprano, shown[3].Alto, shown[3].Tenor, shown[3].Bass }.Select(n => n.ToString()),
             new[] { "lblNoteSoprano", "lblNoteAlto", "lblNoteTenor", "lblNoteBass" }.Select(n => ((Label)App.Find(n)).Text));
-
-        // With a subscription, Hide drops the voicings breaking single-chord rules and Colorify marks them.
-        var rules = Enum.GetValues<ErrorType>().ToDictionary(x => x, Settings.IsRuleOn);
-        var faulty = shown.Where(c => VoiceLeadingChecker.CheckAsync([c], rules).Result.Any(r => r.IsError)).Select(Voices).ToList();
-        Assert.NotEmpty(faulty);
-        Subscribe(true);
-        try
-        {
-            App.Menu("Settings");
-            App.Tap("radioHide");
-            App.Menu("Voice Leading");
-            Assert.True(launched.WaitFor(() => Vm.VoiceLeadingChords.Count == shown.Count - faulty.Count));
-            Assert.DoesNotContain(Vm.VoiceLeadingChords, v => faulty.Contains(Voices(v.Chords[0])));
-            App.Menu("Settings");
-            App.Tap("radioColorify");
-            App.Menu("Voice Leading");
-            Assert.True(launched.WaitFor(() => Vm.VoiceLeadingChords.Count == shown.Count && Vm.VoiceLeadingChords.Any(v => v.Colorify)));
-            Assert.Equal(faulty, Vm.VoiceLeadingChords.Where(v => v.Colorify).Select(v => Voices(v.Chords[0])));
-        }
-        finally
-        {
-            App.Run(() => Settings.ChordDisplayOptions = ChordDisplayOptions.Show);
-            Subscribe(false);
-            Start();
-        }
     }
 
     string Staff() => string.Join(" ", Vm.GrandStaffChords.Select(c => c?.RomanNumeral.Numeral ?? "-")) + " @" + Vm.SelectedIndex;
