@@ -1,6 +1,9 @@
 using Backend;
 using MauiHost;
 
+// The app, Voice's ranges, Preferences and the undo buffer are process-wide: no two tests run at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace FourPartHarmony.Tests;
 
 /// <summary>The app launched once per test run, as the platform starts it (MauiProgram.CreateMauiApp on the

@@ -160,17 +160,17 @@ public class VipAndShellJobTests(LaunchedApp launched)
         App.Sleep();
         Assert.Null(Player);
 
-        // A subscription kept in the settings that the store does not hold is taken back on resume.
-        Subscription.HasPurchased = Subscription.HasVerifiedPurchase = true;
-        Subscription.ExpirationDate = DateTime.UtcNow.AddYears(1);
-        App.Resume();
-        Assert.True(Player != null && Player != player);
-        Assert.False(Subscription.IsValid);
-
-        // After a failed purchase the resume restores: the store's purchase is posted again and refused.
-        Store.AddPurchase(Bought());
         try
         {
+            // A subscription kept in the settings that the store does not hold is taken back on resume.
+            Subscription.HasPurchased = Subscription.HasVerifiedPurchase = true;
+            Subscription.ExpirationDate = DateTime.UtcNow.AddYears(1);
+            App.Resume();
+            Assert.True(Player != null && Player != player);
+            Assert.False(Subscription.IsValid);
+
+            // After a failed purchase the resume restores: the store's purchase is posted again and refused.
+            Store.AddPurchase(Bought());
             Subscription.ErrorDuringPurchase = true;
             App.Sleep();
             App.Resume();
