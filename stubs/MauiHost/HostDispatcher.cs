@@ -69,14 +69,14 @@ public sealed class HostDispatcher : IDispatcher
         return done.Task.GetAwaiter().GetResult();
     }
 
-    /// <summary>Waits until no work was queued or running for <paramref name="quiet"/> (at most <paramref name="max"/>).</summary>
+    /// <summary>Waits until no work was queued or running (here, in HTTP or on the thread pool) for <paramref name="quiet"/> (at most <paramref name="max"/>).</summary>
     public void Settle(TimeSpan? quiet = null, TimeSpan? max = null)
     {
         var q = (long)(quiet ?? TimeSpan.FromMilliseconds(150)).TotalMilliseconds;
         var end = Environment.TickCount64 + (long)(max ?? TimeSpan.FromSeconds(10)).TotalMilliseconds;
         while (Environment.TickCount64 < end)
         {
-            if (_queue.Count == 0 && Volatile.Read(ref _running) == 0 && HttpWatch.InFlight == 0
+            if (_queue.Count == 0 && Volatile.Read(ref _running) == 0 && HttpWatch.InFlight == 0 && ThreadPool.PendingWorkItemCount == 0
                 && Environment.TickCount64 - Math.Max(Interlocked.Read(ref _lastWork), HttpWatch.LastDone) >= q)
                 return;
             Thread.Sleep(10);

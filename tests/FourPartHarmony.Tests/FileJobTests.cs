@@ -122,7 +122,7 @@ public class FileJobTests(LaunchedApp launched)
         Assert.True(File.Exists(PathOf("mine.fphx")));
         App.Tap("fileList[0]/Delete");
         App.Answer("yes");
-        Assert.False(File.Exists(PathOf("mine.fphx")));
+        Assert.True(launched.WaitFor(() => !File.Exists(PathOf("mine.fphx"))));
         Assert.Empty(App.Items("fileList"));
         App.Tap("cancelButton");
         Reset();
