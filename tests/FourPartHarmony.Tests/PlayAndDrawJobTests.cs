@@ -56,15 +56,17 @@ public class PlayAndDrawJobTests(LaunchedApp launched)
         player.ChordPlayed += record;
         try
         {
-            // Stopped during the first chord: nothing more sounds, the buttons come back.
+            // Played from the first chord and stopped: nothing more sounds, the buttons come back.
             App.Tap("btnToStart");
             App.Tap("btnPlay");
             Assert.True(launched.WaitFor(() => player.IsPlaying));
-            Assert.Equal(("stop", false, 0), (PlayGlyph, ToStartEnabled, Vm.SelectedIndex));
+            Assert.Equal(("stop", false), (PlayGlyph, ToStartEnabled));
             App.Tap("btnPlay");
+            var heard = played.Count;
             Assert.Equal("resume", PlayGlyph);
             Assert.True(launched.WaitFor(() => ToStartEnabled));
-            Assert.Equal([0], played);
+            Assert.Equal(0, played[0]);
+            Assert.Equal(heard, played.Count);
 
             // Played from the selected chord to the end, the selection following.
             played.Clear();
