@@ -49,10 +49,13 @@ public class FileJobTests(LaunchedApp launched)
 
     void Open(string name)
     {
+        var before = Vm.GrandStaffChords;
         App.Tap("btnOpen");
         App.Select("fileList", App.Items("fileList").IndexOf(name));
         App.Tap("okButton");
         Assert.Null(App.CurrentPopup);
+        // The file is read in the background: wait until its chords are on the staff.
+        launched.WaitFor(() => Vm.GrandStaffChords != before && Vm.GrandStaffChords is [not null, ..]);
     }
 
     void AssertStaff(Key key, List<VoiceLeadingChord> expected)
@@ -77,7 +80,7 @@ public class FileJobTests(LaunchedApp launched)
         App.Tap("btnSave");
         Assert.IsType<FileDialog>(App.CurrentPopup);
         App.Set("entry", "cadence");
-        Assert.Equal(["File saved: cadence"], Snackbars(() => App.Tap("okButton")));
+        Assert.Equal(["File saved: cadence"], Snackbars(() => { App.Tap("okButton"); launched.WaitFor(() => File.Exists(PathOf("cadence.fphx"))); }));
         using (var zip = ZipFile.OpenRead(PathOf("cadence.fphx")))
             Assert.NotNull(zip.GetEntry("main.json"));
 
@@ -151,6 +154,7 @@ public class FileJobTests(LaunchedApp launched)
         App.Select("fileList", 0);
         App.Tap("okButton");
         App.Answer("yes");
+        launched.WaitFor(() => Directory.GetFiles(App.Files.AppDataDirectory, "*.fph*").Select(Path.GetFileName).SequenceEqual(["old.fphx"]));
         Assert.Equal(["old.fphx"], Directory.GetFiles(App.Files.AppDataDirectory, "*.fph*").Select(Path.GetFileName));
         Open("old");
         AssertStaff(Key.GMaj, chords);

@@ -81,6 +81,7 @@ public class SettingsJobTests(LaunchedApp launched)
         App.Tap("Label#1");
         Assert.Equal("VIP", App.CurrentDialog?.Title);
         App.Answer("yes");
+        launched.WaitFor(() => App.CurrentPage is VipPage);
         Assert.IsType<VipPage>(App.CurrentPage);
     }
 

@@ -62,7 +62,7 @@ public class VipAndShellJobTests(LaunchedApp launched)
         Assert.DoesNotContain("vipGrid", tree);
 
         // The store answers as when the user cancels its dialog: the code tells nothing and marks the failure.
-        var log = Logged(() => App.Tap("bntAnnually"));
+        var log = Logged(() => { App.Tap("bntAnnually"); launched.WaitFor(() => App.CurrentPopup == null); });
         Assert.Equal(["popup: ActivityPopup shown", "popup: ActivityPopup closed"], log);
         Assert.True(Subscription.ErrorDuringPurchase);
         Assert.False(Subscription.IsValid);
@@ -78,13 +78,17 @@ public class VipAndShellJobTests(LaunchedApp launched)
         {
             Store.Available = false;
             App.Tap("btnMonthly");
+            launched.WaitFor(() => App.CurrentDialog != null);
             Assert.Equal("alert: \"Unable to Connect\" Unable to connect to the store, check your internet connectivity and try again. [OK]", App.CurrentDialog?.ToString());
             App.Answer("OK");
+            launched.WaitFor(() => App.CurrentPopup == null);
             Store.Available = true;
             Store.PurchaseFailsWith = PurchaseError.AppStoreUnavailable;
             App.Tap("btnMonthly");
+            launched.WaitFor(() => App.CurrentDialog != null);
             Assert.Equal("alert: \"Uh Oh!\" Currently the app store seems to be unavailble. Try again later. [OK]", App.CurrentDialog?.ToString());
             App.Answer("OK");
+            launched.WaitFor(() => App.CurrentPopup == null);
             Assert.True(vm.IsNotVIP);
             Assert.False(Subscription.IsValid);
         }
@@ -106,8 +110,10 @@ public class VipAndShellJobTests(LaunchedApp launched)
         {
             var posted = launched.Backend.Purchases.Count;
             App.Tap("btnMonthly");
+            launched.WaitFor(() => App.CurrentDialog != null);
             Assert.Equal("alert: \"Hmmmm!\" There is some problem with your purchase. Please contact support. [OK]", App.CurrentDialog?.ToString());
             App.Answer("OK");
+            launched.WaitFor(() => App.CurrentPopup == null);
             Assert.True(purchase.IsAcknowledged);
             var dto = Assert.Single(launched.Backend.Purchases.Skip(posted));
             Assert.Equal(("token-0001", true), (dto.PurchaseToken, dto.IsAcknowledged));
@@ -116,14 +122,17 @@ public class VipAndShellJobTests(LaunchedApp launched)
 
             // Restore verifies, then posts again: both refused.
             App.Tap("bntRestore");
+            launched.WaitFor(() => App.CurrentDialog != null);
             Assert.Equal("Hmmmm!", App.CurrentDialog?.Title);
             App.Answer("OK");
+            launched.WaitFor(() => App.CurrentPopup == null);
             Assert.Equal(3, launched.Backend.Purchases.Count - posted);
             Assert.True(vm.IsNotVIP && vm.ShouldRestore);
 
             // With the purchase gone from the store, restore finds none and buying is offered again.
             Store.ClearPurchases();
             App.Tap("bntRestore");
+            launched.WaitFor(() => App.CurrentPopup == null);
             Assert.Null(App.CurrentDialog);
             Assert.True(vm.IsNotVIP && vm.SubsEnabled && !vm.ShouldRestore);
             Assert.False(Subscription.HasPurchased);
@@ -146,6 +155,7 @@ public class VipAndShellJobTests(LaunchedApp launched)
 
         App.Tap("lblBorrowedVip");
         App.Answer("yes");
+        launched.WaitFor(() => App.CurrentPopup == null && App.CurrentPage is VipPage);
         Assert.Null(App.CurrentPopup);
         Assert.IsType<VipPage>(App.CurrentPage);
         Assert.Null(App.Services.GetRequiredService<VoiceLeadingPageViewModel>().Popup);

@@ -43,6 +43,8 @@ public class VoiceLeadingJobTests(LaunchedApp launched)
             App.Select("scaleChordsCollection", 0);
             launched.WaitFor(() => Shows("CM"));
         }
+        // Rebuilds the key change started may still end: wait until the voicing list stands.
+        Assert.True(launched.WaitFor(() => { var list = Vm.VoiceLeadingChords; Thread.Sleep(300); return list == Vm.VoiceLeadingChords; }));
         Assert.True(Shows("CM"), $"{Vm.SelectedChord?.ChordName} {Vm.VoiceLeadingChords?.FirstOrDefault()?.Chords[0].ScaleChord.Chord} {Names()} {App.CurrentPage} {App.CurrentPopup}");
     }
 
