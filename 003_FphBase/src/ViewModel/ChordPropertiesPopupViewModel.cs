@@ -53,9 +53,7 @@ public partial class ChordPropertiesPopupViewModel : ObservableObject
     private Inversion inversion;
 
     [ObservableProperty]
-    private bool isNotVip;
-
-    [ObservableProperty]
+    [NotifyPropertyChangedFor(nameof(IsNotVip))]
     private bool isVip;
 
     [ObservableProperty]
@@ -120,6 +118,8 @@ public partial class ChordPropertiesPopupViewModel : ObservableObject
         BorrowedScale = BorrowedScale,
     };
 
+    public bool IsNotVip => !IsVip;
+
     public string DoublingFifthText => "5th";
 
     public string DoublingRootText => "Root";
@@ -181,7 +181,6 @@ public partial class ChordPropertiesPopupViewModel : ObservableObject
     private void RefreshVip()
     {
         IsVip = _settings.Subscription.IsValid;
-        IsNotVip = !IsVip;
 
         if (!IsVip)
         {
