@@ -3,7 +3,6 @@ using System.Text.Json;
 using Custom.DataClasses.Fph;
 using FourPartHarmony.Controls;
 using FourPartHarmony.ViewModel;
-using FourPartHarmony.Views;
 using MauiHost;
 using MusicLib.Dictionaries.Scales;
 using MusicLib.Extensions;
@@ -34,9 +33,7 @@ public class FileJobTests(LaunchedApp launched)
 
     void Reset()
     {
-        for (var i = 0; i < 3 && App.CurrentPopup != null; i++) App.Back();
-        if (App.CurrentPage is not VoiceLeadingPage) App.Menu("Voice Leading");
-        App.Run(() => { Vm.ClearChords(); KeySelectorPopupViewModel.Instance.SelectedKey = Key.CMaj; Vm.RefreshKey(); });
+        launched.ResetVoiceLeading();
         foreach (var file in Directory.GetFiles(App.Files.AppDataDirectory, "*.fph*")) File.Delete(file);
     }
 

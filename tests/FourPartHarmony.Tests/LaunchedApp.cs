@@ -1,5 +1,12 @@
 using Backend;
+using Custom;
+using FourPartHarmony.Controls;
+using FourPartHarmony.ViewModel;
+using FourPartHarmony.Views;
+using FphBase.DataClasses;
 using MauiHost;
+using Microsoft.Extensions.DependencyInjection;
+using MusicLib.Theory;
 
 // The app, Voice's ranges, Preferences and the undo buffer are process-wide: no two tests run at once.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -38,6 +45,24 @@ public sealed class LaunchedApp : IDisposable
             if (DateTime.UtcNow > end) return false;
         App.Settle();
         return true;
+    }
+
+    /// <summary>Back to the Voice Leading page in C major with an empty staff and no undo history. The key's chords
+    /// are then rebuilt in the background: the scale chords shown before are returned, to wait for the new ones.</summary>
+    public List<ScaleChordElement> ResetVoiceLeading()
+    {
+        for (var i = 0; i < 3 && App.CurrentPopup != null; i++) App.Back();
+        if (App.CurrentPage is not VoiceLeadingPage) App.Menu("Voice Leading");
+        var vm = App.Services.GetRequiredService<VoiceLeadingPageViewModel>();
+        var before = vm.ScaleChords;
+        App.Run(() =>
+        {
+            KeySelectorPopupViewModel.Instance.SelectedKey = Key.CMaj;
+            vm.RefreshKey();
+            vm.ClearChords();
+            ChordProcessor.ResetUndoBuffer();
+        });
+        return before;
     }
 
     public void Dispose()

@@ -1,7 +1,4 @@
-using Custom;
-using FourPartHarmony.Controls;
 using FourPartHarmony.ViewModel;
-using FourPartHarmony.Views;
 using FphBase.Options;
 using MauiHost;
 using Microsoft.Extensions.DependencyInjection;
@@ -21,16 +18,7 @@ public class PlayAndDrawJobTests(LaunchedApp launched)
     /// (put, then inserted after), the last one selected.</summary>
     void Start(params int[] degrees)
     {
-        for (var i = 0; i < 3 && App.CurrentPopup != null; i++) App.Back();
-        if (App.CurrentPage is not VoiceLeadingPage) App.Menu("Voice Leading");
-        var old = Vm.ScaleChords;
-        App.Run(() =>
-        {
-            KeySelectorPopupViewModel.Instance.SelectedKey = Key.CMaj;
-            Vm.RefreshKey();
-            Vm.ClearChords();
-            ChordProcessor.ResetUndoBuffer();
-        });
+        var old = launched.ResetVoiceLeading();
         // The key's chords and the selected one's voicings are made in the background.
         Assert.True(launched.WaitFor(() => Vm.ScaleChords != old && Vm.VoiceLeadingChords is [var first, ..]
             && first.Chords[0].Degree == Vm.SelectedChord?.Chord.Degree));

@@ -1,9 +1,7 @@
 using System.Globalization;
 using System.Text.RegularExpressions;
-using Custom;
 using FourPartHarmony.Controls;
 using FourPartHarmony.ViewModel;
-using FourPartHarmony.Views;
 using FphBase.Interfaces;
 using FphBase.Options;
 using FphBase.Utilities;
@@ -27,15 +25,7 @@ public class VoiceLeadingJobTests(LaunchedApp launched)
     /// <summary>The page in C major with an empty staff, no undo history and the tonic triad's voicings.</summary>
     void Start()
     {
-        while (App.CurrentPopup != null) App.Back();
-        if (App.CurrentPage is not VoiceLeadingPage) App.Menu("Voice Leading");
-        App.Run(() =>
-        {
-            KeySelectorPopupViewModel.Instance.SelectedKey = Key.CMaj;
-            Vm.RefreshKey();
-            Vm.ClearChords();
-            ChordProcessor.ResetUndoBuffer();
-        });
+        launched.ResetVoiceLeading();
         // The key's chords are rebuilt in the background: select the tonic once they stand.
         Assert.True(launched.WaitFor(() => Names() == "CM Dm Em FM GM Am B°"), Names());
         for (var i = 0; i < 3 && !Shows("CM"); i++)
