@@ -202,6 +202,9 @@ public class SettingsJobTests(LaunchedApp launched)
         App.Set("Picker#1", "Green (Dark)");
         Assert.Equal(new GreenDark()["Surface"], App.CurrentPage.BackgroundColor);
         Assert.Equal(AppTheme.Dark, Application.Current!.UserAppTheme);
+        App.Menu("Voice Leading");
+        Assert.Equal(new GreenDark()["OnPrimaryContainer"], App.Ui.Invoke(() => ((FontImageSource)((ImageButton)App.Find("btnPlay")).Source).Color));
+        OpenSettings();
 
         App.Set("CheckBox#1", "false");
         Assert.False(DeviceDisplay.Current.KeepScreenOn);

@@ -14,8 +14,7 @@ public partial class KeySelectorPopup : Popup
         // popups.
         BindingContext = KeySelectorPopupViewModel.Instance;
 
-        // Listed ratios scale through Recalculate; any other ratio gets a fixed, unscaled 14. The six
-        // cases were written under other names; they map to AspectRatio by declaration order only.
+        // Listed ratios scale through Recalculate; any other ratio gets a fixed, unscaled 14.
         lblSelect.FontSize = btnOk.FontSize = DisplayOptions.AspectRatio switch
         {
             AspectRatio.ASPECT32 => DisplayOptions.Recalculate(22),

@@ -45,8 +45,7 @@ internal class VoiceLeadingViewDrawable : DrawableBase, IDisposable
 
     public static MusicLib.Theory.Key Key { get => _options.Key; set => _options.Key = value; }
 
-    // The six cases were written under other names; they map to AspectRatio by declaration order
-    // only.
+    // Listed ratios scale through Recalculate; any other ratio gets a fixed, unscaled 50.
     public float ReferenceRomanNumeralHeight => DisplayOptions.AspectRatio switch
     {
         AspectRatio.ASPECT32 => DisplayOptions.Recalculate(22),

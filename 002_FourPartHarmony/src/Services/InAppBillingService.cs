@@ -369,7 +369,7 @@ public class InAppBillingService(IFirebaseAnalyticsService firebase, IBackendSer
     
     private static async Task ProcessResponseAsync(ResponseDto? response)
     {
-        // The cases were written under other names; each points at the declared status it names.
+        // Each verification status gets its message; any other status, or none, asks to try again later.
         var error  = response?.Status switch
         {
             (int)ResponseStatus.TokenExpired => "Your purchase expired. Please renew subscription.",

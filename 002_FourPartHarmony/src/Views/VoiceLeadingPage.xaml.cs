@@ -14,6 +14,12 @@ public partial class VoiceLeadingPage : ContentPage
 	protected override void OnAppearing()
 	{
 		base.OnAppearing();
+		// The theme may have changed on another page. The icons take its colours, unless a
+		// playback shows the stop icon.
+		if (App.Player?.IsPlaying != true)
+		{
+			(BindingContext as VoiceLeadingPageViewModel)!.SetPlayButton();
+		}
 		// The welcome is shown once, on the first start.
 		if (!_settings.WelcomeShowed)
 		{
