@@ -113,6 +113,13 @@ public class FileJobTests(LaunchedApp launched)
         Assert.Null(App.CurrentPopup);
         Assert.Equal("kept", File.ReadAllText(PathOf("mine.fphx")));
 
+        // A save that cannot be written says so (a folder stands where the file would go).
+        Directory.CreateDirectory(PathOf("blocked.fphx"));
+        App.Tap("btnSave");
+        App.Set("entry", "blocked");
+        Assert.Equal(["File not saved: blocked"], Snackbars(() => { App.Tap("okButton"); launched.WaitFor(() => HostLog.Lines.Any(l => l.Contains("File not saved"))); }));
+        Directory.Delete(PathOf("blocked.fphx"));
+
         App.Tap("btnOpen");
         Assert.Equal(["Select some file."], Snackbars(() => App.Tap("okButton")));
         Assert.Equal(["mine"], App.Items("fileList"));

@@ -56,6 +56,16 @@ public class PlayAndDrawJobTests(LaunchedApp launched)
             Assert.Equal(0, played[0]);
             Assert.Equal(heard, played.Count);
 
+            // Stopped and played again at once: the stopped playback does not cut the new one short.
+            played.Clear();
+            App.Tap("btnToStart");
+            App.Tap("btnPlay");
+            Assert.True(launched.WaitFor(() => player.IsPlaying));
+            App.Tap("btnPlay");
+            App.Tap("btnPlay");
+            Assert.True(launched.WaitFor(() => played.Contains(2)), string.Join(",", played));
+            Assert.True(launched.WaitFor(() => !player.IsPlaying));
+
             // Played from the selected chord to the end, the selection following.
             played.Clear();
             App.Run(() => Vm.SelectedIndex = 1);
@@ -66,6 +76,16 @@ public class PlayAndDrawJobTests(LaunchedApp launched)
             App.Tap("btnToStart");
             Assert.Equal(0, Vm.SelectedIndex);
             Assert.Empty(App.Errors);
+
+            // Sent to the background while playing: the playback ends cleanly and the buttons come back.
+            var reported = Firebase.Crashlytics.FirebaseCrashlytics.Instance.RecordedExceptions.Count;
+            App.Tap("btnPlay");
+            Assert.True(launched.WaitFor(() => player.IsPlaying));
+            App.Sleep();
+            Assert.True(launched.WaitFor(() => ToStartEnabled));
+            Assert.Equal("resume", PlayGlyph);
+            App.Resume();
+            Assert.Equal(reported, Firebase.Crashlytics.FirebaseCrashlytics.Instance.RecordedExceptions.Count);
         }
         finally
         {

@@ -26,6 +26,7 @@ public class ChordsPlayer : IDisposable
     private volatile bool _cancelled;
     private Dictionary<VoiceKind, IAudioPlayer?> _freePlayers;
     private List<VoiceLeadingChord> _chords;
+    private Task? _playback;
 
     public ChordsPlayer(IAudioManager audioManager, IFirebaseAnalyticsService firebase, ISettings settings)
     {
@@ -75,11 +76,25 @@ public class ChordsPlayer : IDisposable
                 return;
             }
 
+            // A stopped playback ends its thread first, since both use the same players.
+            this._playback?.Wait();
             this._cancelled = false;
             this._chords = chords;
             // Playback runs on a background thread, so ChordPlayed and Finished are raised off the
-            // UI thread.
-            Task.Run(() => this.PlayChords(index));
+            // UI thread. A failure there is logged and ends the playback.
+            this._playback = Task.Run(() =>
+            {
+                try
+                {
+                    this.PlayChords(index);
+                }
+                catch (Exception e)
+                {
+                    this._firebase.LogException($"{nameof(ChordsPlayer)}.{nameof(this.PlayChords)}", e);
+                    this.Stop();
+                    this.Finished?.Invoke(this, EventArgs.Empty);
+                }
+            });
         }
         catch (Exception e)
         {
@@ -111,6 +126,9 @@ public class ChordsPlayer : IDisposable
 
     protected virtual void Dispose(bool disposing)
     {
+        // A playback still running is stopped, and its thread ended, before its players go.
+        this._cancelled = true;
+        this._playback?.Wait();
         foreach (VoiceKind kind in Voice.VoiceKinds)
         {
             this._actualPlayers[kind]?.Dispose();

@@ -113,6 +113,7 @@ public static class FphFiles
         }
         catch (Exception)
         {
+            Alert.Show("File not saved: " + filename);
         }
 
     }
@@ -127,6 +128,7 @@ public static class FphFiles
         }
         catch (Exception)
         {
+            Alert.Show("File not deleted: " + filename);
         }
         return Task.CompletedTask;
     }

@@ -24,7 +24,7 @@ namespace FphBase.Utilities
             try
             {
                 using HttpClient client = new();
-                var versionResponse = await client.GetAsync((Environment.GetEnvironmentVariable("FPH_CONTENT_URL") ?? "https://www.harmony-content.example/api") + "/instruments/version");
+                using var versionResponse = await client.GetAsync((Environment.GetEnvironmentVariable("FPH_CONTENT_URL") ?? "https://www.harmony-content.example/api") + "/instruments/version");
                 var json = await versionResponse.Content.ReadAsStringAsync();
 
                 return JsonSerializer.Deserialize<ContentVersionDto>(json, _jsonSerializerOptions);
@@ -44,17 +44,17 @@ namespace FphBase.Utilities
             {
                 using HttpClient client = new();
 
-                var versionResponse = await client.GetAsync((Environment.GetEnvironmentVariable("FPH_CONTENT_URL") ?? "https://www.harmony-content.example/api") + "/instruments/version");
+                using var versionResponse = await client.GetAsync((Environment.GetEnvironmentVariable("FPH_CONTENT_URL") ?? "https://www.harmony-content.example/api") + "/instruments/version");
 
                 var json = await versionResponse.Content.ReadAsStringAsync();
 
                 version = JsonSerializer.Deserialize<ContentVersionDto>(json, _jsonSerializerOptions);
 
-                var response = await client.GetAsync((Environment.GetEnvironmentVariable("FPH_CONTENT_URL") ?? "https://www.harmony-content.example/api") + "/instruments");
+                using var response = await client.GetAsync((Environment.GetEnvironmentVariable("FPH_CONTENT_URL") ?? "https://www.harmony-content.example/api") + "/instruments");
 
-                var stream = await response.Content.ReadAsStreamAsync();
+                using var stream = await response.Content.ReadAsStreamAsync();
 
-                var archive = new ZipArchive(stream);
+                using var archive = new ZipArchive(stream);
                 archive.ExtractToDirectory(Microsoft.Maui.Storage.FileSystem.AppDataDirectory, overwriteFiles: true);
             }
             catch (Exception)

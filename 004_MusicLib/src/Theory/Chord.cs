@@ -143,9 +143,14 @@ public class Chord
 
     public override int GetHashCode()
     {
-        // Combines the list and Chromatic references rather than their contents, so chords equal
-        // by Equals can still hash differently.
-        return HashCode.Combine(notes, Chroma);
+        // Combines the notes and the Chromatic contents, so chords equal by Equals hash alike.
+        var hashCode = new HashCode();
+        foreach (var note in notes)
+        {
+            hashCode.Add(note);
+        }
+        hashCode.Add(Chroma);
+        return hashCode.ToHashCode();
     }
 
     public Chord GetInversion(Inversion inversion)

@@ -58,7 +58,7 @@ public class Chromatic : IComparable<Chromatic>
     /// </summary>
     public int CompareTo(Chromatic other)
     {
-        if (other == null)
+        if (other is null)
         {
             return 1;
         }
@@ -128,9 +128,13 @@ public class Chromatic : IComparable<Chromatic>
 
     public override int GetHashCode()
     {
-        // BitArray does not override GetHashCode, so this is per instance and sets equal by == can
-        // hash differently.
-        return bits.GetHashCode();
+        // BitArray does not override GetHashCode, so the set bits are hashed, as == compares them.
+        var hashCode = new HashCode();
+        for (int i = 0; i < bits.Count; i++)
+        {
+            hashCode.Add(bits[i]);
+        }
+        return hashCode.ToHashCode();
     }
 
     public bool IsSubsetOf(Chromatic c)
@@ -161,7 +165,7 @@ public class Chromatic : IComparable<Chromatic>
         {
             return left.CompareTo(right) < 0;
         }
-        return right != null;
+        return right is not null;
     }
 
     public static bool operator <=(Chromatic? left, Chromatic? right)

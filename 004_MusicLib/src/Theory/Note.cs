@@ -148,7 +148,7 @@ namespace MusicLib.Theory
         /// The octave is a single digit, so "C9" matches here but the constructor then throws
         /// ArgumentOutOfRangeException instead of MusicLibException. The letter may be lower case.
         /// </summary>
-        [GeneratedRegex("^(C|c|D|d|E|e|F|f|G|g|A|a|B|b){1}(bb|b|#|x){0,1}(\\d){1}$")]
+        [GeneratedRegex("^(C|c|D|d|E|e|F|f|G|g|A|a|B|b){1}(bb|b|#|x){0,1}(\\d){0,1}$")]
         private static partial Regex NoteDefRegex();
     }
     

@@ -137,9 +137,11 @@ public class Scale
 #pragma warning disable SA1129 // Do not use default value type constructor -- no, it needs the default initial value seed
         var hashCode = new HashCode();
 #pragma warning restore SA1129 // Do not use default value type constructor
-        // Adds the list reference, so two scales that Equals calls equal can still hash
-        // differently.
-        hashCode.Add(_notes);
+        // Adds the notes themselves, so two scales that Equals calls equal hash alike.
+        foreach (var note in _notes)
+        {
+            hashCode.Add(note);
+        }
         hashCode.Add(Chroma);
         hashCode.Add(Length);
         hashCode.Add(Tonic);

@@ -50,8 +50,8 @@ public static class EnumExtensions
     public static string GetUnicode(this Enum value)
     {
         Type type = value.GetType();
-        string name = Enum.GetName(type, value)!;
-        FieldInfo? field = type.GetField(name);
+        string? name = Enum.GetName(type, value);
+        FieldInfo? field = name == null ? null : type.GetField(name);
         Attribute? attribute = field?.GetCustomAttribute(typeof(UnicodeAttribute));
         return ((UnicodeAttribute?)attribute)?.Unicode ?? string.Empty;
     }
