@@ -179,7 +179,7 @@ public class SettingsJobTests(LaunchedApp launched)
         Assert.True(launched.WaitFor(() => !VoiceLeading.Errors.Any(e => e.ErrorType == ErrorType.Spacing)));
 
         App.Tap($"CollectionView#1[{spacing}]/ImageButton#1");
-        Assert.Equal("Spacing", App.Run(() => ((Label)App.Find("title")).Text));
+        Assert.Equal(("Spacing", "Off"), App.Run(() => (((Label)App.Find("title")).Text, ((Controls.InfoPopupViewModel)App.CurrentPopup!.BindingContext).OnOff)));
         App.Tap("btnOk");
         var vip = rules.FindIndex(r => r.ErrorType == ErrorType.V7toI);
         Assert.Throws<InvalidOperationException>(() => App.Tap($"CollectionView#1[{vip}]/Switch#1"));

@@ -74,7 +74,7 @@ namespace FourPartHarmony.Controls
     /// </summary>
     internal int? SetSegment(Point? position)
     {
-      if (position is null)
+      if (position is null || _canvas is null)
         return null;
 
       // Divides by the display scale to turn the pixel size into the same units as the tap

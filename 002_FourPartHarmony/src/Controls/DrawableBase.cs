@@ -31,7 +31,7 @@ namespace FourPartHarmony.Controls
     }
     /// <summary>
     /// Reuses the given canvas when its size matches; otherwise makes a new one, from the pool or
-    /// freshly allocated, and disposes the old one when not pooling.
+    /// freshly allocated, and returns the old one to the pool or disposes it.
     /// </summary>
     protected IBravuraCanvas SetupCanvas(IBravuraCanvas canvas,
       Microsoft.Maui.Graphics.RectF dirtyRect,
@@ -48,7 +48,10 @@ namespace FourPartHarmony.Controls
           canvas = new BravuraCanvas(dirtyRect.Width, dirtyRect.Height);
         }
         else
+        {
+          CanvasPool.FreeCanvas(canvas);
           canvas = CanvasPool.GetFreeCanvas(dirtyRect.Width, dirtyRect.Height);
+        }
       }
 
       // Every call clears the canvas to the background colour, so callers always redraw on an

@@ -73,16 +73,15 @@ internal class GrandStaffViewDrawable : DrawableBase, IDisposable
             _view.PenColor,
             _view.Colorify ? _view.HighlightColor : _view.SheetColor);
 
+        var chords = _view.Chords ?? [];
         // The voice ranges set the span each clef must show: bass to tenor on the F clef, alto to
-        // soprano on the G clef.
-        if (_view.Chords[0] is not null)
-        {
-            _options.FClefOptions.LowestNote = _view.Chords.Min(x => x.Bass);
-            _options.FClefOptions.HighestNote = _view.Chords.Max(x => x.Tenor);
+        // soprano on the G clef. Rests have no notes; with no chord the clefs keep their plain span.
+        var noted = chords.Where(x => x is not null).ToList();
+        _options.FClefOptions.LowestNote = noted.Min(x => x.Bass);
+        _options.FClefOptions.HighestNote = noted.Max(x => x.Tenor);
 
-            _options.GClefOptions.LowestNote = _view.Chords.Min(x => x.Alto);
-            _options.GClefOptions.HighestNote = _view.Chords.Max(x => x.Soprano);
-        }
+        _options.GClefOptions.LowestNote = noted.Min(x => x.Alto);
+        _options.GClefOptions.HighestNote = noted.Max(x => x.Soprano);
 
         GrandStaffRenderer.Render(_canvas, staffRect, _options);
 
@@ -104,18 +103,18 @@ internal class GrandStaffViewDrawable : DrawableBase, IDisposable
         RectF rect = new(
             0,
             0,
-            chordWidth * Math.Max(_view.Chords.Count, NumberOfChordsPerPage),
+            chordWidth * Math.Max(chords.Count, NumberOfChordsPerPage),
             staffRect.Height);
 
         // Centres the first chord in the first slot after the clefs, and each later chord one slot
         // further right.
         float left = clefsWidth + chordWidth / 2;
 
-        for (int i = 0; i < _view.Chords.Count; i++)
+        for (int i = 0; i < chords.Count; i++)
         {
-            if (_view.Chords[i] is not null)
+            if (chords[i] is not null)
             {
-                GrandStaffRenderer.RenderChord(_view.Chords[i], left, _canvas, rect, _options);
+                GrandStaffRenderer.RenderChord(chords[i], left, _canvas, rect, _options);
             }
             else
             {

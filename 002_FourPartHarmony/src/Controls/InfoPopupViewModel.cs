@@ -21,7 +21,7 @@ namespace FourPartHarmony.Controls
         private bool isToggled;
 
         [ObservableProperty]
-        private string onOff;
+        private string onOff = "Off";
 
         [ObservableProperty]
         private string title;
@@ -36,8 +36,9 @@ namespace FourPartHarmony.Controls
             Title = errorInfo?.Title;
             Description = errorInfo?.Description;
 
-            // Setting IsToggled here also runs OnPropertyChanged, which sets OnOff and writes the
-            // same value back to the rule, so _settings must be assigned first.
+            // Setting IsToggled to on here also runs OnPropertyChanged, which sets OnOff and writes
+            // the same value back to the rule, so _settings must be assigned first. A rule that is
+            // off leaves IsToggled unchanged and OnOff at its initial "Off".
             IsToggled = _settings.IsRuleOn(errorType);
             IsEnabled = _settings.IsRuleEnabled(errorType);
 		}

@@ -142,9 +142,8 @@ public partial class MyCheckBox : ContentView
     private void checkbox_CheckedChanged(object sender, CheckedChangedEventArgs e)
     {
         // A tap or a direct change on the inner box reaches IsChecked here, so bindings and the
-        // recolouring see it.
+        // recolouring see it; OnIsCheckedChanged raises CheckedChanged once for either path.
         this.IsChecked = e.Value;
-        this.CheckedChanged?.Invoke(this, e);
     }
 
     private void TapGestureRecognizer_Tapped(object sender, TappedEventArgs e)

@@ -315,10 +315,8 @@ internal class PianoKeysViewDrawable(PianoKeysView view) : DrawableBase(false), 
         // half-width black key.
         int low = PianoKey.GetClosestLowerWhiteChroma(_view.Range!.SafeLow);
         int high = PianoKey.GetClosestHigherWhiteChroma(_view.Range!.SafeHigh);
-        // White-key count estimated from the semitone span at 7 whites per 12 semitones, rounded
-        // up; for a span of 13 semitones (one octave plus the end key) this gives ceil(13*7/12) =
-        // 8.
-        int whites = (int)Math.Ceiling((high - low + 1) * WhitesInOctave / 12f);
+        // The white keys in the range are counted; for one octave plus the end key this gives 8.
+        int whites = Enumerable.Range(low, high - low + 1).Count(PianoKey.IsWhite);
 
         // Every white key gets an equal share of the width; black keys take no width of their own.
         float whiteWidth = (dirtyRect.Right - dirtyRect.Left) / whites;

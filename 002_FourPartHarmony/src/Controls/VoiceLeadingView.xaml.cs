@@ -327,7 +327,7 @@ public partial class VoiceLeadingView : ContentView
     /// <summary>
     ///     ShowRomanNumeralプロパティ情報
     /// </summary>
-    public static readonly BindableProperty ShowRomanNumeralProperty = BindableProperty.Create(nameof(ShowRomanNumeral), typeof(bool), typeof(VoiceLeadingView), null);
+    public static readonly BindableProperty ShowRomanNumeralProperty = BindableProperty.Create(nameof(ShowRomanNumeral), typeof(bool), typeof(VoiceLeadingView), null, propertyChanged: InvalidateControl);
 
     /// ShowRomanNumeralプロパティ
     /// <summary>

@@ -26,6 +26,10 @@ internal class VoiceLeadingViewDrawable : DrawableBase, IDisposable
 
     private IBravuraCanvas? _canvas;
 
+    private IBravuraCanvas? _chordsCanvas;
+
+    private int _beginOfStaff;
+
     private float _displayScale = 1F;
 
     private int _offsetX;
@@ -84,19 +88,18 @@ internal class VoiceLeadingViewDrawable : DrawableBase, IDisposable
             bounds.Height -= ReferenceRomanNumeralHeight * canvas.DisplayScale;
         }
 
-        if (_view.Chords[0] != null)
-        {
-            _options.FClefOptions.LowestNote = _view.Chords.Min(x => x.Bass);
-            _options.FClefOptions.HighestNote = _view.Chords.Max(x => x.Tenor);
-            _options.GClefOptions.LowestNote = _view.Chords.Min(x => x.Alto);
-            _options.GClefOptions.HighestNote = _view.Chords.Max(x => x.Soprano);
-        }
+        // Rests have no notes; with no chord the clefs keep their plain span.
+        var noted = _view.Chords.Where(x => x != null).ToList();
+        _options.FClefOptions.LowestNote = noted.Min(x => x.Bass);
+        _options.FClefOptions.HighestNote = noted.Max(x => x.Tenor);
+        _options.GClefOptions.LowestNote = noted.Min(x => x.Alto);
+        _options.GClefOptions.HighestNote = noted.Max(x => x.Soprano);
 
         GrandStaffRenderer.Render(_canvas, bounds, _options);
 
         GrandStaffRenderer.GetClefsRegions(bounds, _options, out RectF GStaffClef, out RectF FStaffClef);
         float scaleFactor = FiveLineStaffRenderer.GetScaleFactor(GStaffClef, _options.GClefOptions);
-        int beginOfStaff = (int)Math.Round(GrandStaffRenderer.GetClefsWidth(_canvas, _options) * scaleFactor, 0);
+        int beginOfStaff = _beginOfStaff = (int)Math.Round(GrandStaffRenderer.GetClefsWidth(_canvas, _options) * scaleFactor, 0);
 
         // Add one so the staff area reaches the right edge; with columnWidth = newWidth /
         // NumberOfChordsPerPage, NumberOfChordsPerPage must be above zero or this divides by zero.
@@ -110,7 +113,7 @@ internal class VoiceLeadingViewDrawable : DrawableBase, IDisposable
         // The off-screen strip holds every chord and is never narrower than one page, so short
         // progressions still fill the staff and the scroll clamp below never goes negative.
         RectF bounds1 = new(0, 0, columnWidth * Math.Max(_view.Chords.Count, NumberOfChordsPerPage), _canvas.Height);
-        IBravuraCanvas chordsTempCanvas = SetupCanvas(null, bounds1, _view.PenColor, _view.SheetColor);
+        IBravuraCanvas chordsTempCanvas = _chordsCanvas = SetupCanvas(_chordsCanvas, bounds1, _view.PenColor, _view.SheetColor);
         if (_view.ShowRomanNumeral)
         {
             bounds1.Height -= ReferenceRomanNumeralHeight * canvas.DisplayScale;
@@ -258,13 +261,13 @@ internal class VoiceLeadingViewDrawable : DrawableBase, IDisposable
             dirtyRect.Width - (beginOfStaff / canvas.DisplayScale) + 1,
             dirtyRect.Height);
         canvas.ClipRectangle(clip);
-        // The strip is shifted left by _offsetX. The height adds back the roman numeral band that
-        // was taken off bounds1, so the numerals are copied too.
+        // The strip is shifted left by _offsetX. The height is the whole strip's, roman numeral band
+        // included, so the numerals are copied too.
         RectF bounds2 = new(
             (beginOfStaff - _offsetX) / canvas.DisplayScale,
             0,
             bounds1.Width / canvas.DisplayScale,
-            (bounds1.Height + (ReferenceRomanNumeralHeight * canvas.DisplayScale)) / canvas.DisplayScale);
+            chordsTempCanvas.Height / canvas.DisplayScale);
         chordsTempCanvas.CopyTo(canvas, bounds2);
         canvas.RestoreState();
 
@@ -338,9 +341,9 @@ internal class VoiceLeadingViewDrawable : DrawableBase, IDisposable
             return false;
         }
 
-        // Unlike TrySelectChord, neither the scroll offset nor the clef width is applied here,
-        // while note bounds are in strip coordinates.
-        PointF fPoint = new((float)point.Value.X * _displayScale, (float)point.Value.Y * _displayScale);
+        // Note bounds are in strip coordinates: scale to pixels, undo the scroll and take off the
+        // clef width.
+        PointF fPoint = new(((float)point.Value.X * _displayScale) + _offsetX - _beginOfStaff, (float)point.Value.Y * _displayScale);
 
         int? chordIndex = null;
         int? noteIndex = null;
@@ -395,6 +398,8 @@ internal class VoiceLeadingViewDrawable : DrawableBase, IDisposable
             {
                 _canvas?.Dispose();
                 _canvas = null;
+                _chordsCanvas?.Dispose();
+                _chordsCanvas = null;
             }
 
             disposedValue = true;

@@ -33,6 +33,7 @@ namespace FourPartHarmony.ViewModel
         private static Doubling _generatedDoubling;
         private static ScaleChord? _generatedChord;
         private static MusicLib.Theory.Chords.Inversion _generatedInversion;
+        private static int _generation;
         private static Dictionary<ScaleMode, Scale> _parallelScales;
         private static FontImageSource _playImageSource;
         private static bool _preventErrorDeselect;
@@ -376,14 +377,15 @@ namespace FourPartHarmony.ViewModel
             {
                 return Task.CompletedTask;
             }
+            // The cache key is recorded before generating, so a repeat request made meanwhile
+            // is skipped; a run that a newer one has replaced leaves the voicings to it.
+            _generatedChord = SelectedChord.Chord;
+            _generatedInversion = Inversion;
+            _generatedDoubling = Doubling;
+            var generation = Interlocked.Increment(ref _generation);
             return Task.Run(async () =>
             {
                 var stopWatch = Common.Diagnostics.AutoStopWatch.Start();
-                // The cache key is recorded before generating, so a repeat request made meanwhile
-                // is skipped.
-                _generatedChord = SelectedChord.Chord;
-                _generatedInversion = Inversion;
-                _generatedDoubling = Doubling;
                 var chords = MusicLib.Utilities.VoiceLeadingChordsGenerator.GenerateChords(SelectedChord.Chord, Doubling);
                 var voiceLeadingChords = new List<VoiceLeadingChordsItem>();
                 var options = Enum.GetValues<ErrorType>().Select(x => new { x, value = _settings.IsRuleOn(x) })
@@ -413,6 +415,10 @@ namespace FourPartHarmony.ViewModel
                         }
                     }
                     voiceLeadingChords.Add(newItem);
+                }
+                if (generation != _generation)
+                {
+                    return;
                 }
                 VoiceLeadingChords = voiceLeadingChords;
                 // Selecting the first voicing also fills the note fields through
@@ -464,11 +470,13 @@ namespace FourPartHarmony.ViewModel
 
         private void Settings_Changed(object sender, SettingsChangedEventArgs e)
         {
-            // Setting ids are matched by substring. Rule ("ET") changes only recheck errors. Voice
-            // and display changes also regenerate the voicings.
+            // Setting ids are matched by substring. Rule ("ET") changes recheck errors, and
+            // regenerate the voicings when those are checked against the rules. Voice and display
+            // changes always regenerate them.
             if (e.SettingId.Contains("ET") || e.SettingId.Contains("Voice") || e.SettingId.Contains("ChordDisplayOptions"))
             {
-                if (e.SettingId.Contains("Voice") || e.SettingId.Contains("ChordDisplayOptions"))
+                if (e.SettingId.Contains("Voice") || e.SettingId.Contains("ChordDisplayOptions")
+                    || (_settings.ChordDisplayOptions != ChordDisplayOptions.Show && _settings.Subscription.IsValid))
                 {
                     _generatedChord = null;
                     GenerateVoiceLeadingChords();

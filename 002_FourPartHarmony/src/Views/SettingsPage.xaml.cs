@@ -56,7 +56,11 @@ public partial class SettingsPage : ContentPage
         popup.Close();
 
         if (!ok)
+        {
+            // A failed download also reverts to piano, as the library is not installed.
+            viewModel.PlayPiano = true;
             await FphBase.Utilities.DisplayAlert.Alert("Error", "Download failied. Please try again later.");
+        }
     }
 
     private void SelectRules_Clicked(object sender, EventArgs e)
