@@ -126,6 +126,11 @@ public class PlayAndDrawJobTests(LaunchedApp launched)
             var frame = staff.Single(l => l.StartsWith("DrawRectangle") && l.EndsWith(highlight));
             App.Run(() => Vm.SelectedIndex = 0);
             Assert.NotEqual(frame, App.Draw("MainVoiceLeadingView").Single(l => l.StartsWith("DrawRectangle") && l.EndsWith(highlight)));
+            // A rest after a chord is drawn in its slot, the chord kept.
+            var progression = Vm.GrandStaffChords;
+            App.Run(() => Vm.GrandStaffChords = [progression[0], null]);
+            Assert.Equal(4, Count(App.Draw("MainVoiceLeadingView"), head));
+            App.Run(() => Vm.GrandStaffChords = progression);
 
             // A voicing card, a scale chord's tile, the selected voicing on the keys, the key on the circle.
             Assert.Equal(4, Count(App.Draw("voicingsCollection[0]"), head));
