@@ -64,7 +64,8 @@ public class PlayAndDrawJobTests(LaunchedApp launched)
             App.Tap("btnPlay");
             App.Tap("btnPlay");
             Assert.True(launched.WaitFor(() => played.Contains(2)), string.Join(",", played));
-            Assert.True(launched.WaitFor(() => !player.IsPlaying));
+            Assert.Equal(("stop", 2), (PlayGlyph, Vm.SelectedIndex));
+            Assert.True(launched.WaitFor(() => ToStartEnabled && !player.IsPlaying));
 
             // Played from the selected chord to the end, the selection following.
             played.Clear();

@@ -24,6 +24,7 @@ public class ChordsPlayer : IDisposable
     /// </summary>
     private Dictionary<VoiceKind, IAudioPlayer?> _actualPlayers;
     private volatile bool _cancelled;
+    private volatile bool _restarting;
     private Dictionary<VoiceKind, IAudioPlayer?> _freePlayers;
     private List<VoiceLeadingChord> _chords;
     private Task? _playback;
@@ -76,8 +77,11 @@ public class ChordsPlayer : IDisposable
                 return;
             }
 
-            // A stopped playback ends its thread first, since both use the same players.
+            // A stopped playback ends its thread first, since both use the same players; its end
+            // raises no Finished, as the playback goes on.
+            this._restarting = true;
             this._playback?.Wait();
+            this._restarting = false;
             this._cancelled = false;
             this._chords = chords;
             // Playback runs on a background thread, so ChordPlayed and Finished are raised off the
@@ -218,6 +222,7 @@ public class ChordsPlayer : IDisposable
         }
 
         this.Stop();
-        this.Finished?.Invoke(this, EventArgs.Empty);
+        if (!this._restarting)
+            this.Finished?.Invoke(this, EventArgs.Empty);
     }
 }
