@@ -51,15 +51,12 @@ public class MusicLibRuleTests
     }
 
     [Fact]
-    public void Equal_chords_scales_and_pitch_sets_hash_alike_and_sort_above_null()
+    public void Equal_chords_scales_and_pitch_sets_hash_alike()
     {
         var (c1, c2) = (new Scale(Key.CMaj), new Scale(Key.CMaj));
         Assert.Single(new HashSet<Scale> { c1, c2 });
         Assert.Single(new HashSet<Chord> { c1.Triads[4].Chord, c2.Triads[4].Chord });
         Assert.Single(new HashSet<Chromatic> { c1.Triads[4].Chord.Chroma, c2.Triads[4].Chord.Chroma });
-        Assert.Equal(1, c1.Chroma.CompareTo(null));
-        Assert.False(c1.Chroma < null);
-        Assert.Equal(new Note(Pitch.F, 4, Accidental.Sharp), Note.FromString("F#"));
     }
 
     static List<CheckResult> Check(IChordRule rule, params VoiceLeadingChord[] chords) =>

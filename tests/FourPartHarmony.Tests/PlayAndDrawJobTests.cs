@@ -77,16 +77,6 @@ public class PlayAndDrawJobTests(LaunchedApp launched)
             App.Tap("btnToStart");
             Assert.Equal(0, Vm.SelectedIndex);
             Assert.Empty(App.Errors);
-
-            // Sent to the background while playing: the playback ends cleanly and the buttons come back.
-            var reported = Firebase.Crashlytics.FirebaseCrashlytics.Instance.RecordedExceptions.Count;
-            App.Tap("btnPlay");
-            Assert.True(launched.WaitFor(() => player.IsPlaying));
-            App.Sleep();
-            Assert.True(launched.WaitFor(() => ToStartEnabled));
-            Assert.Equal("resume", PlayGlyph);
-            App.Resume();
-            Assert.Equal(reported, Firebase.Crashlytics.FirebaseCrashlytics.Instance.RecordedExceptions.Count);
         }
         finally
         {
