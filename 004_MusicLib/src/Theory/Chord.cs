@@ -143,13 +143,12 @@ public class Chord
 
     public override int GetHashCode()
     {
-        // Combines the notes and the Chromatic contents, so chords equal by Equals hash alike.
+        // Combines the notes; Chroma is built from them, so chords equal by Equals hash alike.
         var hashCode = new HashCode();
         foreach (var note in notes)
         {
             hashCode.Add(note);
         }
-        hashCode.Add(Chroma);
         return hashCode.ToHashCode();
     }
 
