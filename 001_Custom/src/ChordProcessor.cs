@@ -26,7 +26,7 @@ public static class ChordProcessor
     /// Works on a copy and returns it; index is updated to the chord to select, clamped to the
     /// result's range.
     /// </summary>
-    public static List<VoiceLeadingChord> ApplyOperation( List<VoiceLeadingChord> list, DataClasses.Operation operation, ref int index, VoiceLeadingChord chord )
+    public static List<VoiceLeadingChord> ApplyOperation( List<VoiceLeadingChord> list, Operation operation, ref int index, VoiceLeadingChord chord )
     {
         List<VoiceLeadingChord> chords = new (list);
 

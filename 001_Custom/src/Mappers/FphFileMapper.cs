@@ -48,7 +48,7 @@ public static class FphFileMapper
 
         // When parsing fails, scaleMode keeps its default value, and that entry must exist in
         // parallelScales.
-        bool parsed = Enum.TryParse( scaleChord.ScaleInfo.Name, out ScaleMode scaleMode );
+        Enum.TryParse( scaleChord.ScaleInfo.Name, out ScaleMode scaleMode );
 
         Scale scale = scaleChord.ScaleTonic == null || parallelScales[scaleMode].Tonic == scaleChord.ScaleTonic
             ? parallelScales[scaleMode]

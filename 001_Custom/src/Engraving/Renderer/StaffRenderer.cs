@@ -59,7 +59,7 @@ public static class FiveLineStaffRenderer
     /// </summary>
     public static float GetScaleFactor( RectF rect, FiveLineStaffOptions options )
     {
-        return rect.Height / ((10 * (options.TotalLines - 1)) );
+        return rect.Height / (10 * (options.TotalLines - 1));
     }
 
     /// <summary>
@@ -82,7 +82,7 @@ public static class FiveLineStaffRenderer
             canvas.DrawLine( rect.X,
                 rect.Y + options.ExtraLinesAbove * 10 * scaleFactor,
                 rect.X,
-                rect.Y + (options.ExtraLinesAbove + (5) - 1) * 10 * scaleFactor );
+                rect.Y + (options.ExtraLinesAbove + 5 - 1) * 10 * scaleFactor );
 
         // Draw clef
         if ( options.RenderClef )
@@ -130,14 +130,14 @@ public static class FiveLineStaffRenderer
         var position = GetNotePosition( note, rect, options );
         position.X += cx - noteBounds.Width;
 
-        Accidental? accidental = new Accidental?( note.Accidental );
+        Accidental? accidental = note.Accidental;
         // With a key signature shown, it decides the accidental and may suppress one that the key
         // implies.
         if (options.RenderKeySignature)
             accidental = options.KeySignature.GetAccidentalForNote(options.Clef, note);
         else
         {
-            if ( note.Accidental == MusicLib.Theory.Accidental.Natural )
+            if ( note.Accidental == Accidental.Natural )
             {
                 accidental = null;
             }
@@ -146,9 +146,9 @@ public static class FiveLineStaffRenderer
         if (accidental.HasValue)
         {
             float fontSize = 27 * scaleFactor;
-            var w = canvas.GetTextBounds( accidental.GetUnicode()!, fontSize);
+            var accidentalBounds = canvas.GetTextBounds( accidental.GetUnicode()!, fontSize);
             // The accidental sits 2 units left of the note head.
-            float accX = position.X - w.Width - 2;
+            float accX = position.X - accidentalBounds.Width - 2;
             canvas.DrawText( accidental.GetUnicode() ?? "", rect.X + accX, rect.Y + position.Y, fontSize );
         }
 
@@ -164,7 +164,7 @@ public static class FiveLineStaffRenderer
             // Below the staff, ledger lines run from line 5 down; above it, they run from the
             // negative index up to line 0.
             var firstStaffIndex = staffIndex > 0 ? 5 : staffIndex;
-            var lastStaffIndex = staffIndex > 0 ? staffIndex + (5) : 0;
+            var lastStaffIndex = staffIndex > 0 ? staffIndex + 5 : 0;
 
             for ( int i = firstStaffIndex + options.ExtraLinesAbove; i < ( lastStaffIndex + options.ExtraLinesAbove ); i++ )
             {
@@ -242,7 +242,7 @@ public static class GrandStaffRenderer
         {
             // The bar line spans from the top treble line to the bottom bass line.
             var startLinePoint = FiveLineStaffRenderer.GetLinePosition( gClefRect, options.GClefOptions.ExtraLinesAbove, options.GClefOptions );
-            var endLinePoint = FiveLineStaffRenderer.GetLinePosition( fClefRect, options.FClefOptions.ExtraLinesAbove + (5) - 1, options.FClefOptions );
+            var endLinePoint = FiveLineStaffRenderer.GetLinePosition( fClefRect, options.FClefOptions.ExtraLinesAbove + 5 - 1, options.FClefOptions );
 
             canvas.DrawLine( startLinePoint.X, startLinePoint.Y, endLinePoint.X, endLinePoint.Y );
         }
@@ -284,13 +284,13 @@ public static class GrandStaffRenderer
             gwidth = canvas.GetWholeNoteBounds(gScaleFactor );
         }
 
-        var srect = RenderNote( Clef.GClef, chord.Alto, x - gwidth.Width / 2, canvas, gClefRect, options,
+        var arect = RenderNote( Clef.GClef, chord.Alto, x - gwidth.Width / 2, canvas, gClefRect, options,
             GetColor( voiceToHighlight, VoiceKind.Alto, options ) );
-        rects.Add( srect );
-
-        var arect = RenderNote( Clef.GClef, chord.Soprano, x + gwidth.Width / 2, canvas, gClefRect, options, 
-            GetColor( voiceToHighlight, VoiceKind.Soprano, options ) );
         rects.Add( arect );
+
+        var srect = RenderNote( Clef.GClef, chord.Soprano, x + gwidth.Width / 2, canvas, gClefRect, options, 
+            GetColor( voiceToHighlight, VoiceKind.Soprano, options ) );
+        rects.Add( srect );
 
         return rects;
     }
