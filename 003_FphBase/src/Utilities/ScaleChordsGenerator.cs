@@ -28,18 +28,18 @@ public static class ScaleChordsGenerator
     {
         return Task.Run(() =>
         {
-            Stopwatch s = AutoStopWatch.Start();
+            Stopwatch stopwatch = AutoStopWatch.Start();
 
 
             var ret = GetScaleChords(selectedScale.GenerateChords(state), state.Inversion);
-            AutoStopWatch.Stop(s, nameof(GenerateScaleChords));
+            AutoStopWatch.Stop(stopwatch, nameof(GenerateScaleChords));
             return ret;
         });
     }
 
     public static List<ScaleChordElement> GetScaleChords(List<ScaleChord> chords, Inversion inversion)
     {
-        Stopwatch s = AutoStopWatch.Start();
+        Stopwatch stopwatch = AutoStopWatch.Start();
         List<ScaleChordElement> ret = new List<ScaleChordElement>(chords.Count);
 
         for (int i = 0; i < chords.Count; i++)
@@ -54,7 +54,7 @@ public static class ScaleChordsGenerator
             ret.Add(el);
         }
 
-        AutoStopWatch.Stop(s, nameof(GetScaleChords));
+        AutoStopWatch.Stop(stopwatch, nameof(GetScaleChords));
 
         return ret;
     }

@@ -249,7 +249,7 @@ namespace FphBase.Utilities
             // options can no longer write preferences. The null check covers the very first call.
             VoiceOptions?.ForEach((x) => x.Changed -= Voice_Changed);
 
-            var names = GetDictionary();
+            var names = GetVoiceNames();
 
             // From and To start at the safe range. The picker lists run from the absolute minimum
             // up to SafeLow, and from SafeHigh up to the maximum. The casts throw if a voice range
@@ -337,15 +337,15 @@ namespace FphBase.Utilities
             {
                 // A missing key falls back to the default safe range of the mode that
                 // SetDefaultVoices applied.
-                string f = Preferences.Default.Get($"{RangeOptions}{opt.VoiceKind}L", Voice.DefaultRanges[opt.VoiceKind].SafeLow.ToString(true));
-                string t = Preferences.Default.Get($"{RangeOptions}{opt.VoiceKind}H", Voice.DefaultRanges[opt.VoiceKind].SafeHigh.ToString(true));
+                string fromStr = Preferences.Default.Get($"{RangeOptions}{opt.VoiceKind}L", Voice.DefaultRanges[opt.VoiceKind].SafeLow.ToString(true));
+                string toStr = Preferences.Default.Get($"{RangeOptions}{opt.VoiceKind}H", Voice.DefaultRanges[opt.VoiceKind].SafeHigh.ToString(true));
 
                 // Kept so that a stored pair rejected by SetRange can be rolled back.
                 Note oldFrom = opt.From;
                 Note oldTo = opt.To;
 
-                opt.From = Note.FromString(f);
-                opt.To = Note.FromString(t);
+                opt.From = Note.FromString(fromStr);
+                opt.To = Note.FromString(toStr);
 
                 try
                 {
@@ -366,7 +366,7 @@ namespace FphBase.Utilities
             }
         }
 
-        private Dictionary<VoiceKind, string> GetDictionary()
+        private Dictionary<VoiceKind, string> GetVoiceNames()
         {
             Dictionary<VoiceKind, string> names = RangeOptions switch
             {
@@ -386,9 +386,9 @@ namespace FphBase.Utilities
         /// </summary>
         private void MigrateVoiceOptions()
         {
-            string? f = Preferences.Default.Get<string?>($"{VoiceKind.Soprano}L", null);
+            string? oldSopranoFrom = Preferences.Default.Get<string?>($"{VoiceKind.Soprano}L", null);
 
-            if (f == null)
+            if (oldSopranoFrom == null)
             {
                 return;
             }
