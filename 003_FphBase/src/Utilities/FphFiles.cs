@@ -24,7 +24,7 @@ public static class FphFiles
     {
         try
         {
-            string basePath = Microsoft.Maui.Storage.FileSystem.Current.AppDataDirectory;
+            string basePath = FileSystem.Current.AppDataDirectory;
 
             var fphFiles = Directory.GetFiles(basePath, "*.fph");
             var fphxFiles = Directory.GetFiles(basePath, "*.fphx");
@@ -122,7 +122,7 @@ public static class FphFiles
     {
         try
         {
-            System.IO.File.Delete(GetFilePath(Path.GetFileNameWithoutExtension(filename)));
+            File.Delete(GetFilePath(Path.GetFileNameWithoutExtension(filename)));
             Alert.Show("File deleted: " + filename);
 
         }
@@ -140,9 +140,9 @@ public static class FphFiles
             filename = filename.Replace(c, '-');
         }
 
-        var basePath = Microsoft.Maui.Storage.FileSystem.Current.AppDataDirectory;
+        var basePath = FileSystem.Current.AppDataDirectory;
         string fullPath = Path.Combine(basePath, filename + ".fph");
-        if (System.IO.File.Exists(fullPath))
+        if (File.Exists(fullPath))
         {
             return fullPath;
         }
