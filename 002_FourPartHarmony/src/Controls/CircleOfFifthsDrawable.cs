@@ -212,8 +212,8 @@ namespace FourPartHarmony.Controls
       // SelectedSegment / 12 gives the band: 0 fills the outer band, 1 fills the middle band; the
       // other band stays the surface colour.
       Color segmentColor = SelectedSegment / NO_OF_SEGMENTS == 0 ? HighlightColor : SurfaceColor;
-      Color radius6Color = SelectedSegment / NO_OF_SEGMENTS == 1 ? HighlightColor : SurfaceColor;
-      Color middleColor = HighlightColor;
+      Color middleCircleColor = SelectedSegment / NO_OF_SEGMENTS == 1 ? HighlightColor : SurfaceColor;
+      Color internalCircleColor = HighlightColor;
 
       canvas.SetStrokeWidth(StrokeWidth);
       // Draw the base colored circle.
@@ -222,10 +222,10 @@ namespace FourPartHarmony.Controls
       // leaves only a ring of each colour.
       canvas.FillCircle(center, radius);
       // Draw the middle circle.
-      canvas.SetColor(radius6Color);
+      canvas.SetColor(middleCircleColor);
       canvas.FillCircle(center, GetInnerRadius(2, radius));
       // Draw the internal circle.
-      canvas.SetColor(middleColor);
+      canvas.SetColor(internalCircleColor);
       canvas.FillCircle(center, GetInnerRadius(4, radius));
       canvas.SetColor(OnSurfaceColor);
       // Draw the external circle.

@@ -328,8 +328,8 @@ internal class PianoKeysViewDrawable(PianoKeysView view) : DrawableBase(false), 
         {
             if (PianoKey.IsWhite(chroma))
             {
-                var r1 = RectF.FromLTRB(x, dirtyRect.Top, x + whiteWidth, dirtyRect.Bottom);
-                Keys.Add(chroma, r1);
+                var whiteKey = RectF.FromLTRB(x, dirtyRect.Top, x + whiteWidth, dirtyRect.Bottom);
+                Keys.Add(chroma, whiteKey);
                 x += whiteWidth;
             }
 
@@ -338,9 +338,9 @@ internal class PianoKeysViewDrawable(PianoKeysView view) : DrawableBase(false), 
             // half of the height.
             if (PianoKey.IsBlack(chroma))
             {
-                var b1 = RectF.FromLTRB(x - whiteWidth * 0.4f, dirtyRect.Top, x + whiteWidth * 0.4f,
+                var blackKey = RectF.FromLTRB(x - whiteWidth * 0.4f, dirtyRect.Top, x + whiteWidth * 0.4f,
                     dirtyRect.Bottom - (dirtyRect.Bottom - dirtyRect.Top) / 2);
-                Keys.Add(chroma, b1);
+                Keys.Add(chroma, blackKey);
             }
         }
     }

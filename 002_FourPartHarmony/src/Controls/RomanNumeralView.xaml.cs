@@ -166,19 +166,19 @@ internal class RomanNumeralViewDrawable(RomanNumeralView view) : DrawableBase(fa
         _canvas.SetColor(_view.Color);
         // The bottom band, the chord area, takes two fifths of the height left after one line; the
         // numeral fills the space above it.
-        float denom = (_canvas.Height - LineHeight) * 2 / 5;
+        float chordBandHeight = (_canvas.Height - LineHeight) * 2 / 5;
         // The line across the top is drawn one pixel taller than LineHeight.
         var rect = new RectF(0, 0, _canvas.Width, LineHeight + 1);
         _canvas.FillRectangle(rect, false);
 
-        rect = new RectF(0, _canvas.Height - denom, _canvas.Width, LineHeight);
+        rect = new RectF(0, _canvas.Height - chordBandHeight, _canvas.Width, LineHeight);
         _canvas.FillRectangle(rect, false);
 
         _canvas.SetColor((Color)fg!);
 
         // Draw the chord symbol.
         var fontsize = 36;
-        var chordHeight = denom * 0.8f - LineHeight;
+        var chordHeight = chordBandHeight * 0.8f - LineHeight;
         // Text is measured at 36, then the font is scaled so the chord fits both the width and 80%
         // of the band less one line, using whichever limit is tighter; halving the width halves
         // the size.
@@ -193,7 +193,7 @@ internal class RomanNumeralViewDrawable(RomanNumeralView view) : DrawableBase(fa
 
         // The numeral area lies between the top line and the chord band, inset by Padding.
         rect = new RectF((float)Padding.Left, (float)(Padding.Top + LineHeight),
-            (float)(_canvas.Width - Padding.Left - Padding.Right), (float)(_canvas.Height - denom - LineHeight
+            (float)(_canvas.Width - Padding.Left - Padding.Right), (float)(_canvas.Height - chordBandHeight - LineHeight
             - Padding.Top - Padding.Bottom));
         RomanNumeralRenderer.Render(_canvas, rect, _view.Numeral!);
 

@@ -79,8 +79,8 @@ internal class VoiceLeadingViewDrawable : DrawableBase, IDisposable
 
         _options.PenColor = _view.PenColor;
 
-        RectF RectF = new(0, 0, dirtyRect.Width * canvas.DisplayScale, dirtyRect.Height * canvas.DisplayScale);
-        _canvas = SetupCanvas(_canvas, RectF, _view.PenColor, _view.SheetColor);
+        RectF canvasRect = new(0, 0, dirtyRect.Width * canvas.DisplayScale, dirtyRect.Height * canvas.DisplayScale);
+        _canvas = SetupCanvas(_canvas, canvasRect, _view.PenColor, _view.SheetColor);
 
         RectF bounds = new(0, 0, _canvas.Width, _canvas.Height);
         if (_view.ShowRomanNumeral)
@@ -112,11 +112,11 @@ internal class VoiceLeadingViewDrawable : DrawableBase, IDisposable
 
         // The off-screen strip holds every chord and is never narrower than one page, so short
         // progressions still fill the staff and the scroll clamp below never goes negative.
-        RectF bounds1 = new(0, 0, columnWidth * Math.Max(_view.Chords.Count, NumberOfChordsPerPage), _canvas.Height);
-        IBravuraCanvas chordsTempCanvas = _chordsCanvas = SetupCanvas(_chordsCanvas, bounds1, _view.PenColor, _view.SheetColor);
+        RectF stripBounds = new(0, 0, columnWidth * Math.Max(_view.Chords.Count, NumberOfChordsPerPage), _canvas.Height);
+        IBravuraCanvas chordsTempCanvas = _chordsCanvas = SetupCanvas(_chordsCanvas, stripBounds, _view.PenColor, _view.SheetColor);
         if (_view.ShowRomanNumeral)
         {
-            bounds1.Height -= ReferenceRomanNumeralHeight * canvas.DisplayScale;
+            stripBounds.Height -= ReferenceRomanNumeralHeight * canvas.DisplayScale;
         }
 
         // The strip is drawn without clefs, key signature or start bar line, because those are
@@ -125,7 +125,7 @@ internal class VoiceLeadingViewDrawable : DrawableBase, IDisposable
         _options.RenderClefs = false;
         _options.RenderKeySignature = false;
         _options.StartBarLine = false;
-        GrandStaffRenderer.Render(chordsTempCanvas, bounds1, _options);
+        GrandStaffRenderer.Render(chordsTempCanvas, stripBounds, _options);
         _options.RenderClefs = true;
         _options.RenderKeySignature = true;
         _options.StartBarLine = true;
@@ -153,11 +153,11 @@ internal class VoiceLeadingViewDrawable : DrawableBase, IDisposable
                     _view.Chords[chordIndex],
                     currentPosition,
                     chordsTempCanvas,
-                    bounds1,
+                    stripBounds,
                     _options,
                     selectedVoice);
                 // Inset by one pixel on each side so neighbouring chord rectangles don't touch.
-                RectF chordRect = new(currentPosition - halfColumnWidth + 1, 1, columnWidth - 2, bounds1.Height - 2);
+                RectF chordRect = new(currentPosition - halfColumnWidth + 1, 1, columnWidth - 2, stripBounds.Height - 2);
                 // Hit-test rectangles are stored in control pixels before scrolling: the strip x
                 // plus the clef width. TrySelectChord adds _offsetX to the tap to match.
                 _chordBounds[chordIndex] = new RectF(
@@ -197,7 +197,7 @@ internal class VoiceLeadingViewDrawable : DrawableBase, IDisposable
             }
             else
             {
-                GrandStaffRenderer.RenderRests(currentPosition, chordsTempCanvas, bounds1, _options);
+                GrandStaffRenderer.RenderRests(currentPosition, chordsTempCanvas, stripBounds, _options);
             }
 
             currentPosition += columnWidth;
@@ -211,18 +211,18 @@ internal class VoiceLeadingViewDrawable : DrawableBase, IDisposable
         {
             int position;
 
-            int position2 = SelectedChordIndex * columnWidth;
+            int selectedPosition = SelectedChordIndex * columnWidth;
 
             // Scroll only when the selected column's left edge is outside the visible window. A
             // visible selection keeps the current offset.
-            if (position2 < _offsetX ||
-                position2 >= _offsetX + newWidth)
+            if (selectedPosition < _offsetX ||
+                selectedPosition >= _offsetX + newWidth)
             {
-                position = position2;
+                position = selectedPosition;
 
                 // Step back one column at a time until the page fits in the strip, so the last
                 // page stays full instead of leaving an empty tail.
-                while (position + newWidth > bounds1.Width)
+                while (position + newWidth > stripBounds.Width)
                 {
                     position -= columnWidth;
                 }
@@ -235,9 +235,9 @@ internal class VoiceLeadingViewDrawable : DrawableBase, IDisposable
 
         // Clamp on every draw, since panning can set any offset. The upper bound comes first so
         // that a strip narrower than a page still ends at zero.
-        if (_offsetX + newWidth > bounds1.Width)
+        if (_offsetX + newWidth > stripBounds.Width)
         {
-            _offsetX = (int)bounds1.Width - newWidth;
+            _offsetX = (int)stripBounds.Width - newWidth;
         }
 
         if (_offsetX < 0)
@@ -249,8 +249,8 @@ internal class VoiceLeadingViewDrawable : DrawableBase, IDisposable
         // The fixed part (clefs and key signature) comes from the full canvas, clipped just short
         // of where the scrolling strip begins. Coordinates are divided by DisplayScale to turn
         // pixels back into device-independent units.
-        RectF clip1 = new(0, 0, (beginOfStaff - 1) / canvas.DisplayScale, dirtyRect.Height);
-        canvas.ClipRectangle(clip1);
+        RectF clefsClip = new(0, 0, (beginOfStaff - 1) / canvas.DisplayScale, dirtyRect.Height);
+        canvas.ClipRectangle(clefsClip);
         _canvas.CopyTo(canvas, dirtyRect);
         canvas.RestoreState();
 
@@ -263,18 +263,18 @@ internal class VoiceLeadingViewDrawable : DrawableBase, IDisposable
         canvas.ClipRectangle(clip);
         // The strip is shifted left by _offsetX. The height is the whole strip's, roman numeral band
         // included, so the numerals are copied too.
-        RectF bounds2 = new(
+        RectF stripTarget = new(
             (beginOfStaff - _offsetX) / canvas.DisplayScale,
             0,
-            bounds1.Width / canvas.DisplayScale,
+            stripBounds.Width / canvas.DisplayScale,
             chordsTempCanvas.Height / canvas.DisplayScale);
-        chordsTempCanvas.CopyTo(canvas, bounds2);
+        chordsTempCanvas.CopyTo(canvas, stripTarget);
         canvas.RestoreState();
 
         // The thumb position and width are the visible share of the strip. E.g. 4 per page out of
         // 8 chords gives a thumb half the control wide.
         RectF barBounds = new(
-            (_offsetX * dirtyRect.Width) / Math.Max(dirtyRect.Width, bounds1.Width),
+            (_offsetX * dirtyRect.Width) / Math.Max(dirtyRect.Width, stripBounds.Width),
             dirtyRect.Height - _scrollBarHeight,
             (dirtyRect.Width * NumberOfChordsPerPage) / Math.Max(NumberOfChordsPerPage, _view.Chords.Count),
             _scrollBarHeight);
@@ -320,15 +320,15 @@ internal class VoiceLeadingViewDrawable : DrawableBase, IDisposable
             ((float)point.Value.X * _displayScale) + _offsetX,
             (float)point.Value.Y * _displayScale);
 
-        KeyValuePair<int, RectF> e = _chordBounds.FirstOrDefault(x => x.Value.Contains(fPoint));
+        KeyValuePair<int, RectF> hit = _chordBounds.FirstOrDefault(x => x.Value.Contains(fPoint));
         // A default pair means no hit. A chord at index 0 with an empty rect would read the same,
         // but rects are never empty here.
-        if (e.Equals(default(KeyValuePair<int, RectF>)))
+        if (hit.Equals(default(KeyValuePair<int, RectF>)))
         {
             return false;
         }
 
-        SelectedChordIndex = e.Key;
+        SelectedChordIndex = hit.Key;
         _view.SelectedIndex = SelectedChordIndex;
 
         return true;
@@ -456,19 +456,19 @@ internal class VoiceLeadingViewDrawable : DrawableBase, IDisposable
                 if (chordIndex != -1)
                 {
                     //Cycle through all the voices that are broken
-                    foreach ((VoiceKind Interval, VoiceKind Voice) valueTuple in errorsByRule.Voices)
+                    foreach ((VoiceKind Interval, VoiceKind Voice) voices in errorsByRule.Voices)
                     {
                         //Draw rectangle
-                        DrawRectangle(chordsCanvas, errorsByRule.ErrorType, _notesBounds[chordIndex], valueTuple.Interval);
+                        DrawRectangle(chordsCanvas, errorsByRule.ErrorType, _notesBounds[chordIndex], voices.Interval);
 
                         // When the rule names two different voices in one chord, both notes are
                         // boxed and joined by a bracket drawn 10 px to the right of the notes.
-                        if (valueTuple.Interval != valueTuple.Voice)
+                        if (voices.Interval != voices.Voice)
                         {
-                            DrawRectangle(chordsCanvas, errorsByRule.ErrorType, _notesBounds[chordIndex], valueTuple.Voice);
+                            DrawRectangle(chordsCanvas, errorsByRule.ErrorType, _notesBounds[chordIndex], voices.Voice);
                             //Draw lines
-                            RectF rectangle1 = _notesBounds[chordIndex][GetVoiceIndex(valueTuple.Interval)];
-                            RectF rectangle2 = _notesBounds[chordIndex][GetVoiceIndex(valueTuple.Voice)];
+                            RectF rectangle1 = _notesBounds[chordIndex][GetVoiceIndex(voices.Interval)];
+                            RectF rectangle2 = _notesBounds[chordIndex][GetVoiceIndex(voices.Voice)];
                             chordsCanvas.DrawLine(
                                 rectangle1.Right,
                                 rectangle1.Top + (rectangle1.Height / 2),
@@ -499,18 +499,18 @@ internal class VoiceLeadingViewDrawable : DrawableBase, IDisposable
                 if (chordIndex1 != -1 && chordIndex2 != -1)
                 {
                     //Cycle through all the voices that are broken
-                    foreach ((VoiceKind Interval, VoiceKind Voice) valueTuple in errorsByRule.Voices)
+                    foreach ((VoiceKind Interval, VoiceKind Voice) voices in errorsByRule.Voices)
                     {
                         //Add to dictionary
-                        RectF rectangle1 = _notesBounds[chordIndex1][GetVoiceIndex(valueTuple.Interval)];
-                        RectF rectangle2 = _notesBounds[chordIndex2][GetVoiceIndex(valueTuple.Interval)];
+                        RectF rectangle1 = _notesBounds[chordIndex1][GetVoiceIndex(voices.Interval)];
+                        RectF rectangle2 = _notesBounds[chordIndex2][GetVoiceIndex(voices.Interval)];
                         AddToLinesDicrionary(
                             lines,
                             rectangle1,
                             rectangle2,
                             errorsByRule.ErrorType);
-                        rectangle1 = _notesBounds[chordIndex1][GetVoiceIndex(valueTuple.Voice)];
-                        rectangle2 = _notesBounds[chordIndex2][GetVoiceIndex(valueTuple.Voice)];
+                        rectangle1 = _notesBounds[chordIndex1][GetVoiceIndex(voices.Voice)];
+                        rectangle2 = _notesBounds[chordIndex2][GetVoiceIndex(voices.Voice)];
                         AddToLinesDicrionary(
                             lines,
                             rectangle1,
@@ -529,13 +529,13 @@ internal class VoiceLeadingViewDrawable : DrawableBase, IDisposable
                 if (chordIndex1 != -1 && chordIndex2 != -1)
                 {
                     //Cycle through all the voices that are broken
-                    foreach ((VoiceKind Interval, VoiceKind Voice) valueTuple in errorsByRule.Voices)
+                    foreach ((VoiceKind Interval, VoiceKind Voice) voices in errorsByRule.Voices)
                     {
                         //Add to dictionary
-                        RectF rectangle1 = _notesBounds[chordIndex1][GetVoiceIndex(valueTuple.Interval)];
+                        RectF rectangle1 = _notesBounds[chordIndex1][GetVoiceIndex(voices.Interval)];
                         // Other two-chord errors link the first voice in the first chord to the
                         // second voice in the second chord.
-                        RectF rectangle2 = _notesBounds[chordIndex2][GetVoiceIndex(valueTuple.Voice)];
+                        RectF rectangle2 = _notesBounds[chordIndex2][GetVoiceIndex(voices.Voice)];
                         AddToLinesDicrionary(
                             lines,
                             rectangle1,
