@@ -153,9 +153,9 @@ public partial class MyCheckBox : ContentView
         // toggles.
         Element? parent = null;
         if (sender is Border border)
-            parent = ((Border)sender).Parent;
+            parent = border.Parent;
         else if (sender is ContentPresenter presenter)
-            parent = ((ContentPresenter)sender).Parent.Parent;
+            parent = presenter.Parent.Parent;
 
         if (parent == null)
             return;
