@@ -253,7 +253,7 @@ public partial class MyRadioButton : ContentView
     /// </summary>
     static void UpdateGroup(MyRadioButton radioButton)
     {
-        // The flag stops OnIsCheckedChanged from re-entering UpdateGroup when line 287 sets
+        // The flag stops OnIsCheckedChanged from re-entering UpdateGroup when this method sets
         // IsChecked to true on this same tile.
         radioButton._updating = true;
         if (radioButton != null)
