@@ -7,11 +7,10 @@ public static class AutoStopWatch
     public static Stopwatch Start() => Stopwatch.StartNew();
 
     /// <summary>
-    /// The elapsed time is read but not reported anywhere; the method parameter is unused.
+    /// The elapsed time is not reported anywhere; the method parameter is unused.
     /// </summary>
     public static void Stop(Stopwatch stopWatch, string method)
     {
         stopWatch.Stop();
-        var time = stopWatch.Elapsed;
     }
 }
