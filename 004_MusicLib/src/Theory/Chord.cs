@@ -166,9 +166,9 @@ public class Chord
     public Chord GetSevenInversion(Inversion inversion)
     {
         ChordNote root = this[ChordNoteDegree.Root];
-        ChordNote num = this[ChordNoteDegree.Third];
-        ChordNote num2 = this[ChordNoteDegree.Fifth];
-        ChordNote num3 = this[ChordNoteDegree.Seventh];
+        ChordNote third = this[ChordNoteDegree.Third];
+        ChordNote fifth = this[ChordNoteDegree.Fifth];
+        ChordNote seventh = this[ChordNoteDegree.Seventh];
         ChordProperties properties = new ChordProperties(Properties) { Inversion = inversion };
         // Each branch starts from the current inversion and moves notes by octaves so the
         // requested bass note comes first; for example, from root position, First puts the third
@@ -177,10 +177,10 @@ public class Chord
         {
             return inversion switch
             {
-                Inversion.None   => new Chord(properties, root, num, num2, num3),
-                Inversion.First  => new Chord(properties, num, num2, num3, root.OctaveUp()),
-                Inversion.Second => new Chord(properties, num2, num3, root.OctaveUp(), num.OctaveUp()),
-                Inversion.Third  => new Chord(properties, num3, root.OctaveUp(), num.OctaveUp(), num2.OctaveUp()),
+                Inversion.None   => new Chord(properties, root, third, fifth, seventh),
+                Inversion.First  => new Chord(properties, third, fifth, seventh, root.OctaveUp()),
+                Inversion.Second => new Chord(properties, fifth, seventh, root.OctaveUp(), third.OctaveUp()),
+                Inversion.Third  => new Chord(properties, seventh, root.OctaveUp(), third.OctaveUp(), fifth.OctaveUp()),
                 _                => throw new ArgumentException("inversion"),
             };
         }
@@ -191,10 +191,10 @@ public class Chord
         {
             return inversion switch
             {
-                Inversion.None   => new Chord(properties, root.OctaveDown(), num, num2, num3),
-                Inversion.First  => new Chord(properties, num, num2, num3, root),
-                Inversion.Second => new Chord(properties, num2, num3, root, num.OctaveUp()),
-                Inversion.Third  => new Chord(properties, num3, root, num.OctaveUp(), num2.OctaveUp()),
+                Inversion.None   => new Chord(properties, root.OctaveDown(), third, fifth, seventh),
+                Inversion.First  => new Chord(properties, third, fifth, seventh, root),
+                Inversion.Second => new Chord(properties, fifth, seventh, root, third.OctaveUp()),
+                Inversion.Third  => new Chord(properties, seventh, root, third.OctaveUp(), fifth.OctaveUp()),
                 _                => throw new ArgumentException("inversion"),
             };
         }
@@ -204,10 +204,10 @@ public class Chord
         {
             return inversion switch
             {
-                Inversion.None   => new Chord(properties, root.OctaveDown(), num.OctaveDown(), num2, num3),
-                Inversion.First  => new Chord(properties, num.OctaveDown(), num2, num3, root),
-                Inversion.Second => new Chord(properties, num2, num3, root, num),
-                Inversion.Third  => new Chord(properties, num3, root, num, num2.OctaveUp()),
+                Inversion.None   => new Chord(properties, root.OctaveDown(), third.OctaveDown(), fifth, seventh),
+                Inversion.First  => new Chord(properties, third.OctaveDown(), fifth, seventh, root),
+                Inversion.Second => new Chord(properties, fifth, seventh, root, third),
+                Inversion.Third  => new Chord(properties, seventh, root, third, fifth.OctaveUp()),
                 _                => throw new ArgumentException("Inversion"),
             };
         }
@@ -217,10 +217,10 @@ public class Chord
         {
             return inversion switch
             {
-                Inversion.None   => new Chord(properties, root.OctaveDown(), num.OctaveDown(), num2.OctaveDown(), num3),
-                Inversion.First  => new Chord(properties, num.OctaveDown(), num2.OctaveDown(), num3, root),
-                Inversion.Second => new Chord(properties, num2.OctaveDown(), num3, root, num),
-                Inversion.Third  => new Chord(properties, num3, root, num, num2),
+                Inversion.None   => new Chord(properties, root.OctaveDown(), third.OctaveDown(), fifth.OctaveDown(), seventh),
+                Inversion.First  => new Chord(properties, third.OctaveDown(), fifth.OctaveDown(), seventh, root),
+                Inversion.Second => new Chord(properties, fifth.OctaveDown(), seventh, root, third),
+                Inversion.Third  => new Chord(properties, seventh, root, third, fifth),
                 _                => throw new ArgumentException("inversion"),
             };
         }
@@ -231,8 +231,8 @@ public class Chord
     public Chord GetTriadInversion(Inversion inversion)
     {
         ChordNote root = this[ChordNoteDegree.Root];
-        ChordNote num = this[ChordNoteDegree.Third];
-        ChordNote num2 = this[ChordNoteDegree.Fifth];
+        ChordNote third = this[ChordNoteDegree.Third];
+        ChordNote fifth = this[ChordNoteDegree.Fifth];
         ChordProperties properties = new ChordProperties(Properties) { Inversion = inversion };
         // Same octave bookkeeping as the seventh table with three notes; third inversion has no
         // triad meaning and throws.
@@ -240,9 +240,9 @@ public class Chord
         {
             return inversion switch
             {
-                Inversion.None   => new Chord(properties, root, num, num2),
-                Inversion.First  => new Chord(properties, num, num2, root.OctaveUp()),
-                Inversion.Second => new Chord(properties, num2, root.OctaveUp(), num.OctaveUp()),
+                Inversion.None   => new Chord(properties, root, third, fifth),
+                Inversion.First  => new Chord(properties, third, fifth, root.OctaveUp()),
+                Inversion.Second => new Chord(properties, fifth, root.OctaveUp(), third.OctaveUp()),
                 _                => throw new ArgumentException("inversion"),
             };
         }
@@ -250,9 +250,9 @@ public class Chord
         {
             return inversion switch
             {
-                Inversion.None   => new Chord(properties, root.OctaveDown(), num, num2),
-                Inversion.First  => new Chord(properties, num, num2, root),
-                Inversion.Second => new Chord(properties, num2, root, num.OctaveUp()),
+                Inversion.None   => new Chord(properties, root.OctaveDown(), third, fifth),
+                Inversion.First  => new Chord(properties, third, fifth, root),
+                Inversion.Second => new Chord(properties, fifth, root, third.OctaveUp()),
                 _                => throw new ArgumentException("inversion"),
             };
         }
@@ -260,9 +260,9 @@ public class Chord
         {
             return inversion switch
             {
-                Inversion.None   => new Chord(properties, root.OctaveDown(), num.OctaveDown(), num2),
-                Inversion.First  => new Chord(properties, num.OctaveDown(), num2, root),
-                Inversion.Second => new Chord(properties, num2, root, num),
+                Inversion.None   => new Chord(properties, root.OctaveDown(), third.OctaveDown(), fifth),
+                Inversion.First  => new Chord(properties, third.OctaveDown(), fifth, root),
+                Inversion.Second => new Chord(properties, fifth, root, third),
                 _                => throw new ArgumentException("inversion"),
             };
         }
@@ -274,24 +274,24 @@ public class Chord
     {
         // Normalises to root position first so the intervals are measured upward from the root
         // whatever inversion this chord is in.
-        Chord inversion = GetInversion(Inversion.None);
-        ChordNote chordNote = inversion.OriginalNotes.FirstOrDefault(x => x.Degree == ChordNoteDegree.OriginalThird);
-        if (chordNote is null)
+        Chord rootPosition = GetInversion(Inversion.None);
+        ChordNote third = rootPosition.OriginalNotes.FirstOrDefault(x => x.Degree == ChordNoteDegree.OriginalThird);
+        if (third is null)
         {
-            chordNote = inversion[ChordNoteDegree.Third];
+            third = rootPosition[ChordNoteDegree.Third];
         }
 
-        ChordNote? chordNote2 = inversion.OriginalNotes.FirstOrDefault(x => x.Degree == ChordNoteDegree.OriginalFifth);
-        if (chordNote2 is null)
+        ChordNote? fifth = rootPosition.OriginalNotes.FirstOrDefault(x => x.Degree == ChordNoteDegree.OriginalFifth);
+        if (fifth is null)
         {
-            chordNote2 = inversion[ChordNoteDegree.Fifth];
+            fifth = rootPosition[ChordNoteDegree.Fifth];
         }
 
         // Intervals are stacked between neighbouring notes, so a dominant seventh reads major,
         // minor, minor: C to E, E to G, G to B flat.
-        Interval t3 = Interval.Identify(inversion[ChordNoteDegree.Root], chordNote);
-        Interval t5 = Interval.Identify(chordNote, chordNote2);
-        Interval ts = Interval.Identify(chordNote2, inversion[ChordNoteDegree.Seventh]);
+        Interval t3 = Interval.Identify(rootPosition[ChordNoteDegree.Root], third);
+        Interval t5 = Interval.Identify(third, fifth);
+        Interval ts = Interval.Identify(fifth, rootPosition[ChordNoteDegree.Seventh]);
         // Only Quality is tested, not Number, so any stack of thirds and other intervals with
         // these qualities matches; unmatched stacks give Unknown.
         if (t3.Quality == IntervalQuality.Major && t5.Quality == IntervalQuality.Minor && ts.Quality == IntervalQuality.Major)
@@ -339,47 +339,47 @@ public class Chord
 
     private ChordType IdentifyTriad()
     {
-        ChordType unknown = ChordType.Unknown;
-        Chord inversion = GetInversion(Inversion.None);
-        ChordNote chordNote = inversion.OriginalNotes.FirstOrDefault(x => x.Degree == ChordNoteDegree.OriginalThird);
-        if (chordNote is null)
+        ChordType chordType = ChordType.Unknown;
+        Chord rootPosition = GetInversion(Inversion.None);
+        ChordNote third = rootPosition.OriginalNotes.FirstOrDefault(x => x.Degree == ChordNoteDegree.OriginalThird);
+        if (third is null)
         {
-            chordNote = inversion[ChordNoteDegree.Third];
+            third = rootPosition[ChordNoteDegree.Third];
         }
 
-        ChordNote? chordNote2 = inversion.OriginalNotes.FirstOrDefault(x => x.Degree == ChordNoteDegree.OriginalFifth);
-        if (chordNote2 is null)
+        ChordNote? fifth = rootPosition.OriginalNotes.FirstOrDefault(x => x.Degree == ChordNoteDegree.OriginalFifth);
+        if (fifth is null)
         {
-            chordNote2 = inversion[ChordNoteDegree.Fifth];
+            fifth = rootPosition[ChordNoteDegree.Fifth];
         }
 
         // Unlike sevenths, both intervals are measured from the root, so the fifth must be a fifth
         // number: C-E-G is major third and perfect fifth.
-        Interval t3 = Interval.Identify(inversion[ChordNoteDegree.Root], chordNote);
-        Interval t5 = Interval.Identify(inversion[ChordNoteDegree.Root], chordNote2);
+        Interval t3 = Interval.Identify(rootPosition[ChordNoteDegree.Root], third);
+        Interval t5 = Interval.Identify(rootPosition[ChordNoteDegree.Root], fifth);
         if (t3.Quality == IntervalQuality.Major && t3.Number == 3)
         {
             if (t5.Quality == IntervalQuality.Perfect && t5.Number == 5)
             {
-                unknown = ChordType.MajorTriad;
+                chordType = ChordType.MajorTriad;
             }
             else if (t5.Quality == IntervalQuality.Augmented && t5.Number == 5)
             {
-                unknown = ChordType.AugmentedTriad;
+                chordType = ChordType.AugmentedTriad;
             }
         }
         else if (t3.Quality == IntervalQuality.Minor && t3.Number == 3)
         {
             if (t5.Quality == IntervalQuality.Perfect && t5.Number == 5)
             {
-                unknown = ChordType.MinorTriad;
+                chordType = ChordType.MinorTriad;
             }
             else if (t5.Quality == IntervalQuality.Diminished && t5.Number == 5)
             {
-                unknown = ChordType.DiminishedTriad;
+                chordType = ChordType.DiminishedTriad;
             }
         }
 
-        return unknown;
+        return chordType;
     }
 }
