@@ -32,10 +32,10 @@ public partial class Interval : IComparable<Interval>
     public static Interval GetInterval(string str)
     {
         int number;
-        string text;
+        string quality;
 
         // Group matching
-        System.Text.RegularExpressions.Match m = InvRegex1().Match(str);
+        Match m = InvRegex1().Match(str);
         // Accepts either number-first form such as 3M or quality-first form such as M3; anything
         // else throws MusicLibException.
         if (!m.Success)
@@ -47,19 +47,19 @@ public partial class Interval : IComparable<Interval>
             }
 
             number = int.Parse(m.Groups[2].Value, NumberStyles.Integer, CultureInfo.InvariantCulture);
-            text = m.Groups[1].Value;
+            quality = m.Groups[1].Value;
         }
         else
         {
             number = int.Parse(m.Groups[1].Value, NumberStyles.Integer, CultureInfo.InvariantCulture);
-            text = m.Groups[2].Value;
+            quality = m.Groups[2].Value;
         }
 
         // Setting values
         return new Interval
         {
             Number    = number,
-            Quality   = text.ToIntervalQuality(),
+            Quality   = quality.ToIntervalQuality(),
             Semitones = IntervalDictionary.GetSemitones(str),
         };
     }
@@ -71,8 +71,7 @@ public partial class Interval : IComparable<Interval>
         Interval interval = new Interval();
         // Swaps so n1 is the lower note, giving non-negative semitones and a number measured
         // upward.
-        bool flag = n2 < n1;
-        if (flag)
+        if (n2 < n1)
         {
             (n2, n1) = (n1, n2);
         }
@@ -80,10 +79,10 @@ public partial class Interval : IComparable<Interval>
         interval.Semitones = n2.ChromaIndex - n1.ChromaIndex;
         // Diatonic number counts letter steps inclusively plus seven per octave: C4 to E4 gives 2
         // + 1 = 3, C4 to E5 gives 10.
-        int num = n2.Pitch.Index() - n1.Pitch.Index() + 1 + (n2.Octave - n1.Octave) * 7;
+        int number = n2.Pitch.Index() - n1.Pitch.Index() + 1 + (n2.Octave - n1.Octave) * 7;
         // The wide lookup keeps compound numbers such as 10; IdentifySmall uses the small lookup
         // for the same inputs.
-        return GetInterval(IntervalDictionary.GetWideInterval(interval.Semitones, num));
+        return GetInterval(IntervalDictionary.GetWideInterval(interval.Semitones, number));
     }
 
     public static Interval IdentifySmall(Note n1, Note n2)
@@ -91,15 +90,14 @@ public partial class Interval : IComparable<Interval>
         ArgumentNullException.ThrowIfNull(n1, nameof(n1));
         ArgumentNullException.ThrowIfNull(n2, nameof(n2));
         Interval interval = new Interval();
-        bool flag = n2 < n1;
-        if (flag)
+        if (n2 < n1)
         {
             (n2, n1) = (n1, n2);
         }
 
         interval.Semitones = n2.ChromaIndex - n1.ChromaIndex;
-        int num = n2.Pitch.Index() - n1.Pitch.Index() + 1 + (n2.Octave - n1.Octave) * 7;
-        return GetInterval(IntervalDictionary.GetSmallInterval(interval.Semitones, num));
+        int number = n2.Pitch.Index() - n1.Pitch.Index() + 1 + (n2.Octave - n1.Octave) * 7;
+        return GetInterval(IntervalDictionary.GetSmallInterval(interval.Semitones, number));
     }
 
     public static bool operator !=(Interval? left, Interval? right)
@@ -158,8 +156,8 @@ public partial class Interval : IComparable<Interval>
     }
 
     [GeneratedRegex("^(\\d+)(d|m|M|P|A)$")]
-    private static partial System.Text.RegularExpressions.Regex InvRegex1();
+    private static partial Regex InvRegex1();
 
     [GeneratedRegex("^(d|m|M|P|A)(\\d+)$")]
-    private static partial System.Text.RegularExpressions.Regex InvRegex2();
+    private static partial Regex InvRegex2();
 }
