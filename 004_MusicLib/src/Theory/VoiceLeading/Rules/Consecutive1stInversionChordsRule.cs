@@ -28,16 +28,16 @@ public class Consecutive1stInversionChordsRule : IChordRule
 
         // Don't apply rule when exactly one of the two chords has a doubled third.
         var third = chords[index - 1].BaseChord[ChordNoteDegree.Third];
-        var num1 = chords[index - 1].Notes.Count(
+        var previousThirdCount = chords[index - 1].Notes.Count(
             x => x.Pitch == third.Pitch && x.Accidental == third.Accidental);
 
         third = chords[index].BaseChord[ChordNoteDegree.Third];
-        var num2 = chords[index].Notes.Count(
+        var thirdCount = chords[index].Notes.Count(
             x => x.Pitch == third.Pitch && x.Accidental == third.Accidental);
 
         // Third doubled in exactly one of the two chords: not reported.
-        if ((num1 == 1 && num2 == 2) ||
-            (num1 == 2 && num2 == 1))
+        if ((previousThirdCount == 1 && thirdCount == 2) ||
+            (previousThirdCount == 2 && thirdCount == 1))
         {
             return result;
         }

@@ -24,10 +24,10 @@ public class FirstInversionTriadDimDoublingRule : IChordRule
         if (chords[index].ChordType == ChordType.DiminishedTriad)
         {
             var third = chords[index].BaseChord[ChordNoteDegree.Third];
-            var num1 = chords[index].Notes.Count(
+            var thirdCount = chords[index].Notes.Count(
                 x => x.Pitch == third.Pitch && x.Accidental == third.Accidental);
 
-            if (num1 < 2)
+            if (thirdCount < 2)
             {
                 result.Voices.Add((VoiceKind.Bass, VoiceKind.Bass));
             }

@@ -25,11 +25,11 @@ public class FirstInversionTriadDoublingRule : IChordRule
         }
 
         var third = chords[index].BaseChord[ChordNoteDegree.Third];
-        var num1 = chords[index].Notes.Count(
+        var thirdCount = chords[index].Notes.Count(
             x => x.Pitch == third.Pitch && x.Accidental == third.Accidental);
 
         // An undoubled third passes.
-        if (num1 == 1)
+        if (thirdCount == 1)
         {
             return result;
         }
@@ -40,11 +40,11 @@ public class FirstInversionTriadDoublingRule : IChordRule
             chords[index - 1].Inversion == Inversion.First)
         {
             third = chords[index - 1].BaseChord[ChordNoteDegree.Third];
-            var num2 = chords[index - 1].Notes.Count(
+            var neighbourThirdCount = chords[index - 1].Notes.Count(
                 x => x.Pitch == third.Pitch && x.Accidental == third.Accidental);
 
             // don't apply the rule if the neighbouring chord doubles the third differently.
-            if (num1 != num2)
+            if (thirdCount != neighbourThirdCount)
             {
                 return result;
             }
@@ -54,11 +54,11 @@ public class FirstInversionTriadDoublingRule : IChordRule
             chords[index + 1].Inversion == Inversion.First)
         {
             third = chords[index + 1].BaseChord[ChordNoteDegree.Third];
-            var num2 = chords[index + 1].Notes.Count(
+            var neighbourThirdCount = chords[index + 1].Notes.Count(
                 x => x.Pitch == third.Pitch && x.Accidental == third.Accidental);
 
             // don't apply the rule if the neighbouring chord doubles the third differently.
-            if (num1 != num2)
+            if (thirdCount != neighbourThirdCount)
             {
                 return result;
             }

@@ -37,8 +37,8 @@ public class SeventhGeneralRule : IChordRule
         var interval = Interval.Identify(chords[index-1][seventVoice], chords[index][seventVoice]);
         var seventDownOne = (Note)chords[index][seventVoice] < (Note)chords[index - 1][seventVoice] &&
                              (interval.Semitones == 2 || interval.Semitones == 1);
-        // Despite its name, seventStays holds when the seventh rises by step, 1 or 2 semitones.
-        var seventStays = (Note)chords[index][seventVoice] > (Note)chords[index - 1][seventVoice] &&
+        // seventUpOne holds when the seventh rises by step, 1 or 2 semitones.
+        var seventUpOne = (Note)chords[index][seventVoice] > (Note)chords[index - 1][seventVoice] &&
                           (interval.Semitones == 2 || interval.Semitones == 1);
         var seventMoves = (Note)chords[index][seventVoice] != (Note)chords[index - 1][seventVoice];
 
@@ -48,7 +48,7 @@ public class SeventhGeneralRule : IChordRule
         
         // Across scales, a held seventh is accepted, and only a moving seventh that doesn't fall
         // by step is flagged.
-        if ((sameScale && exclude45S7 && !seventStays) ||
+        if ((sameScale && exclude45S7 && !seventUpOne) ||
             (sameScale && !exclude45S7 && !seventDownOne) ||
             (otherScale && seventMoves && !seventDownOne))
             result.Voices.Add((seventVoice, seventVoice));
