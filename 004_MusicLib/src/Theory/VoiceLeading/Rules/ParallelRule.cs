@@ -54,10 +54,10 @@ public class ParallelRule : IChordRule
                     // Only similar motion counts here. Both voices must rise or both must fall, so
                     // a held note or contrary motion never matches.
                     if ((ond == i && ond2 == i1) || (ond == i1 && ond2 == i))
-                        if (((Note)chords[index - 1][vArr[j]] < (Note)chords[index][vArr[j]] &&
-                             (Note)chords[index - 1][vArr[k]] < (Note)chords[index][vArr[k]]) ||
-                            ((Note)chords[index - 1][vArr[j]] > (Note)chords[index][vArr[j]] &&
-                             (Note)chords[index - 1][vArr[k]] > (Note)chords[index][vArr[k]]))
+                        if ((chords[index - 1][vArr[j]] < chords[index][vArr[j]] &&
+                             chords[index - 1][vArr[k]] < chords[index][vArr[k]]) ||
+                            (chords[index - 1][vArr[j]] > chords[index][vArr[j]] &&
+                             chords[index - 1][vArr[k]] > chords[index][vArr[k]]))
                         {
                             result.Voices.Add((vArr[j], vArr[k]));
                         }

@@ -14,12 +14,12 @@ public class RepetitionOfTheBassNoteRule : IChordRule
 
         var result = new CheckResult(chords[index - 1], chords[index], ErrorType.RepetitionOfTheBass);
         // Only the earlier chord has to be in root position, and each voice is compared as a Note.
-        if (chords[index - 1].Inversion == Inversion.None && (Note)chords[index - 1].Bass == (Note)chords[index].Bass
-                                                           && (Note)chords[index - 1].Tenor ==
-                                                           (Note)chords[index].Tenor
-                                                           && (Note)chords[index - 1].Alto == (Note)chords[index].Alto
-                                                           && (Note)chords[index - 1].Soprano ==
-                                                           (Note)chords[index].Soprano)
+        if (chords[index - 1].Inversion == Inversion.None && chords[index - 1].Bass == chords[index].Bass
+                                                           && chords[index - 1].Tenor ==
+                                                           chords[index].Tenor
+                                                           && chords[index - 1].Alto == chords[index].Alto
+                                                           && chords[index - 1].Soprano ==
+                                                           chords[index].Soprano)
             result.Voices.Add((VoiceKind.Bass, VoiceKind.Bass));
 
         return result;

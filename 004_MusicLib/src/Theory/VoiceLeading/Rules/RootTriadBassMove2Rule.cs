@@ -77,8 +77,8 @@ public class RootTriadBassMove2Rule : IChordRule
                 (chord2.ChordType == ChordType.MajorTriad || chord2.ChordType == ChordType.MajorSeventh))
                 resolved = third1 < third2 && thirdByStep && contraryMotion;
             else
-                resolved = ((Note)chords[index - 1].Soprano == (Note)third1 && third1 < third2 && thirdByStep && contraryMotion) ||
-                           ((Note)chords[index - 1].Soprano != (Note)third1 && contraryMotion);
+                resolved = (chords[index - 1].Soprano == third1 && third1 < third2 && thirdByStep && contraryMotion) ||
+                           (chords[index - 1].Soprano != third1 && contraryMotion);
 
             if (!resolved)
                 result.Voices.Add((VoiceKind.Bass, VoiceKind.Bass));

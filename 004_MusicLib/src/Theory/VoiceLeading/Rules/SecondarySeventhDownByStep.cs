@@ -27,7 +27,7 @@ public class SecondarySeventhDownByStep : IChordRule
 
         var interval = Interval.Identify(chords[index-1][seventVoice], chords[index][seventVoice]);
         // The seventh passes only when it falls by 1 or 2 semitones, so holding it is flagged.
-        if (!((Note)chords[index][seventVoice] < (Note)chords[index-1][seventVoice] &&
+        if (!(chords[index][seventVoice] < chords[index-1][seventVoice] &&
               (interval.Semitones == 2 || interval.Semitones == 1)))
         {
             result.Voices.Add((seventVoice, seventVoice));

@@ -35,12 +35,12 @@ public class SeventhGeneralRule : IChordRule
                                                  && chords[index-1][x].Accidental == chords[index-1].BaseChord[ChordNoteDegree.Seventh].Accidental);
 
         var interval = Interval.Identify(chords[index-1][seventVoice], chords[index][seventVoice]);
-        var seventDownOne = (Note)chords[index][seventVoice] < (Note)chords[index - 1][seventVoice] &&
+        var seventDownOne = chords[index][seventVoice] < chords[index - 1][seventVoice] &&
                              (interval.Semitones == 2 || interval.Semitones == 1);
         // seventUpOne holds when the seventh rises by step, 1 or 2 semitones.
-        var seventUpOne = (Note)chords[index][seventVoice] > (Note)chords[index - 1][seventVoice] &&
+        var seventUpOne = chords[index][seventVoice] > chords[index - 1][seventVoice] &&
                           (interval.Semitones == 2 || interval.Semitones == 1);
-        var seventMoves = (Note)chords[index][seventVoice] != (Note)chords[index - 1][seventVoice];
+        var seventMoves = chords[index][seventVoice] != chords[index - 1][seventVoice];
 
         var exclude45S7 = chords[index - 1].Inversion == Inversion.Second && chords[index - 1].Degree == 5 &&
                           chords[index].IsTriad &&

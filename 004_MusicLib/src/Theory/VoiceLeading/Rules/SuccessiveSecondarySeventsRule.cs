@@ -40,7 +40,7 @@ public class SuccessiveSecondarySeventsRule : IChordRule
             return result;
         }
         var interval = Interval.Identify(chords[index-1][thirdVoice], chords[index][thirdVoice]);
-        if (!((Note)chords[index][thirdVoice] < (Note)chords[index-1][thirdVoice] &&
+        if (!(chords[index][thirdVoice] < chords[index-1][thirdVoice] &&
               (interval.Semitones == 2 || interval.Semitones == 1)))
         {
             result.Voices.Add((thirdVoice, thirdVoice));
