@@ -35,9 +35,9 @@ public class ParallelRule : IChordRule
             return null;
 
         var result = new CheckResult(chords[index - 1], chords[index], _errorType);
-        foreach (var (i, i1) in _refIntervals)
+        foreach (var (first, second) in _refIntervals)
         {
-            VoiceKind[] vArr = [VoiceKind.Bass, VoiceKind.Tenor, VoiceKind.Alto, VoiceKind.Soprano];
+            VoiceKind[] voiceKinds = [VoiceKind.Bass, VoiceKind.Tenor, VoiceKind.Alto, VoiceKind.Soprano];
             // When the two chords compare equal, the result goes back with no voices, so a
             // repeated chord never reports parallels.
             if (chords[index - 1].CompareTo(chords[index]) == 0)
@@ -45,21 +45,21 @@ public class ParallelRule : IChordRule
                     
             // Visits all six voice pairs, with j always the lower voice: bass-tenor, bass-alto,
             // bass-soprano, tenor-alto, tenor-soprano and alto-soprano.
-            for (var j = 0; j < vArr.Length - 1; j++)
+            for (var j = 0; j < voiceKinds.Length - 1; j++)
             {
-                for (var k = j + 1; k < vArr.Length; k++)
+                for (var k = j + 1; k < voiceKinds.Length; k++)
                 {
-                    var ond = Interval.IdentifySmall(chords[index - 1][vArr[j]], chords[index - 1][vArr[k]]);
-                    var ond2 = Interval.IdentifySmall(chords[index][vArr[j]], chords[index][vArr[k]]);
+                    var before = Interval.IdentifySmall(chords[index - 1][voiceKinds[j]], chords[index - 1][voiceKinds[k]]);
+                    var after = Interval.IdentifySmall(chords[index][voiceKinds[j]], chords[index][voiceKinds[k]]);
                     // Only similar motion counts here. Both voices must rise or both must fall, so
                     // a held note or contrary motion never matches.
-                    if ((ond == i && ond2 == i1) || (ond == i1 && ond2 == i))
-                        if ((chords[index - 1][vArr[j]] < chords[index][vArr[j]] &&
-                             chords[index - 1][vArr[k]] < chords[index][vArr[k]]) ||
-                            (chords[index - 1][vArr[j]] > chords[index][vArr[j]] &&
-                             chords[index - 1][vArr[k]] > chords[index][vArr[k]]))
+                    if ((before == first && after == second) || (before == second && after == first))
+                        if ((chords[index - 1][voiceKinds[j]] < chords[index][voiceKinds[j]] &&
+                             chords[index - 1][voiceKinds[k]] < chords[index][voiceKinds[k]]) ||
+                            (chords[index - 1][voiceKinds[j]] > chords[index][voiceKinds[j]] &&
+                             chords[index - 1][voiceKinds[k]] > chords[index][voiceKinds[k]]))
                         {
-                            result.Voices.Add((vArr[j], vArr[k]));
+                            result.Voices.Add((voiceKinds[j], voiceKinds[k]));
                         }
                 }
             }
