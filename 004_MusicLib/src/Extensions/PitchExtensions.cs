@@ -7,7 +7,7 @@ public static class PitchExtensions
 {
     public static Pitch Ceiling(int pitch)
     {
-        pitch %= 12;
+        pitch %= Chromatic.ChromaInOctave;
         // Values are rounded up to a defined Pitch, stopping at 11.
         while (!Enum.IsDefined(typeof(Pitch), pitch) && pitch < 11)
         {
@@ -19,7 +19,7 @@ public static class PitchExtensions
 
     public static Pitch Floor(int pitch)
     {
-        pitch %= 12;
+        pitch %= Chromatic.ChromaInOctave;
         // Values are rounded down to a defined Pitch, stopping at 0.
         while (!Enum.IsDefined(typeof(Pitch), pitch) && pitch > 0)
         {

@@ -45,7 +45,7 @@ public static class PianoKey
     public static bool IsBlack(int chroma)
     {
         // The value is reduced to one octave, so 13 is tested as 1.
-        int chr = chroma % 12;
+        int chr = chroma % Chromatic.ChromaInOctave;
         return !Enum.IsDefined(typeof(Pitch), chr);
     }
 
@@ -60,7 +60,7 @@ public static class PianoKey
     /// </summary>
     public static bool IsWhite(int chroma)
     {
-        int chr = chroma % 12;
+        int chr = chroma % Chromatic.ChromaInOctave;
         
         return Enum.IsDefined(typeof(Pitch), chr);
     }

@@ -44,7 +44,7 @@ public class Chromatic : IComparable<Chromatic>
         {
             // A scale has no octave, so each scale note is marked in octaves 0 to 8 so that a
             // chord in any of those octaves can test as its subset.
-            for (int oct = 0; oct <= 8; oct++)
+            for (int oct = OctaveConstants.Min; oct <= OctaveConstants.Max; oct++)
             {
                 int index = GetChromaIndex(scaleNote.Pitch, oct, scaleNote.Accidental);
                 bits.Set(index, true);

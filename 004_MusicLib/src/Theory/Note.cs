@@ -9,10 +9,10 @@ namespace MusicLib.Theory
 {
     public partial class Note : ICloneable, IComparable<Note>
     {
-        public Note(Pitch pitch, int octave = 4, Accidental accidental = Accidental.Natural)
+        public Note(Pitch pitch, int octave = OctaveConstants.Default, Accidental accidental = Accidental.Natural)
         {
             // Octave must be in 0 to 8; Clone and both factories go through this check.
-            if (octave < 0 || octave > 8)
+            if (octave < OctaveConstants.Min || octave > OctaveConstants.Max)
                 throw new ArgumentOutOfRangeException("Octave out of range"); ;
             
             Pitch = pitch;
@@ -43,8 +43,8 @@ namespace MusicLib.Theory
             // Integer division splits the chroma, less the octave GetChromaIndex adds, e.g. 61
             // gives octave 4 and remainder 1. A chroma below 12 gives a negative octave, which the
             // constructor rejects.
-            int octave = chroma / 12 - 1;
-            int chomadown = chroma % 12;
+            int octave = chroma / Chromatic.ChromaInOctave - 1;
+            int chomadown = chroma % Chromatic.ChromaInOctave;
             // Remainders that match a defined Pitch become natural notes. Any other remainder
             // needs Sharp or Flat to pick a spelling, and Natural throws.
             if (Enum.IsDefined(typeof(Pitch), chomadown))
@@ -66,7 +66,7 @@ namespace MusicLib.Theory
             // Upper-casing is needed because the regex also accepts lower-case letters, while
             // Pitch names are upper case.
             Pitch p = (Pitch)Enum.Parse(typeof(Pitch), m.Groups[1].Value.ToUpper());
-            int octave = 4;
+            int octave = OctaveConstants.Default;
             if (!string.IsNullOrEmpty(m.Groups[3].Value))
                 octave=int.Parse(m.Groups[3].Value);
             Accidental a = Accidental.Natural;
