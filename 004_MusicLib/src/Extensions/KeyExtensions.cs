@@ -33,7 +33,7 @@ public static class KeyExtensions
 
         // Pitches ordered before A go in octave 4, A and later in octave 3, so that every root
         // falls in one span.
-        var octave = (int)pitch < (int)Pitch.A ? 4 : 3;
+        var octave = pitch < Pitch.A ? 4 : 3;
         return new Note(pitch, octave, accidental);
     }
 

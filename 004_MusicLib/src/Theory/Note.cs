@@ -26,8 +26,7 @@ namespace MusicLib.Theory
 
         public virtual object Clone()
         {
-            Note n = new Note(Pitch, Octave, Accidental);
-            return n;
+            return new Note(Pitch, Octave, Accidental);
         }
         public int CompareTo(Note? other)
         {

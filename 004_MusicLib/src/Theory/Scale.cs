@@ -128,8 +128,7 @@ public class Scale
             result &= _notes[i] == scale._notes[i];
         }
 
-        var equals = obj is Scale && result && Chroma == scale.Chroma && Length == scale.Length && Tonic == scale.Tonic;
-        return equals;
+        return obj is Scale && result && Chroma == scale.Chroma && Length == scale.Length && Tonic == scale.Tonic;
     }
 
     public override int GetHashCode()

@@ -44,7 +44,6 @@ public static class RulesCheckersFactory
     {
         // Rules come out in the dictionary's enumeration order, not in the order of errorTypes,
         // and types with no entry are silently skipped.
-        var chordRuleCheckers = _chordRules.Where(x => errorTypes.Contains(x.Key)).Select(x => x.Value).ToList();
-        return chordRuleCheckers;
+        return _chordRules.Where(x => errorTypes.Contains(x.Key)).Select(x => x.Value).ToList();
     }
 }

@@ -12,7 +12,7 @@ public static class VoiceLeadingChecker
 	/// </summary>
 	public static Task<List<CheckResult>> CheckAsync(List<VoiceLeadingChord> chords, Dictionary<ErrorType, bool> options)
 	{
-		var task = Task.Run(() =>
+		return Task.Run(() =>
 		{
 			var timer = AutoStopWatch.Start();
 
@@ -49,8 +49,6 @@ public static class VoiceLeadingChecker
 
 			return results;
 		});
-
-		return task;
 	}
 
 }

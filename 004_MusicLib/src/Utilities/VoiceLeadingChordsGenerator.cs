@@ -141,8 +141,7 @@ public static class VoiceLeadingChordsGenerator
 										sopranoInPitch = new ChordNote(sopranoInPitch.Pitch, to, sopranoInPitch.Accidental, sopranoInPitch.Degree);
 										if (sopranoInPitch >= altoInPitch && sopranoInPitch.IsInRange(Voice.Soprano))
 										{
-											var v = new VoiceLeadingChord(bassInPitch, tenorInPitch, altoInPitch, sopranoInPitch, baseChord);
-											allChords.Add(v);
+											allChords.Add(new VoiceLeadingChord(bassInPitch, tenorInPitch, altoInPitch, sopranoInPitch, baseChord));
 										}
 									}
 								}
