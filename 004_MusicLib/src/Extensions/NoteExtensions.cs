@@ -81,20 +81,20 @@ public static class NoteExtensions
             if (note.Pitch == Pitch.C || note.Pitch == Pitch.F)
             {
                 // Cbb and Fbb lie a minor third down on the letter below, so Cbb becomes A#.
-                var noteC = note.TransposeDown("m3");
-                return new Note(noteC.Pitch, noteC.Octave, Accidental.Sharp);
+                var minorThirdDown = note.TransposeDown("m3");
+                return new Note(minorThirdDown.Pitch, minorThirdDown.Octave, Accidental.Sharp);
             }
 
-            var noteFlip = note.TransposeDown("M2");
-            return new Note(noteFlip.Pitch, noteFlip.Octave, Accidental.Natural);
+            var majorSecondDown = note.TransposeDown("M2");
+            return new Note(majorSecondDown.Pitch, majorSecondDown.Octave, Accidental.Natural);
         }
         else if (note.Accidental == Accidental.Sharp)
         {
             // E# and B# become naturals
             if (note.Pitch == Pitch.E || note.Pitch == Pitch.B)
             {
-                var n1 = note.TransposeUp("m2");
-                return new Note(n1.Pitch, n1.Octave, Accidental.Natural);
+                var minorSecondUp = note.TransposeUp("m2");
+                return new Note(minorSecondUp.Pitch, minorSecondUp.Octave, Accidental.Natural);
             }
 
             return note;
@@ -103,13 +103,13 @@ public static class NoteExtensions
         {
             // Every double sharp moves up a major second. E## and B## then keep a sharp, so E##
             // becomes F#.
-            var n2 = note.TransposeUp("M2");
+            var majorSecondUp = note.TransposeUp("M2");
             if (note.Pitch == Pitch.E || note.Pitch == Pitch.B)
             {
-                return new Note(n2.Pitch, n2.Octave, Accidental.Sharp);
+                return new Note(majorSecondUp.Pitch, majorSecondUp.Octave, Accidental.Sharp);
             }
 
-            return new Note(n2.Pitch, n2.Octave, Accidental.Natural);
+            return new Note(majorSecondUp.Pitch, majorSecondUp.Octave, Accidental.Natural);
         }
 
         return note;
@@ -121,13 +121,13 @@ public static class NoteExtensions
     /// </summary>
     private static Note Transpose(this Note note, string interval, bool up)
     {
-        var guess = Interval.GetInterval(interval);
+        var parsed = Interval.GetInterval(interval);
         int step = up ? 1 : -1;
         int octave = note.Octave;
         
-        Pitch pitch = note.Pitch.Step((guess.Number - 1) * step, ref octave);
+        Pitch pitch = note.Pitch.Step((parsed.Number - 1) * step, ref octave);
         int rootNatural = new Note(pitch, octave, Accidental.Natural).ChromaIndex;
-        int total = note.ChromaIndex + (guess.Semitones * step);
+        int total = note.ChromaIndex + (parsed.Semitones * step);
         // Accidental is assumed to be cast from a signed semitone offset. Large intervals on
         // altered notes can produce offsets beyond a double sharp.
         int accidental = total - rootNatural;
