@@ -68,7 +68,6 @@ public partial class Interval : IComparable<Interval>
     {
         ArgumentNullException.ThrowIfNull(n1, nameof(n1));
         ArgumentNullException.ThrowIfNull(n2, nameof(n2));
-        Interval interval = new Interval();
         // Swaps so n1 is the lower note, giving non-negative semitones and a number measured
         // upward.
         if (n2 < n1)
@@ -76,28 +75,27 @@ public partial class Interval : IComparable<Interval>
             (n2, n1) = (n1, n2);
         }
 
-        interval.Semitones = n2.ChromaIndex - n1.ChromaIndex;
+        int semitones = n2.ChromaIndex - n1.ChromaIndex;
         // Diatonic number counts letter steps inclusively plus seven per octave: C4 to E4 gives 2
         // + 1 = 3, C4 to E5 gives 10.
         int number = n2.Pitch.Index() - n1.Pitch.Index() + 1 + (n2.Octave - n1.Octave) * 7;
         // The wide lookup keeps compound numbers such as 10; IdentifySmall uses the small lookup
         // for the same inputs.
-        return GetInterval(IntervalDictionary.GetWideInterval(interval.Semitones, number));
+        return GetInterval(IntervalDictionary.GetWideInterval(semitones, number));
     }
 
     public static Interval IdentifySmall(Note n1, Note n2)
     {
         ArgumentNullException.ThrowIfNull(n1, nameof(n1));
         ArgumentNullException.ThrowIfNull(n2, nameof(n2));
-        Interval interval = new Interval();
         if (n2 < n1)
         {
             (n2, n1) = (n1, n2);
         }
 
-        interval.Semitones = n2.ChromaIndex - n1.ChromaIndex;
+        int semitones = n2.ChromaIndex - n1.ChromaIndex;
         int number = n2.Pitch.Index() - n1.Pitch.Index() + 1 + (n2.Octave - n1.Octave) * 7;
-        return GetInterval(IntervalDictionary.GetSmallInterval(interval.Semitones, number));
+        return GetInterval(IntervalDictionary.GetSmallInterval(semitones, number));
     }
 
     public static bool operator !=(Interval? left, Interval? right)
