@@ -4,7 +4,7 @@ using MusicLib.Theory.Chords;
 namespace MusicLib.Theory;
 
 /// <summary>
-///     Chord represents a chord with its _notes and properties.
+///     Chord represents a chord with its notes and properties.
 /// </summary>
 public class Chord
 {

@@ -7,7 +7,7 @@ using MusicLib.Extensions;
 namespace MusicLib.Theory;
 
 /// <summary>
-///     Interval _note class. Can be used for Interval manipulation.
+///     Interval note class. Can be used for Interval manipulation.
 /// </summary>
 public partial class Interval : IComparable<Interval>
 {
