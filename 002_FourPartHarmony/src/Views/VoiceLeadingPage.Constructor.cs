@@ -19,7 +19,7 @@ public partial class VoiceLeadingPage : ContentPage
         BindingContext = vm;
         InitializeComponent();
         // The item templates are built in code, so the lists get them here.
-        scaleChordsCollection.ItemTemplate = new DataTemplate(new bw(this).LoadDataTemplate);
+        scaleChordsCollection.ItemTemplate = new DataTemplate(new ScaleChordTemplate(this).LoadDataTemplate);
         voicingsCollection.ItemTemplate = CreateVoiceLeadingChordsTemplate();
         errorsCollection.ItemTemplate = CreateErrorTemplate();
         SetLayout();

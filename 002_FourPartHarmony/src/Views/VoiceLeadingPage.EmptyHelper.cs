@@ -4,12 +4,12 @@ namespace FourPartHarmony.Views
 {
     public partial class VoiceLeadingPage : ContentPage
     {
-        private sealed partial class bv
+        private sealed partial class EmptyHelper
         {
             /// <summary>
             /// Sets no state, so a new instance holds only field defaults.
             /// </summary>
-            public bv()
+            public EmptyHelper()
             {
             }
         }

@@ -5,14 +5,14 @@ namespace FourPartHarmony.Views
 {
     public partial class VoiceLeadingPage : ContentPage
     {
-        private sealed partial class bw
+        private sealed partial class ScaleChordTemplate
         {
             /// <summary>
             /// The page, whose handler every tile reports its taps to.
             /// </summary>
             private readonly VoiceLeadingPage root;
 
-            public bw(VoiceLeadingPage root)
+            public ScaleChordTemplate(VoiceLeadingPage root)
             {
                 this.root = root;
             }
