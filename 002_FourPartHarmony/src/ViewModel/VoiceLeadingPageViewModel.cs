@@ -54,16 +54,16 @@ namespace FourPartHarmony.ViewModel
         private string keyText;
 
         [ObservableProperty]
-        private string note3rd;
+        private string noteTenor;
 
         [ObservableProperty]
-        private string note5th;
+        private string noteAlto;
 
         [ObservableProperty]
-        private string note7th;
+        private string noteSoprano;
 
         [ObservableProperty]
-        private string noteRoot;
+        private string noteBass;
 
         [ObservableProperty]
         private ImageSource playBtnImage;
@@ -307,20 +307,20 @@ namespace FourPartHarmony.ViewModel
             {
                 if (SelectedVoiceLeading == null || SelectedVoiceLeading.Chords.Count == 0)
                 {
-                    NoteRoot = string.Empty;
-                    Note3rd = string.Empty;
-                    Note5th = string.Empty;
-                    Note7th = string.Empty;
+                    NoteBass = string.Empty;
+                    NoteTenor = string.Empty;
+                    NoteAlto = string.Empty;
+                    NoteSoprano = string.Empty;
                     SelectedVoicingKeys = null;
                 }
                 else
                 {
                     // Each note field shows one voice of the first voicing, from bass up to
                     // soprano.
-                    NoteRoot = SelectedVoiceLeading.Chords[0].Bass.ToString();
-                    Note3rd = SelectedVoiceLeading.Chords[0].Tenor.ToString();
-                    Note5th = SelectedVoiceLeading.Chords[0].Alto.ToString();
-                    Note7th = SelectedVoiceLeading.Chords[0].Soprano.ToString();
+                    NoteBass = SelectedVoiceLeading.Chords[0].Bass.ToString();
+                    NoteTenor = SelectedVoiceLeading.Chords[0].Tenor.ToString();
+                    NoteAlto = SelectedVoiceLeading.Chords[0].Alto.ToString();
+                    NoteSoprano = SelectedVoiceLeading.Chords[0].Soprano.ToString();
                     // The voice ranges may have changed since the keys were laid out.
                     OnPropertyChanged(nameof(PianoRange));
                     SelectedVoicingKeys = SelectedVoiceLeading.Chords[0].Notes.Select(x => x.ChromaIndex).ToList();
