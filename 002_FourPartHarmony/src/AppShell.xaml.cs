@@ -66,14 +66,13 @@ namespace FourPartHarmony
         {
             // Skips composing when no mail client can send; the user gets no feedback in that
             // case.
-            bool bResult = Email.Default.IsComposeSupported;
-            if( bResult)
+            if( Email.Default.IsComposeSupported)
             {
                 var emailMessage = new EmailMessage
                 {
                     Subject = "Four-part Harmony App",
                     Body = "Hello,\n\n",
-                    BodyFormat = global::Microsoft.Maui.ApplicationModel.Communication.EmailBodyFormat.PlainText,
+                    BodyFormat = EmailBodyFormat.PlainText,
                     To = new List<string> { "contact@app-maker.example", }
                 };
                 await Email.Default.ComposeAsync(emailMessage);

@@ -31,15 +31,15 @@ public partial class VoiceLeadingPage : ContentPage
         KeySelector.ValueSize = DisplayOptions.Recalculate(12.16f);
         KeySelector.FramePadding = DisplayOptions.Recalculate(new Thickness(10.64, 0));
 
-        // The float overload result is cast to double here, while btnToStart passes a double
+        // The float overload result is widened to double here, while btnToStart passes a double
         // literal, so both routes must give the same scaled size for the two buttons to match.
-        btnPlay.WidthRequest = (double)DisplayOptions.Recalculate(34.2f);
-        btnPlay.HeightRequest = (double)DisplayOptions.Recalculate(26.6f);
+        btnPlay.WidthRequest = DisplayOptions.Recalculate(34.2f);
+        btnPlay.HeightRequest = DisplayOptions.Recalculate(26.6f);
         btnToStart.WidthRequest = DisplayOptions.Recalculate(34.2);
         btnToStart.HeightRequest = DisplayOptions.Recalculate(26.6);
 
         // Minimum height keeps the error list from collapsing when it holds no entries.
-        errorsCollection.MinimumHeightRequest = (double)DisplayOptions.Recalculate(28.88f);
+        errorsCollection.MinimumHeightRequest = DisplayOptions.Recalculate(28.88f);
         MainVoiceLeadingView.Margin = DisplayOptions.Recalculate(new Thickness(3.8, 1));
 
         // KeySelector takes the same corner radius as the radio buttons so all framed controls
@@ -79,11 +79,11 @@ public partial class VoiceLeadingPage : ContentPage
         KeySelector.ValueSize = DisplayOptions.Recalculate(15.2f);
         KeySelector.FramePadding = DisplayOptions.Recalculate(new Thickness(13.68, 1));
 
-        btnPlay.WidthRequest = (double)DisplayOptions.Recalculate(38f);
-        btnPlay.HeightRequest = (double)DisplayOptions.Recalculate(26.6f);
+        btnPlay.WidthRequest = DisplayOptions.Recalculate(38f);
+        btnPlay.HeightRequest = DisplayOptions.Recalculate(26.6f);
         btnToStart.WidthRequest = DisplayOptions.Recalculate(38.0);
         btnToStart.HeightRequest = DisplayOptions.Recalculate(26.6);
-        errorsCollection.MinimumHeightRequest = (double)DisplayOptions.Recalculate(41.04f);
+        errorsCollection.MinimumHeightRequest = DisplayOptions.Recalculate(41.04f);
         MainVoiceLeadingView.Margin = DisplayOptions.Recalculate(new Thickness(3.8, 1));
 
         radioTriad.FrameRounds = radio7.FrameRounds = radioNoInv.FrameRounds = radioFirstInv.FrameRounds = radioSecondInv.FrameRounds = radioThirdInv.FrameRounds = radioRoot.FrameRounds = radioThird.FrameRounds = radioFifth.FrameRounds = KeySelector.FrameRounds = radioSecondaryNone.FrameRounds = radioSecondaryDomimant.FrameRounds = DisplayOptions.Recalculate(new RoundRectangle() { CornerRadius = 3.8f });

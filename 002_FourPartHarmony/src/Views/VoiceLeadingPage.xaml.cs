@@ -194,9 +194,8 @@ public partial class VoiceLeadingPage : ContentPage
 			= radioSecondaryNone.FrameRounds = radioSecondaryDomimant.FrameRounds
 			= round;
 		mainGrid.Margin = DisplayOptions.Recalculate(new Thickness(7));
-		var g = mainGrid;
 		// The 20:9 layout uses 7.6 here. This layout and the 3:2 one keep the grid gaps at 1.
-		g.RowSpacing = g.ColumnSpacing = DisplayOptions.Recalculate(1f);
+		mainGrid.RowSpacing = mainGrid.ColumnSpacing = DisplayOptions.Recalculate(1f);
 
 		// The drawable is given these sizes directly. It has no layout pass of its own, so it must
 		// be scaled here along with the page.
@@ -276,8 +275,7 @@ public partial class VoiceLeadingPage : ContentPage
 			= radioSecondaryNone.FrameRounds = radioSecondaryDomimant.FrameRounds
 			= round;
 		mainGrid.Margin = DisplayOptions.Recalculate(new Thickness(5.32f));
-		var g = mainGrid;
-		g.RowSpacing = g.ColumnSpacing = DisplayOptions.Recalculate(7.6f);
+		mainGrid.RowSpacing = mainGrid.ColumnSpacing = DisplayOptions.Recalculate(7.6f);
 
 		RomanNumeralViewDrawable.LineHeight = DisplayOptions.Recalculate(7.6f);
 		RomanNumeralViewDrawable.Padding = DisplayOptions.Recalculate(new Thickness(7.6f));
@@ -353,8 +351,7 @@ public partial class VoiceLeadingPage : ContentPage
 			= radioSecondaryNone.FrameRounds = radioSecondaryDomimant.FrameRounds
 			= round;
 		mainGrid.Margin = DisplayOptions.Recalculate(new Thickness(5.32f));
-		var g = mainGrid;
-		g.RowSpacing = g.ColumnSpacing = DisplayOptions.Recalculate(1f);
+		mainGrid.RowSpacing = mainGrid.ColumnSpacing = DisplayOptions.Recalculate(1f);
 
 		// The line height is 10 here, which is larger than in the other two layouts even though
 		// the fonts are smaller.

@@ -1,10 +1,8 @@
-#pragma warning disable
-#nullable disable
 using Microsoft.Maui.Controls;
 
 namespace FourPartHarmony.Resources.Styles.Themes
 {
-    public partial class BlueDark : global::Microsoft.Maui.Controls.ResourceDictionary
+    public partial class BlueDark : ResourceDictionary
     {
         /// <summary>
         /// Code-behind for the XAML dictionary; colours are looked up by key string.

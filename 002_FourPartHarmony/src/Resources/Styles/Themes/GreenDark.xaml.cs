@@ -1,6 +1,6 @@
 namespace FourPartHarmony.Resources.Styles.Themes
 {
-	public partial class GreenDark : global::Microsoft.Maui.Controls.ResourceDictionary
+	public partial class GreenDark : ResourceDictionary
 	{
 		/// <summary>
 		/// Code-behind for the dark green colour dictionary keyed by role name.
