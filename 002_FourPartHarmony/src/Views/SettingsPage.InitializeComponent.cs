@@ -275,7 +275,7 @@ public partial class SettingsPage : ContentPage
 
         settingsBanner = new MTAdView
         {
-            AdSize = (BannerSize)5,
+            AdSize = BannerSize.Anchored,
             AdsId = "YOUR_ADMOB_BANNER_UNIT_ID",
             IsVisible = true
         };

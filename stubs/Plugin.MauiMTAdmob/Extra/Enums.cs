@@ -3,7 +3,7 @@ namespace Plugin.MauiMTAdmob.Extra;
 
 public enum BannerSize
 {
-    // The app names this size both as "Anchored" (XAML) and as (BannerSize)5 (code).
+    // The banner size the app names (XAML and code).
     Anchored = 5
 }
 
