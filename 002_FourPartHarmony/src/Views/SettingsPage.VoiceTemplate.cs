@@ -72,17 +72,17 @@ public partial class SettingsPage : ContentPage
             };
             sp.Children.Add( toLabel );
 
-            var voPicker = new Picker
+            var toPicker = new Picker
             {
                 HorizontalTextAlignment = TextAlignment.Center,
                 VerticalOptions = LayoutOptions.Center,
                 WidthRequest = 40,
             };
-            voPicker.SetBinding( Picker.ItemsSourceProperty, new Binding("ToRange") );
+            toPicker.SetBinding( Picker.ItemsSourceProperty, new Binding("ToRange") );
             // TwoWay writes the chosen note back into the item's To.
-            voPicker.SetBinding( Picker.SelectedItemProperty, new Binding("To", BindingMode.TwoWay) );
+            toPicker.SetBinding( Picker.SelectedItemProperty, new Binding("To", BindingMode.TwoWay) );
 
-            sp.Children.Add( voPicker );
+            sp.Children.Add( toPicker );
             
             viewGrid.Children.Add( sp );
             
