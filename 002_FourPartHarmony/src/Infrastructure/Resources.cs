@@ -7,9 +7,9 @@ internal static class Resources
     public static void InitializeResources(this MauiAppBuilder builder)
     {
         // Queued and not awaited, so this returns before the resource info finishes loading.
-        Dispatcher.GetForCurrentThread().Dispatch((async () =>
+        Dispatcher.GetForCurrentThread().Dispatch(async () =>
         {
             await DynamicResources.InitializeInfo();
-        }));
+        });
     }
 }
